@@ -1,0 +1,1638 @@
+using Microsoft.Win32;
+using System;
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Runtime.Remoting.Messaging;
+using System.Timers;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Forms;
+using System.Windows.Threading;
+namespace MiriNo
+{
+    /// <summary>
+    /// Interaction logic for MainWindow.xaml
+    /// </summary>
+    public partial class MainWindow : System.Windows.Window
+    {
+        /// <summary>
+        /// Runs on the BackgroundWorker thread. Every UI change goes through Dispatcher or
+        /// ReportProgress, and per-row status is written onto the row objects. Item status flags
+        /// follow one pattern: IsProcessed is 1 while a row is being handled and 0 once it is done.
+        /// imgStatusOK = 1 marks success. imgStatusError = 1, with imgStatusLoad and imgStatusOK
+        /// cleared, marks failure.
+        /// </summary>
+        private void Main_Worker_DoWork(object sender, DoWorkEventArgs e)
+        {
+            mp3Items = mp3Item;
+            Helper.LogHelper logHelper = new Helper.LogHelper();
+            ObservableCollection<Model.FIleoperarionResults> resultsList = new ObservableCollection<Model.FIleoperarionResults>();
+            int rowIndex = 0;
+            // Totals are taken once, before any work starts. The progress maximum and the final
+            // report use these values even if the lists change while the worker runs.
+            int totalSelectedItems = items.Count;
+            int totalGDSelectedFiles = GDFiles.Count;
+            int totalSelectedFolders = folders.Count;
+            int totalMp3Selected = mp3Items.Count;
+            int totalMissingTags = listMissingTitle.Count;
+            // _notRenamedFiles is reported as filesNotExist and _nonexistingFiles as filesInUse.
+            // Only the Move Files and Copy Files branches raise _notRenamedFiles for a missing
+            // source. Every other failure, including a missing source in the other branches,
+            // raises _nonexistingFiles.
+            int _notRenamedFiles = 0;
+            int _nonexistingFiles = 0;
+            int _checkedFilesCount = 0;
+            int _filesRenamed = 0;
+
+            // The argument must be a string array of at least four entries, in this order: output
+            // folder, collision rule ("Replace" or any other value for numbering), operation
+            // ("Rename", "Move" or "Copy"), and source kind ("Add Files", "Add Folders" or "Mp3
+            // Files").
+            string[] testarr = e.Argument as string[];
+            string outPutFolder = testarr[0];
+            string nameCollisionRule = testarr[1];
+            string operations = testarr[2];
+            string foldersOnly = testarr[3];
+            // Declared outside the loops, so it keeps the last target computed and is passed to
+            // every later history row.
+            string newFilename = "";
+            Model.FIleoperarionResults fIleoperarionResults = new Model.FIleoperarionResults();
+            // lp belongs to the UI thread, so its maximum is set through the Dispatcher.
+            // BeginInvoke does not wait, so the first ReportProgress calls may run before the
+            // maximum is set.
+            Dispatcher.BeginInvoke((Action)(() =>
+            {
+                // This selection mirrors the one that picks totalNoOfFiles at the end. Keep the
+                // two in step so the bar's range matches the reported total.
+                if (foldersOnly == "Add Files" && FileOperationMode == 4)
+                    lp.maximum = totalGDSelectedFiles;
+                else if (foldersOnly == "Add Files" && FileOperationMode != 4)
+                    lp.maximum = totalSelectedItems;
+                else if (foldersOnly == "Mp3 Files")
+                    lp.maximum = totalMp3Selected;
+                else
+                    lp.maximum = totalSelectedFolders;
+            }));
+
+
+
+            // File rename in mode 4 is not handled by any branch below. That combination skips
+            // straight to the summary with all counters at zero.
+            if (!((foldersOnly == "Add Files") && (operations == "Rename") && (FileOperationMode == 4)))
+            {
+                // Rename Files from mp3 Tags
+                if (foldersOnly == "Mp3 Files" && operations == "Rename" && selectedItemSource == default(itemSourceSelection))
+                {
+                    _id = 0;
+                    // Guarded on the mp3 count, yet the loop walks listMp3Files.Items. Each row is
+                    // acted on only if it is checked.
+                    if (mp3Items.Count > 0)
+                    {
+                        int j = 0;
+                        foreach (Model.Mp3Files item1 in listMp3Files.Items)
+                        {
+
+                            // Progress is reported for every row, checked or not, so j advances
+                            // over the full list. The payload is current path, total, checked so
+                            // far, and failures so far (both failure counters summed).
+                            Main_Worker.ReportProgress(j, new string[] { item1.path.ToString(), totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (item1.Checked)
+                            {
+                                item1.IsProcessed = 1;
+                                _checkedFilesCount++;
+                                // A missing file never reaches the try block. It is counted and
+                                // marked here with "File not found".
+                                if (System.IO.File.Exists(item1.path))
+                                {
+                                    try
+                                    {
+                                        string sourceFilename = item1.path;
+                                        // In a normal C# string, "\\\\" is two backslashes.
+                                        // Doubled separators collapse to one, so "C:\Music\\a.mp3"
+                                        // becomes "C:\Music\a.mp3". This keeps the equality tests
+                                        // below from treating one path as two.
+                                        if (sourceFilename.Contains("\\\\"))
+                                        {
+                                            sourceFilename = sourceFilename.Replace(@"\\"
+                                                                        , @"\");
+                                        }
+                                        string originalFileName = System.IO.Path.GetFileNameWithoutExtension(item1.filename);
+
+                                        // originalFileName and archiveFilename are computed but
+                                        // not used to build the target.
+                                        originalFileName = GetSafeFilename(originalFileName);
+
+                                        string originalext = System.IO.Path.GetExtension(item1.filename);
+
+                                        string archiveFilename = originalFileName + originalext;
+
+                                        newFilename = item1.fileNewName;
+                                        // Only the new name is passed through GetSafeFilename. The
+                                        // directory part comes unchanged from the source path.
+                                        newFilename = GetSafeFilename(newFilename);
+
+                                        // A rename stays in the source's folder. For
+                                        // "C:\Music\a.mp3" with new name "b.mp3", the target is
+                                        // "C:\Music\b.mp3".
+                                        newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
+                                        if (newFilename.Contains("\\\\"))
+                                        {
+                                            newFilename = newFilename.Replace(@"\\"
+                                                                   , @"\");
+                                        }
+                                        #region DO --
+                                        // Every file move in this branch sits under the
+                                        // non-"Replace" rule. With "Replace" selected, the try
+                                        // block ends here and the row keeps IsProcessed = 1 with
+                                        // no status change.
+                                        if (nameCollisionRule != "Replace")
+                                        {
+                                            // The name is unchanged. Tags are still written and
+                                            // the row is marked done without touching the file,
+                                            // and _filesRenamed is not raised.
+                                            if (sourceFilename == newFilename)
+                                            {
+                                                try
+                                                {
+                                                    // Tag writing runs before the move and its
+                                                    // exceptions are dropped, so a tag failure never
+                                                    // blocks the rename itself.
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                item1.ErrorStatus = "Rename";
+                                                item1.IsProcessed = 0;
+                                                item1.imgStatusOK = 1;
+                                            }
+                                            else if (File.Exists(newFilename) && (sourceFilename.ToLower() != newFilename.ToLower()))
+                                            {
+                                                item1.IsProcessed = 1;
+                                                string RenameFileName = GetNextFileName(newFilename);
+                                                item1.ErrorStatus = "Rename";
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                System.IO.File.Move(sourceFilename, RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
+                                                item1.fileNewName = newFileName;
+                                                item1.IsProcessed = 0;
+                                                item1.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                            else if (File.Exists(newFilename) && sourceFilename.ToLower() == newFilename.ToLower())
+                                            {
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                if (Common.Functions.MoveFile(sourceFilename, newFilename))
+                                                {
+                                                    item1.ErrorStatus = "Rename";
+                                                    string newFileName = System.IO.Path.GetFileName(newFilename);
+                                                    item1.fileNewName = newFileName;
+                                                    item1.IsProcessed = 0;
+                                                    item1.imgStatusOK = 1;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                item1.IsProcessed = 1;
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                // No clash: a plain move to the target, which
+                                                // renames in place.
+                                                System.IO.File.Move(sourceFilename, newFilename);
+                                                string newFileName = System.IO.Path.GetFileName(newFilename);
+                                                item1.fileNewName = newFileName;
+                                                item1.ErrorStatus = "Rename";
+                                                item1.IsProcessed = 0;
+                                                _filesRenamed++;
+                                                item1.imgStatusOK = 1;
+                                            }
+                                        }
+                                        #endregion
+
+                                    }
+                                    catch (IOException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentNullException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (UnauthorizedAccessException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (NotSupportedException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        _nonexistingFiles++;
+                                        item1.ErrorStatus = ex.Message;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    _nonexistingFiles++;
+                                    item1.ErrorStatus = "File not found";
+                                    item1.imgStatusError = 1;
+                                    item1.IsProcessed = 0;
+                                    item1.imgStatusLoad = 0;
+                                    item1.imgStatusOK = 0;
+                                }
+
+                                // When history is kept, one log row is written and saved per
+                                // checked item. rowIndex counts only logged rows.
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    logHelper.formateLog(rowIndex, item1.filename, item1.path, newFilename, item1.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+                            j++;
+                        }
+                    }
+                }
+                else if (foldersOnly == "Mp3 Files" && operations == "Rename" && selectedItemSource == itemSourceSelection.filterSongs)
+                {
+                    _id = 0;
+                    if (listMissingTitle.Count > 0)
+                    {
+                        int j = 0;
+                        foreach (Model.Mp3Files item1 in listMp3Files.Items)
+                        {
+
+                            Main_Worker.ReportProgress(j, new string[] { item1.path.ToString(), totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (item1.Checked)
+                            {
+                                item1.IsProcessed = 1;
+                                _checkedFilesCount++;
+                                if (System.IO.File.Exists(item1.path))
+                                {
+                                    try
+                                    {
+                                        string sourceFilename = item1.path;
+                                        if (sourceFilename.Contains("\\\\"))
+                                        {
+                                            sourceFilename = sourceFilename.Replace(@"\\"
+                                                                          , @"\");
+                                        }
+                                        string originalFileName = System.IO.Path.GetFileNameWithoutExtension(item1.filename);
+
+                                        originalFileName = GetSafeFilename(originalFileName);
+
+                                        string originalext = System.IO.Path.GetExtension(item1.filename);
+
+                                        string archiveFilename = originalFileName + originalext;
+
+                                        newFilename = item1.fileNewName;
+                                        newFilename = GetSafeFilename(newFilename);
+
+                                        newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
+                                        if (newFilename.Contains("\\\\"))
+                                        {
+                                            newFilename = newFilename.Replace(@"\\"
+                                                                   , @"\");
+                                        }
+                                        #region DO --
+                                        if (nameCollisionRule != "Replace")
+                                        {
+                                            if (sourceFilename == newFilename)
+                                            {
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                item1.ErrorStatus = "Rename";
+                                                item1.IsProcessed = 0;
+                                                item1.imgStatusOK = 1;
+                                            }
+                                            else if (File.Exists(newFilename) && (sourceFilename.ToLower() != newFilename.ToLower()))
+                                            {
+                                                item1.IsProcessed = 1;
+                                                string RenameFileName = GetNextFileName(newFilename);
+                                                item1.ErrorStatus = "Rename";
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                System.IO.File.Move(sourceFilename, RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
+                                                item1.fileNewName = newFileName;
+                                                item1.IsProcessed = 0;
+                                                item1.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                            else if (File.Exists(newFilename) && sourceFilename.ToLower() == newFilename.ToLower())
+                                            {
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                if (Common.Functions.MoveFile(sourceFilename, newFilename))
+                                                {
+                                                    item1.ErrorStatus = "Rename";
+                                                    string newFileName = System.IO.Path.GetFileName(newFilename);
+                                                    item1.fileNewName = newFileName;
+                                                    item1.IsProcessed = 0;
+                                                    item1.imgStatusOK = 1;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                item1.IsProcessed = 1;
+                                                try
+                                                {
+                                                    udateTagsInRename(item1);
+                                                }
+                                                catch (Exception) { }
+                                                System.IO.File.Move(sourceFilename, newFilename);
+                                                string newFileName = System.IO.Path.GetFileName(newFilename);
+                                                item1.fileNewName = newFileName;
+                                                item1.ErrorStatus = "Rename";
+                                                item1.IsProcessed = 0;
+                                                _filesRenamed++;
+                                                item1.imgStatusOK = 1;
+                                            }
+                                        }
+                                        #endregion
+
+
+                                    }
+                                    catch (IOException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentNullException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (UnauthorizedAccessException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (NotSupportedException ex)
+                                    {
+                                        item1.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        _nonexistingFiles++;
+                                        item1.ErrorStatus = ex.Message;
+                                        item1.imgStatusError = 1;
+                                        item1.IsProcessed = 0;
+                                        item1.imgStatusLoad = 0;
+                                        item1.imgStatusOK = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    _nonexistingFiles++;
+                                    item1.ErrorStatus = "File not found";
+                                    item1.imgStatusError = 1;
+                                    item1.IsProcessed = 0;
+                                    item1.imgStatusLoad = 0;
+                                    item1.imgStatusOK = 0;
+                                }
+
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    logHelper.formateLog(rowIndex, item1.filename, item1.path, newFilename, item1.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+                            j++;
+                        }
+                    }
+                }
+                // Rename Folders
+                else if (foldersOnly == "Add Folders" && operations == "Rename")
+                {
+                    if (folders.Count > 0)
+                    {
+                        int j = 0;
+                        foreach (Model.Files FileInformation in folders)
+                        {
+                            Main_Worker.ReportProgress(j, new string[]
+                            {
+                                                FileInformation.path.ToString()
+                                                ,totalSelectedFolders.ToString()
+                                                ,_checkedFilesCount.ToString()
+                                                ,(_nonexistingFiles+_notRenamedFiles).ToString()
+                            });
+
+                            if (FileInformation.Checked)
+                            {
+                                FileInformation.IsProcessed = 1;
+                                _checkedFilesCount += 1;
+                                // A missing folder is marked "Directory not found" and counted in
+                                // _nonexistingFiles.
+                                if (System.IO.Directory.Exists(FileInformation.path))
+                                {
+                                    try
+                                    {
+                                        string sourceFolder = FileInformation.path;
+                                        if (sourceFolder.Contains("\\\\"))
+                                        {
+                                            sourceFolder = sourceFolder.Replace(@"\\"
+                                                                           , @"\");
+                                        }
+                                        // GetFileNameWithoutExtension and GetExtension split at
+                                        // the last dot, so a folder "My.Stuff" yields "My" and
+                                        // ".Stuff". archiveFilename is not used further.
+                                        string folderName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
+                                        string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
+                                        string archiveFilename = folderName + originalext;
+                                        newFilename = FileInformation.fileNewName;
+
+                                        // The target is a sibling of the source folder, built from
+                                        // fileNewName as is. No GetSafeFilename is applied to
+                                        // folder names.
+                                        newFilename = System.IO.Path.GetDirectoryName(sourceFolder) + "\\" + newFilename;
+                                        if (newFilename.Contains("\\\\"))
+                                        {
+                                            newFilename = newFilename.Replace(@"\\"
+                                                                   , @"\");
+                                        }
+
+                                        #region DO --
+
+                                        if (nameCollisionRule == "Replace")
+                                        {
+                                            // The folder path is unchanged, so there is nothing to
+                                            // move.
+                                            if (sourceFolder == newFilename)
+                                            {
+                                                FileInformation.ErrorStatus = "Rename";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (System.IO.Directory.Exists(newFilename) && sourceFolder.ToLower() != newFilename.ToLower())
+                                            {
+                                                string RenameFileName = GetNextFolderName(newFilename);
+                                                System.IO.Directory.Move(sourceFolder, RenameFileName);
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                            else if (Common.Functions.MoveFile(sourceFolder, newFilename))
+                                            {
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if (sourceFolder == newFilename)
+                                            {
+                                                FileInformation.ErrorStatus = "Rename";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (System.IO.Directory.Exists(newFilename) && sourceFolder.ToLower() != newFilename.ToLower())
+                                            {
+                                                string RenameFileName = GetNextFolderName(newFilename);
+                                                System.IO.Directory.Move(sourceFolder, RenameFileName);
+                                                // fileNewName takes the numbered folder's name
+                                                // without any part after its last dot, using the
+                                                // same split as above.
+                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(RenameFileName); ;
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                            else if (System.IO.Directory.Exists(newFilename) && sourceFolder.ToLower() == newFilename.ToLower())
+                                            {
+                                                if (Common.Functions.MoveFile(sourceFolder, newFilename))
+                                                {
+                                                    FileInformation.IsProcessed = 0;
+                                                    FileInformation.imgStatusOK = 1;
+                                                }
+                                            }
+                                            else
+                                            {
+
+                                                // A free target: Directory.Move renames the folder
+                                                // in place. fileNewPath is set from path.
+                                                System.IO.Directory.Move(sourceFolder, newFilename);
+                                                FileInformation.fileNewPath = FileInformation.path;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                        }
+                                        #endregion
+
+
+                                    }
+                                    catch (IOException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentNullException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (UnauthorizedAccessException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (NotSupportedException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    FileInformation.ErrorStatus = "Directory not found";
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+
+                            j++;
+                        }
+                    }
+                }
+                // Rename Files
+                else if (foldersOnly == "Add Files" && operations == "Rename" && FileOperationMode != 4)
+                {
+                    if (items.Count > 0)
+                    {
+                        int j = 0;
+                        foreach (Model.Files FileInformation in items)
+                        {
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (FileInformation.Checked)
+                            {
+                                _checkedFilesCount++;
+                                if (System.IO.File.Exists(FileInformation.path))
+                                {
+
+                                    try
+                                    {
+                                        string sourceFilename = FileInformation.path;
+                                        string originalFileName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
+                                        string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
+                                        string archiveFilename = originalFileName + originalext;
+                                        newFilename = FileInformation.fileNewName;
+
+                                        newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
+                                        #region DO --
+
+                                        if (nameCollisionRule == "Replace")
+                                        {
+                                            if (sourceFilename == newFilename)
+                                            {
+                                                FileInformation.ErrorStatus = "Rename";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (File.Exists(newFilename) && (sourceFilename.ToLower() != newFilename.ToLower()))
+                                            {
+                                                FileInformation.IsProcessed = 1;
+                                                string RenameFileName = GetNextFileName(newFilename);
+                                                System.IO.File.Move(sourceFilename, RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                FileInformation.ErrorStatus = "Rename";
+                                            }
+                                            else
+                                            {
+                                                FileInformation.IsProcessed = 1;
+                                                System.IO.File.Move(sourceFilename, newFilename);
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                FileInformation.ErrorStatus = "Rename";
+                                            }
+                                        }
+                                        else
+                                        {
+                                            if (sourceFilename == newFilename)
+                                            {
+                                                FileInformation.ErrorStatus = "No Change";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (File.Exists(newFilename) && (sourceFilename.ToLower() != newFilename.ToLower()))
+                                            {
+                                                FileInformation.IsProcessed = 1;
+                                                string RenameFileName = GetNextFileName(newFilename);
+                                                System.IO.File.Move(sourceFilename, RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                                FileInformation.ErrorStatus = "Rename";
+                                            }
+                                            else if (File.Exists(newFilename) && sourceFilename.ToLower() == newFilename.ToLower())
+                                            {
+                                                if (Common.Functions.MoveFile(sourceFilename, newFilename))
+                                                {
+                                                    FileInformation.IsProcessed = 0;
+                                                    FileInformation.imgStatusOK = 1;
+                                                }
+                                            }
+                                            else
+                                            {
+                                                FileInformation.IsProcessed = 1;
+                                                System.IO.File.Move(sourceFilename, newFilename);
+                                                FileInformation.IsProcessed = 0;
+                                                _filesRenamed++;
+                                                FileInformation.imgStatusOK = 1;
+                                                FileInformation.ErrorStatus = "Rename";
+                                            }
+                                        }
+                                        #endregion
+
+
+                                    }
+                                    catch (IOException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentNullException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (UnauthorizedAccessException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (NotSupportedException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    FileInformation.ErrorStatus = "File not found";
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+                            j++;
+                        }
+                    }
+                }
+                // Move Folders
+                else if (foldersOnly == "Add Folders" && operations == "Move")
+                {
+                    if (folders.Count > 0)
+                    {
+
+                        int j = 0;
+                        foreach (Model.Files FileInformation in folders)
+                        {
+
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (FileInformation.Checked)
+                            {
+                                _checkedFilesCount++;
+                                if (System.IO.Directory.Exists(FileInformation.path))
+                                {
+                                    try
+                                    {
+                                        string sourceFolder = FileInformation.path;
+                                        if (sourceFolder.Contains("\\\\"))
+                                        {
+                                            sourceFolder = sourceFolder.Replace(@"\\"
+                                                                           , @"\");
+                                        }
+                                        // GetFileNameWithoutExtension drops anything after the
+                                        // last dot. "D:\Work\Photos.old" lands as
+                                        // "<output>\Photos".
+                                        string folderName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.path);
+                                        string destinationFolder = outPutFolder;
+                                        string destinationPath = destinationFolder + "\\" + folderName;
+                                        if (destinationPath.Contains("\\\\"))
+                                        {
+                                            destinationPath = destinationPath.Replace(@"\\"
+                                                                           , @"\");
+                                        }
+                                        // DestParent holds the source's root and SrceParent the
+                                        // destination's root. Directory.Move cannot cross volumes,
+                                        // so mismatched roots are refused up front.
+                                        string DestParent = System.IO.Path.GetPathRoot(sourceFolder);
+                                        string SrceParent = System.IO.Path.GetPathRoot(destinationPath);
+                                        if (DestParent != SrceParent)
+                                        {
+                                            Dispatcher.BeginInvoke((Action)(() =>
+                                            {
+                                                CustomMessageBox.Show(this, "Source and Destination Folders must be same Directory While Moving Folders", "Easy File Renamer", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                                            }));
+                                            // Cancelling here stops the whole batch on the first
+                                            // such folder. Returning skips the summary, so
+                                            // e.Result is never set. The message box is queued to
+                                            // the UI thread because this code runs off it.
+                                            e.Cancel = true;
+                                            return;
+                                        }
+                                        #region DO --
+
+                                        if (nameCollisionRule == "Replace")
+                                        {
+                                            FileInformation.imgStatusLoad = 0;
+                                            FileInformation.IsProcessed = 1;
+                                            // The source is the output folder itself, so there is
+                                            // nothing to move.
+                                            if (sourceFolder == outPutFolder)
+                                            {
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (destinationPath.Equals(sourceFolder))
+                                            {
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (System.IO.Directory.Exists(destinationPath))
+                                            {
+                                                Common.Functions.DeleteDirectory(destinationPath);
+                                                System.IO.Directory.Move(sourceFolder, destinationPath);
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else
+                                            {
+                                                System.IO.Directory.Move(sourceFolder, destinationPath);
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            FileInformation.imgStatusLoad = 0;
+                                            FileInformation.IsProcessed = 1;
+                                            if (sourceFolder == outPutFolder)
+                                            {
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (System.IO.Directory.Exists(destinationPath))
+                                            {
+                                                string RenameFileName = GetNextFolderName(destinationPath);
+                                                System.IO.Directory.Move(sourceFolder, RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(RenameFileName);
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else
+                                            {
+                                                System.IO.Directory.Move(sourceFolder, destinationPath);
+                                                FileInformation.ErrorStatus = "Move";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                        }
+                                        #endregion
+
+                                    }
+                                    catch (IOException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentNullException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (UnauthorizedAccessException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (NotSupportedException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    FileInformation.ErrorStatus = "Directory not found";
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    // Move and copy log rows pass outPutFolder as the target, not
+                                    // the final path.
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+                            j++;
+                        }
+                    }
+                }
+                // Copy Folder
+                else if (foldersOnly == "Add Folders" && operations == "Copy")
+                {
+                    if (folders.Count > 0)
+                    {
+                        int j = 0;
+                        foreach (Model.Files FileInformation in folders)
+                        {
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (FileInformation.Checked)
+                            {
+                                FileInformation.imgStatusLoad = 0;
+                                FileInformation.IsProcessed = 1;
+                                _checkedFilesCount++;
+                                try
+                                {
+                                    string sourceFolder = FileInformation.path;
+                                    if (sourceFolder.Contains("\\\\"))
+                                    {
+                                        sourceFolder = sourceFolder.Replace(@"\\"
+                                                                       , @"\");
+                                    }
+                                    // As with folder move, the folder name is cut at its last dot.
+                                    string folderName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.path);
+                                    string destinationFolder = outPutFolder;
+                                    if (destinationFolder.Contains("\\\\"))
+                                    {
+                                        destinationFolder = destinationFolder.Replace(@"\\"
+                                                                       , @"\");
+                                    }
+                                    string destinationPath = destinationFolder + "\\" + folderName;
+
+                                    #region DO --
+
+                                    if (nameCollisionRule == "Replace")
+                                    {
+                                        // Comparing with the output folder itself stops a folder
+                                        // from being copied into itself.
+                                        if (sourceFolder == destinationFolder)
+                                        {
+                                            FileInformation.ErrorStatus = "Copy";
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else if (destinationPath.Equals(sourceFolder))
+                                        {
+                                            FileInformation.ErrorStatus = "Move";
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else if (sourceFolder != destinationFolder)
+                                        {
+                                            // Under "Replace", an existing destination folder is
+                                            // removed before the copy. A fresh, empty folder is
+                                            // created, and CopyAll fills it, so no stale files
+                                            // from the old copy remain.
+                                            if (System.IO.Directory.Exists(destinationFolder + "\\" + folderName))
+                                            {
+                                                Common.Functions.DeleteDirectory(destinationFolder + "\\" + folderName);
+                                            }
+                                            if (!System.IO.Directory.Exists(destinationFolder + "\\" + folderName))
+                                            {
+                                                System.IO.Directory.CreateDirectory(destinationFolder + "\\" + folderName);
+                                            }
+                                            DirectoryInfo dir = new DirectoryInfo(sourceFolder);
+                                            DirectoryInfo target = new DirectoryInfo(destinationFolder + "\\" + folderName);
+                                            Common.Functions.CopyAll(dir, target);
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        if (sourceFolder == destinationFolder)
+                                        {
+                                            FileInformation.ErrorStatus = "Copy";
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else if (sourceFolder != destinationFolder)
+                                        {
+                                            // Without "Replace", an existing destination gets a
+                                            // numbered sibling folder, created first and then
+                                            // filled by CopyAll.
+                                            if (System.IO.Directory.Exists(destinationFolder + "\\" + folderName))
+                                            {
+
+                                                string RenameFileName = GetNextFolderName(destinationFolder + "\\" + folderName);
+                                                System.IO.Directory.CreateDirectory(RenameFileName);
+                                                DirectoryInfo dir = new DirectoryInfo(sourceFolder);
+                                                DirectoryInfo target = new DirectoryInfo(RenameFileName);
+                                                Common.Functions.CopyAll(dir, target);
+                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(RenameFileName);
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (!System.IO.Directory.Exists(destinationFolder + "\\" + folderName))
+                                            {
+                                                System.IO.Directory.CreateDirectory(destinationFolder + "\\" + folderName);
+                                                DirectoryInfo dir = new DirectoryInfo(sourceFolder);
+                                                DirectoryInfo target = new DirectoryInfo(destinationFolder + "\\" + folderName);
+                                                Common.Functions.CopyAll(dir, target);
+                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(destinationFolder + "\\" + folderName);
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+
+                                        }
+                                        else
+                                        {
+                                            if (!System.IO.Directory.Exists(destinationFolder + "\\" + folderName))
+                                            {
+                                                System.IO.Directory.CreateDirectory(destinationFolder + "\\" + folderName);
+                                            }
+                                            DirectoryInfo dir = new DirectoryInfo(sourceFolder);
+                                            DirectoryInfo target = new DirectoryInfo(destinationFolder + "\\" + folderName);
+                                            Common.Functions.CopyAll(dir, target);
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                    }
+                                    #endregion
+
+
+
+                                }
+                                catch (IOException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (ArgumentNullException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (ArgumentException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (UnauthorizedAccessException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (NotSupportedException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (Exception ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+                            j++;
+                        }
+                    }
+                }
+                // Move Files
+                else if (foldersOnly == "Add Files" && operations == "Move")
+                {
+                    int j = 0;
+                    foreach (Model.Files FileInformation in items)
+                    {
+                        Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                        if (FileInformation.Checked)
+                        {
+                            _checkedFilesCount++;
+                            if (System.IO.File.Exists(FileInformation.path))
+                            {
+                                try
+                                {
+                                    string sourceFilename = FileInformation.path;
+                                    if (sourceFilename.Contains("\\\\"))
+                                    {
+                                        sourceFilename = sourceFilename.Replace(@"\\"
+                                                                       , @"\");
+                                    }
+                                    // The destination keeps the file's original name inside
+                                    // outPutFolder. destinationpath below is rebuilt from the same
+                                    // name parts and is used only for the numbered case.
+                                    string destinationFile = outPutFolder + "\\" + FileInformation.fileName;
+                                    if (destinationFile.Contains("\\\\"))
+                                    {
+                                        destinationFile = destinationFile.Replace(@"\\"
+                                                                       , @"\");
+                                    }
+                                    string archiveFilename = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
+                                    string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
+                                    string destinationpath = outPutFolder + "\\" + archiveFilename + originalext;
+
+                                    #region DO --
+
+                                    if (nameCollisionRule == "Replace")
+                                    {
+                                        // Already in place: the file is counted in _filesRenamed
+                                        // without being touched.
+                                        if (sourceFilename == destinationFile)
+                                        {
+                                            FileInformation.ErrorStatus = "Move";
+                                            _filesRenamed++;
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else if (System.IO.File.Exists(destinationFile))
+                                        {
+                                            // File.Move here cannot overwrite, so the existing
+                                            // file is deleted first. Clearing attributes first
+                                            // lets File.Delete remove a read-only file. If the
+                                            // move then fails, the old destination is already
+                                            // gone.
+                                            System.IO.File.SetAttributes(destinationFile, System.IO.FileAttributes.Normal);
+                                            System.IO.File.Delete(destinationFile);
+                                            System.IO.File.Move(sourceFilename, destinationFile);
+                                            FileInformation.ErrorStatus = "Move";
+                                            _filesRenamed++;
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else
+                                        {
+                                            System.IO.File.Move(sourceFilename, destinationFile);
+                                            FileInformation.ErrorStatus = "Move";
+                                            _filesRenamed++;
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                    }
+                                    else
+                                    {
+                                        if (sourceFilename == destinationFile)
+                                        {
+                                            FileInformation.ErrorStatus = "Move";
+                                            _filesRenamed++;
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else if (System.IO.File.Exists(destinationpath) && sourceFilename != destinationFile)
+                                        {
+                                            // Without "Replace", a clash is resolved with a
+                                            // numbered name from GetNextFileName, and the row's
+                                            // new name records it.
+                                            string RenameFileName = GetNextFileName(destinationpath);
+                                            System.IO.File.Move(sourceFilename, RenameFileName);
+                                            string newFileName = System.IO.Path.GetFileName(RenameFileName);
+                                            FileInformation.fileNewName = newFileName;
+                                            FileInformation.ErrorStatus = "Move";
+                                            _filesRenamed++;
+                                            FileInformation.IsProcessed = 0;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                        else
+                                        {
+                                            System.IO.File.Move(sourceFilename, destinationFile);
+                                            FileInformation.ErrorStatus = "Move";
+                                            FileInformation.IsProcessed = 0;
+                                            _filesRenamed++;
+                                            FileInformation.imgStatusOK = 1;
+                                        }
+                                    }
+                                    #endregion
+                                }
+                                catch (IOException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (ArgumentNullException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (ArgumentException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (UnauthorizedAccessException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (NotSupportedException ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                catch (Exception ex)
+                                {
+                                    FileInformation.ErrorStatus = ex.Message;
+                                    _nonexistingFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                            }
+                            else
+                            {
+                                // A missing source here counts in _notRenamedFiles (reported as
+                                // filesNotExist), not _nonexistingFiles.
+                                FileInformation.IsProcessed = 0;
+                                FileInformation.ErrorStatus = "File not found";
+                                _notRenamedFiles++;
+                                FileInformation.imgStatusError = 1;
+                                FileInformation.IsProcessed = 0;
+                                FileInformation.imgStatusLoad = 0;
+                                FileInformation.imgStatusOK = 0;
+                            }
+                            if (Common.Functions.KeepHistory())
+                            {
+                                logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                logHelper.SaveLog();
+                                rowIndex++;
+                            }
+                            j++;
+                        }
+                    }
+                }
+                // Copy Files
+                else if (foldersOnly == "Add Files" && operations == "Copy")
+                {
+                    int j = 0;
+                    if (items.Count > 0)
+                    {
+                        foreach (Model.Files FileInformation in items)
+                        {
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (FileInformation.Checked)
+                            {
+                                FileInformation.IsProcessed = 1;
+                                FileInformation.imgStatusLoad = 0;
+                                _checkedFilesCount++;
+                                if (System.IO.File.Exists(FileInformation.path))
+                                {
+                                    try
+                                    {
+                                        string sourceFilename = FileInformation.path;
+                                        if (sourceFilename.Contains("\\\\"))
+                                        {
+                                            sourceFilename = sourceFilename.Replace(@"\\"
+                                                                       , @"\");
+                                        }
+                                        string destinationfile = outPutFolder + "\\" + FileInformation.fileName;
+                                        if (destinationfile.Contains("\\\\"))
+                                        {
+                                            destinationfile = destinationfile.Replace(@"\\"
+                                                                       , @"\");
+                                        }
+                                        #region DO --
+                                        if (nameCollisionRule == "Replace")
+                                        {
+                                            // Same path: no copy is made, but the file is still
+                                            // counted.
+                                            if (sourceFilename == destinationfile)
+                                            {
+                                                FileInformation.ErrorStatus = "Copy";
+                                                _filesRenamed++;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                            }
+                                            else if (System.IO.File.Exists(destinationfile) && sourceFilename != destinationfile)
+                                            {
+                                                // Copy with overwrite still fails on a read-only
+                                                // destination. The attributes are cleared and the
+                                                // file is deleted before copying.
+                                                System.IO.File.SetAttributes(destinationfile, System.IO.FileAttributes.Normal);
+                                                System.IO.File.Delete(destinationfile);
+                                                System.IO.File.Copy(sourceFilename, destinationfile, true);
+                                                FileInformation.ErrorStatus = "Copy";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                            else
+                                            {
+                                                System.IO.File.Copy(sourceFilename, destinationfile, true);
+                                                FileInformation.ErrorStatus = "Copy";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                        }
+                                        else
+                                        {
+                                            string archiveFilename = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
+                                            string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
+                                            string destinationpath = outPutFolder + "\\" + archiveFilename + originalext;
+
+                                            // Without "Replace", a clash is resolved by
+                                            // NextAvailableFilename, not the GetNextFileName used
+                                            // elsewhere. The copy reads from the unnormalised
+                                            // FileInformation.path.
+                                            if (System.IO.File.Exists(destinationpath))
+                                            {
+                                                string RenameFileName = NextAvailableFilename(destinationpath);
+                                                System.IO.File.Copy(FileInformation.path, RenameFileName, true);
+                                                FileInformation.ErrorStatus = "Copy";
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
+                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                            else if (System.IO.File.Exists(FileInformation.path))
+                                            {
+                                                // Without overwrite, this throws if the destination
+                                                // appeared since the check above. That case ends in
+                                                // the IOException handler.
+                                                System.IO.File.Copy(FileInformation.path, outPutFolder + "\\" + FileInformation.fileName);
+                                                FileInformation.ErrorStatus = "Copy";
+                                                FileInformation.IsProcessed = 0;
+                                                FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
+                                            }
+                                        }
+                                        #endregion
+                                    }
+                                    catch (IOException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentNullException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (ArgumentException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (UnauthorizedAccessException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (NotSupportedException ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                    catch (Exception ex)
+                                    {
+                                        FileInformation.ErrorStatus = ex.Message;
+                                        _nonexistingFiles++;
+                                        FileInformation.imgStatusError = 1;
+                                        FileInformation.IsProcessed = 0;
+                                        FileInformation.imgStatusLoad = 0;
+                                        FileInformation.imgStatusOK = 0;
+                                    }
+                                }
+                                else
+                                {
+                                    FileInformation.ErrorStatus = "File not found";
+                                    _notRenamedFiles++;
+                                    FileInformation.imgStatusError = 1;
+                                    FileInformation.IsProcessed = 0;
+                                    FileInformation.imgStatusLoad = 0;
+                                    FileInformation.imgStatusOK = 0;
+                                }
+                                if (Common.Functions.KeepHistory())
+                                {
+                                    // Unlike the other branches, this log row passes
+                                    // totalSelectedItems as its count, not the running checked
+                                    // count.
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedItems, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.SaveLog();
+                                    rowIndex++;
+                                }
+                            }
+                            j++;
+                        }
+                    }
+                }
+            }
+            // Cancellation is checked only after all rows are processed. A cancel request does not
+            // stop a running loop; it only discards the summary.
+            if (Main_Worker.CancellationPending)
+            {
+                e.Cancel = true;
+                return;
+            }
+
+            fIleoperarionResults.operationOn = foldersOnly;
+            fIleoperarionResults.outPutFolder = outPutFolder;
+            fIleoperarionResults.operations = operations;
+            fIleoperarionResults.nameCollisionRule = nameCollisionRule;
+            // filesMoved carries _filesRenamed for every operation, including copies. Branches
+            // that do not raise it (case-only renames, folder moves and copies) are not included.
+            fIleoperarionResults.filesMoved = _filesRenamed.ToString();
+            if (foldersOnly == "Add Folders")
+                fIleoperarionResults.totalNoOfFiles = totalSelectedFolders.ToString();
+            else if (foldersOnly == "Mp3 Files")
+                fIleoperarionResults.totalNoOfFiles = totalMp3Selected.ToString();
+            else if (foldersOnly == "Add Files" && FileOperationMode == 4)
+                fIleoperarionResults.totalNoOfFiles = totalGDSelectedFiles.ToString();
+            else
+                fIleoperarionResults.totalNoOfFiles = totalSelectedItems.ToString();
+            fIleoperarionResults.totalNoOfCheckedFIles = _checkedFilesCount.ToString();
+            fIleoperarionResults.filesNotExist = _notRenamedFiles.ToString();
+            fIleoperarionResults.filesInUse = _nonexistingFiles.ToString();
+            // The result is always a one-element collection holding this summary.
+            resultsList.Add(fIleoperarionResults);
+            e.Result = resultsList;
+        }
+    }
+}

@@ -1,0 +1,686 @@
+using MiriNo.Common;
+using System;
+using System.Globalization;
+using System.IO;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace MiriNo
+{
+    public partial class MainWindow : System.Windows.Window, System.Windows.Markup.IComponentConnector
+
+    {
+        /// <summary>
+        /// Each rule branch below sets every panel it knows and then returns, so only one rule's
+        /// options show at a time. When a rule is added, its panel needs setting in every branch,
+        /// or an old panel stays visible.
+        /// </summary>
+        private void cmboxAddRules_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            // The rule is read from the selected ComboBoxItem's Content, so every comparison below
+            // depends on the exact item text in the XAML.
+            var selectedrule = (((System.Windows.Controls.ComboBox)sender).SelectedItem as ComboBoxItem).Content as string;
+            btnAddRule.Visibility = Visibility.Visible;
+            // "Select Rule" has no return, so the checks below still run for it. None of them
+            // match that text, so the panels set here are what stays on screen.
+            if (selectedrule == "Select Rule")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                // No rule is chosen, so the Add button is hidden again after being shown above.
+                btnAddRule.Visibility = Visibility.Collapsed;
+                this.pnlGeneral.Visibility = Visibility.Visible;
+                this.pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                this.pnlRemoveText.Visibility = Visibility.Collapsed;
+                this.pnlReplaceText.Visibility = Visibility.Collapsed;
+                this.pnlString.Visibility = Visibility.Collapsed;
+                this.pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                this.pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                this.pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                this.pnlDateTime.Visibility = Visibility.Collapsed;
+                this.pnlTrimText.Visibility = Visibility.Collapsed;
+                this.pnInsertAT.Visibility = Visibility.Collapsed;
+                this.pnINewName.Visibility = Visibility.Collapsed;
+            }
+            // Swap also sets pnlSwapText, which the other branches here never touch.
+            if (selectedrule == "Swap")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                btnAddRule.Visibility = Visibility.Visible;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlSwapText.Visibility = Visibility.Visible;
+                return;
+            }
+            if (selectedrule == "MP3 Name Pattern")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Visible;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Remove Text")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Visible;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Replace Text")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Visible;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Trim Text")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Visible;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Current Date")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Visible;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Visible;
+                return;
+            }
+            if (selectedrule == "Insert At")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Visible;
+                return;
+            }
+            // Suffix and Prefix share one string panel, and only its title changes.
+            if (selectedrule == "Suffix" || selectedrule == "Prefix")
+            {
+                if (selectedrule == "Suffix")
+                {
+                    txttitleString.Text = "Suffix";
+                }
+                else if (selectedrule == "Prefix")
+                {
+                    txttitleString.Text = "Prefix";
+                }
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Visible;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Lowercase")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Visible;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Numbering")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Visible;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "Uppercase")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Visible;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (selectedrule == "New Name")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Collapsed;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Visible;
+                return;
+            }
+            if (selectedrule == "Title Case")
+            {
+                pnlStringTitleCase.Visibility = Visibility.Visible;
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Collapsed;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                return;
+            }
+            if (!(selectedrule == "") && !(selectedrule == ""))
+            {
+                pnlTrimText.Visibility = Visibility.Collapsed;
+                pnlDateTime.Visibility = Visibility.Collapsed;
+                pnlMp3Pattern.Visibility = Visibility.Collapsed;
+                pnINewName.Visibility = Visibility.Collapsed;
+                pnlRemoveText.Visibility = Visibility.Collapsed;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
+                pnlString.Visibility = Visibility.Collapsed;
+                pnlStringLowerCase.Visibility = Visibility.Collapsed;
+                pnlStringUpperCase.Visibility = Visibility.Collapsed;
+                pnlStartWithNumber.Visibility = Visibility.Collapsed;
+                pnlGeneral.Visibility = Visibility.Visible;
+                pnInsertAT.Visibility = Visibility.Collapsed;
+            }
+        }
+
+        /// <summary>
+        /// Builds the new name for one item under one rule. find, serach, condition1 and condition2
+        /// mean different things for each rule. The tab selection decides whether the extension is
+        /// kept out of the change. Numbering and "Increment with Numbers" read and advance the
+        /// fields a and i, so the order of calls decides which number each item gets.
+        /// </summary>
+        private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2)
+        {
+            // Any rule that matches nothing, or returns early, gives back the original name
+            // unchanged.
+            string text = originalName;
+            if (mainCase == "Swap")
+            {
+                // condition1 is the occurrence number. Convert.ToInt32 gives 0 for null and throws
+                // FormatException for text that is not a number.
+                var num3 = Convert.ToInt32(condition1);
+                if (tabFIle.IsSelected || tabmp3.IsSelected || tabfolders.IsSelected)
+                {
+                    string extension = Path.GetExtension(originalName);
+                    string filename = Path.GetFileNameWithoutExtension(originalName);
+                    text = Functions.SplitAtOccurence(filename, find, num3, extension);
+                }
+            }
+            // Trims find characters from the name without its extension. For example, "report.txt"
+            // with find "2" becomes "port.txt" from the start or "repo.txt" from the end.
+            if (mainCase == "Trim Text")
+            {
+                if (tabFIle.IsSelected || tabmp3.IsSelected || tabfolders.IsSelected)
+                {
+                    string extension = Path.GetExtension(originalName);
+                    string filename = Path.GetFileNameWithoutExtension(originalName);
+                    int tolen = Convert.ToInt32(find);
+                    if (condition1 == "Start of the Name")
+                    {
+                        // When the name is shorter than the count, the name is kept as it is
+                        // rather than letting Substring throw.
+                        if (filename.Length < Convert.ToInt32(find))
+                        {
+                            text = filename + extension;
+                        }
+                        else
+                        {
+                            text = filename.Substring(tolen, filename.Length - tolen) + extension;
+                        }
+                    }
+                    else if (filename.Length < Convert.ToInt32(find))
+                    {
+                        text = filename + extension;
+                    }
+                    else
+                    {
+                        text = filename.Remove(filename.Length - tolen) + extension;
+                    }
+                }
+            }
+            else if (mainCase == "Current Date")
+            {
+                // Now is read once, so both branches stamp the same moment.
+                DateTime now = DateTime.Now;
+                string extension = Path.GetExtension(originalName);
+                string filename = Path.GetFileNameWithoutExtension(originalName);
+                if (condition2 == "Current Date")
+                {
+                    if (condition1 == "At Start")
+                    {
+                        // In a custom format, "/" becomes the current culture's date separator, so
+                        // the text added to the name depends on regional settings.
+                        text = filename + "-" + now.ToString("dd/MM/yyyy") + extension;
+                    }
+                    else
+                    {
+                        text = now.ToString("dd/MM/yyyy") + "-" + filename + extension;
+                    }
+                }
+                else
+                {
+                    // FileInfo resolves a relative name against the process's current directory,
+                    // so originalName must locate the file for the creation date to be the right
+                    // one.
+                    FileInfo fileInfo = new FileInfo(originalName);
+                    DateTime creationTime = fileInfo.CreationTime;
+                    if (condition1 == "At Start")
+                    {
+                        text = filename + "-" + creationTime.ToString("dd/MM/yyyy") + extension;
+                    }
+                    else
+                    {
+                        text = creationTime.ToString("dd/MM/yyyy") + "-" + filename + extension;
+                    }
+                }
+            }
+            else if (mainCase == "Remove Text")
+            {
+                // Files and MP3s keep their extension out of the removal. Other tabs apply it to
+                // the whole name, extension included.
+                if (tabFIle.IsSelected || tabmp3.IsSelected)
+                {
+                    string extension = Path.GetExtension(originalName);
+                    string filename = Path.GetFileNameWithoutExtension(originalName);
+                    if (condition2 == "ignore Case During Remove")
+                    {
+                        if (condition1 == "Remove First")
+                        {
+                            // When find is not present, IndexOf returns -1 and the name is kept.
+                            // Otherwise, only the first match is removed.
+                            int num = filename.IndexOf(find);
+                            text = ((num < 0) ? filename : filename.Remove(num, find.Length));
+                            text += extension;
+                        }
+                        else if (condition1 == "Remove Last")
+                        {
+                            text = Functions.ReplaceLastOccurrence(filename, find, "");
+                            text += extension;
+                        }
+                        else
+                        {
+                            text = filename.Replace(txtRemoveString.Text, "");
+                            text += extension;
+                        }
+                    }
+                    else if (condition1 == "Remove First")
+                    {
+                        text = filename.ReplaceAllIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase, false);
+                        text += extension;
+                    }
+                    else if (condition1 == "Remove Last")
+                    {
+                        text = filename.ReplacelastIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase, false);
+                        text += extension;
+                    }
+                    else
+                    {
+                        text = filename.ReplaceAllIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase);
+                        text += extension;
+                    }
+                }
+                else if (condition2 == "ignore Case During Remove")
+                {
+                    if (condition1 == "Remove First")
+                    {
+                        int num = originalName.IndexOf(find);
+                        text = ((num < 0) ? originalName : originalName.Remove(num, find.Length));
+                    }
+                    else if (condition1 == "Remove Last")
+                    {
+                        text = Functions.ReplaceLastOccurrence(originalName, find, "");
+                    }
+                    else
+                    {
+                        text = originalName.Replace(txtRemoveString.Text, "");
+                    }
+                }
+                else if (condition1 == "Remove First")
+                {
+                    text = originalName.ReplaceAllIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase, false);
+                }
+                else if (condition1 == "Remove Last")
+                {
+                    text = originalName.ReplacelastIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase, false);
+                }
+                else
+                {
+                    text = originalName.ReplaceAllIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase);
+                }
+            }
+            else if (mainCase == "New Name")
+            {
+                string extension = Path.GetExtension(originalName);
+                string filename = Path.GetFileNameWithoutExtension(originalName);
+                // An empty condition2 means the base name is replaced. Otherwise, find is used as
+                // the new extension.
+                if (condition2 == "")
+                {
+                    if (condition1 == "Increment with Numbers")
+                    {
+                        filename = find;
+                        // i is a field, so the number keeps rising across items. For example,
+                        // "photo" gives "photo_1.jpg", "photo_2.jpg" and so on, starting from
+                        // whatever i holds.
+                        text = string.Concat(filename, "_", i, extension);
+                        i++;
+                    }
+                    else
+                    {
+                        filename = find;
+                        text = filename + extension;
+                    }
+                }
+                else if (!tabfolders.IsSelected)
+                {
+                    extension = find;
+                    // find is joined after a dot, so it is given without a leading dot. For
+                    // example, "a.txt" with "md" becomes "a.md".
+                    text = filename + "." + extension;
+                }
+            }
+            else if (mainCase == "Replace Text")
+            {
+                // Only the name without its extension is searched, so the extension is never
+                // replaced.
+                string extension = Path.GetExtension(originalName);
+                string filename = Path.GetFileNameWithoutExtension(originalName);
+                if (condition2 == "ignore Case During Find")
+                {
+                    if (condition1 == "Replace First")
+                    {
+                        text = Functions.ReplaceFirst(filename, find, serach);
+                        text += extension;
+                    }
+                    else if (condition1 == "Replace Last")
+                    {
+                        text = Functions.ReplaceLastOccurrence(filename, find, serach);
+                        text += extension;
+                    }
+                    else
+                    {
+                        text = filename.Replace(find, serach);
+                        text += extension;
+                    }
+                }
+                else if (condition1 == "Replace First")
+                {
+                    text = filename.ReplaceAllIgnoreCase(find, serach, StringComparison.OrdinalIgnoreCase, false);
+                    text += extension;
+                }
+                else if (condition1 == "Replace Last")
+                {
+                    text = filename.ReplacelastIgnoreCase(find, serach, StringComparison.OrdinalIgnoreCase, false);
+                    text += extension;
+                }
+                else
+                {
+                    text = filename.ReplaceAllIgnoreCase(find, serach, StringComparison.OrdinalIgnoreCase);
+                    text += extension;
+                }
+            }
+            else if (mainCase == "Suffix")
+            {
+                // With condition1 "Root", the suffix goes before the extension: "song.mp3" with
+                // "_x" becomes "song_x.mp3". Otherwise it goes after the whole name.
+                if (tabFIle.IsSelected || tabmp3.IsSelected)
+                {
+                    string extension = Path.GetExtension(originalName);
+                    string filename = Path.GetFileNameWithoutExtension(originalName);
+                    if (condition1 == "Root")
+                    {
+                        text = Path.GetFileNameWithoutExtension(originalName) + find + extension;
+                    }
+                    else
+                    {
+                        text = originalName + find;
+                    }
+                }
+                else
+                {
+                    text = originalName + find;
+                }
+            }
+            else if (mainCase == "Prefix")
+            {
+                if (tabFIle.IsSelected || tabmp3.IsSelected)
+                {
+                    string extension = Path.GetExtension(originalName);
+                    string filename = Path.GetFileNameWithoutExtension(originalName);
+                    if (condition1 == "Root")
+                    {
+                        text = find + originalName;
+                    }
+                    else
+                    {
+                        text = Path.GetFileNameWithoutExtension(originalName) + "." + find + ((extension.Length == 0 || extension.Length == 1) ? string.Empty : extension.Substring(1));
+                    }
+                }
+                else
+                {
+                    text = find + originalName;
+                }
+            }
+            else if (mainCase == "Insert At")
+            {
+                if (tabFIle.IsSelected || tabmp3.IsSelected)
+                {
+                    try
+                    {
+                        string extension = Path.GetExtension(originalName);
+                        string filename = Path.GetFileNameWithoutExtension(originalName);
+                        int num;
+                        // int.Parse throws on text that is not a number. The catch below then
+                        // returns text, which still holds originalName, so the item keeps its
+                        // name.
+                        int.Parse(serach);
+                        string text2 = filename;
+                        // A position inside the name inserts there. For example, "song" at 2 with
+                        // "X" gives "soXng". A position at or past the end appends find. A
+                        // negative position makes Substring throw ArgumentOutOfRangeException,
+                        // which is caught below.
+                        text = ((int.TryParse(serach, out num) && num < filename.Length) ? (filename.Substring(0, num) + find + ((num == filename.Length) ? string.Empty : filename.Substring(num))) : (text2 + find));
+                        text += extension;
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                        return text;
+                    }
+                    catch (Exception)
+                    {
+                        return text;
+                    }
+                }
+                else
+                {
+                    try
+                    {
+                        int startIndex = int.Parse(serach);
+                        // For folders, the position counts over the whole name. A position out of
+                        // range is swallowed, and the name stays unchanged.
+                        text = originalName.Insert(startIndex, find);
+                    }
+                    catch (ArgumentOutOfRangeException)
+                    {
+                    }
+                }
+            }
+            else if (mainCase == "Lowercase")
+            {
+                // ToLower uses the current culture and changes the extension as well.
+                text = text.ToLower();
+            }
+            else if (mainCase == "Title Case")
+            {
+                // A fixed en-US culture keeps the result the same on every machine.
+                TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
+                // ToTitleCase leaves all-caps words as they are, so the text is lowered first. For
+                // example, "MY SONG.MP3" becomes "My Song.Mp3", extension included.
+                text = textInfo.ToTitleCase(text.ToLower());
+            }
+            else if (mainCase == "Uppercase")
+            {
+                // ToUpper uses the current culture and changes the extension as well.
+                text = text.ToUpper();
+            }
+            else if (mainCase == "Numbering")
+            {
+                // a is a field that carries the running number between items. While a is 0 it is
+                // seeded from find, and each item then adds one. For example, find "5" and
+                // separator "_" give "5_song.mp3", then "6_next.mp3".
+                if (tabFIle.IsSelected || tabmp3.IsSelected)
+                {
+                    string extension = Path.GetExtension(originalName);
+                    string filename = Path.GetFileNameWithoutExtension(originalName);
+                    if (condition1 == "In the Start")
+                    {
+                        if (a == 0)
+                        {
+                            // int.Parse throws FormatException when the start number is not
+                            // numeric.
+                            a = int.Parse(find);
+                        }
+                        text = string.Concat(a, serach, filename, extension);
+                        a++;
+                    }
+                    else
+                    {
+                        if (a == 0)
+                        {
+                            a = int.Parse(find);
+                        }
+                        text = string.Concat(filename, serach, a, extension);
+                        a++;
+                    }
+                }
+                else if (condition1 == "In the Start")
+                {
+                    if (a == 0)
+                    {
+                        a = int.Parse(find);
+                    }
+                    text = string.Concat(a, serach, originalName);
+                    a++;
+                }
+                else
+                {
+                    if (a == 0)
+                    {
+                        a = int.Parse(find);
+                    }
+                    text = string.Concat(originalName, serach, a);
+                    a++;
+                }
+            }
+            return text;
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using System.Drawing;
+using System.Text.RegularExpressions;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+using System.Windows.Interop;
+using System.Windows.Shell;
+using CustomEnumerator;
+using Freedb;
+using Google.Apis.Auth.OAuth2;
+using Microsoft.Win32;
+using Newtonsoft.Json.Linq;
+using IWin32Window = System.Windows.Forms.IWin32Window;
+using MessageBox = System.Windows.MessageBox;
+using MessageBoxButton = System.Windows.MessageBoxButton;
+using Point = System.Windows.Point;
+using MiriNo.AppSetting;
+using MiriNo.Common;
+using MiriNo.UserControls;
+using DataGrid = System.Windows.Controls.DataGrid;
+using Clipboard = System.Windows.Clipboard;
+
+namespace MiriNo
+{
+    public partial class MainWindow : System.Windows.Window
+    {
+        /// <summary>
+        /// This matches a single colon.
+        /// </summary>
+        private static Regex r = new Regex(":");
+
+        /// <summary>
+        /// It mirrors the Win32 POINT layout: two 32-bit integers, x then y.
+        /// </summary>
+        public struct POINT
+        {
+            public int x;
+
+            public int y;
+
+            public POINT(int x, int y)
+            {
+                this.x = x;
+                this.y = y;
+            }
+        }
+
+        /// <summary>
+        /// It mirrors the Win32 MINMAXINFO structure. Field order and types must match the native
+        /// layout, or the values are read into the wrong fields.
+        /// </summary>
+        public struct MINMAXINFO
+        {
+
+            public POINT ptReserved;
+
+
+            public POINT ptMaxSize;
+
+
+            public POINT ptMaxPosition;
+
+
+            public POINT ptMinTrackSize;
+
+
+            public POINT ptMaxTrackSize;
+        };
+
+        public enum itemSourceSelection
+        {
+            allSongs,
+
+            filterSongs
+        }
+    }
+}
