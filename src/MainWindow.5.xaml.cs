@@ -802,7 +802,7 @@ namespace MiriNo
             // lookup is skipped.
             if (listMp3Files.Items.Count > 0)
             {
-                ScrollViewer listViewscrollViewer = this.GetScrollViewer(this.listMp3Files) as ScrollViewer;
+                ScrollViewer listViewscrollViewer = GetScrollViewer(this.listMp3Files) as ScrollViewer;
                 listViewscrollViewer.ScrollToHome();
             }
         }
@@ -929,27 +929,27 @@ namespace MiriNo
                 String str = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
                 if (str == "OrganizeAll")
                 {
-                    organizeFiles = OrganizeFiles.All;
+                    organizeFiles = Common.OrganizeFiles.All;
                 }
                 if (str == "OrganizeDoc")
                 {
-                    organizeFiles = OrganizeFiles.Documents;
+                    organizeFiles = Common.OrganizeFiles.Documents;
                 }
                 if (str == "OrganizeArc")
                 {
-                    organizeFiles = OrganizeFiles.Archive;
+                    organizeFiles = Common.OrganizeFiles.Archive;
                 }
                 if (str == "OrganizeMusic")
                 {
-                    organizeFiles = OrganizeFiles.Music;
+                    organizeFiles = Common.OrganizeFiles.Music;
                 }
                 if (str == "OrganizeVideo")
                 {
-                    organizeFiles = OrganizeFiles.Video;
+                    organizeFiles = Common.OrganizeFiles.Video;
                 }
                 if (str == "OrganizeImages")
                 {
-                    organizeFiles = OrganizeFiles.Images;
+                    organizeFiles = Common.OrganizeFiles.Images;
                 }
             }
             catch (Exception ex)

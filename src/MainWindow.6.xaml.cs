@@ -323,7 +323,7 @@ namespace MiriNo
             btnRemovePath.Click += btnRemovePath_Click;
             txtRemovePath = Named<TextBlock>("txtRemovePath");
             btnClearAll = Named<Button>("btnClearAll");
-            btnClearAll.Click += btnClear_Click;
+            btnClearAll.Click += btnClearAll_Click;
             btnAddImages = Named<Button>("btnAddImages");
             btnRemoveImages = Named<Button>("btnRemoveImages");
             cmbxOrganizeFiles = Named<ComboBox>("cmbxOrganizeFiles");

@@ -29,44 +29,6 @@ namespace MiriNo
         /// </summary>
         private static Regex r = new Regex(":");
 
-        /// <summary>
-        /// It mirrors the Win32 POINT layout: two 32-bit integers, x then y.
-        /// </summary>
-        public struct POINT
-        {
-            public int x;
-
-            public int y;
-
-            public POINT(int x, int y)
-            {
-                this.x = x;
-                this.y = y;
-            }
-        }
-
-        /// <summary>
-        /// It mirrors the Win32 MINMAXINFO structure. Field order and types must match the native
-        /// layout, or the values are read into the wrong fields.
-        /// </summary>
-        public struct MINMAXINFO
-        {
-
-            public POINT ptReserved;
-
-
-            public POINT ptMaxSize;
-
-
-            public POINT ptMaxPosition;
-
-
-            public POINT ptMinTrackSize;
-
-
-            public POINT ptMaxTrackSize;
-        };
-
         public enum itemSourceSelection
         {
             allSongs,

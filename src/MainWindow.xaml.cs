@@ -121,7 +121,7 @@ namespace MiriNo
         {
             this.InitializeComponent();
 
-            this.organizeFiles = OrganizeFiles.All;
+            this.organizeFiles = Common.OrganizeFiles.All;
             this.organizeBy = OrganizeBy.dateCreated;
             this.fileOperation = FileOperation.copy;
             this.organizeAs = OrganizeAs.YMD;
