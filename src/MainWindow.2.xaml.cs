@@ -1,7 +1,5 @@
 using CustomEnumerator;
-using MiriNo.BL;
 using MiriNo.Common;
-using MiriNo.CommonClasses;
 using MiriNo.Helper;
 using MiriNo.Model;
 using MiriNo.UserControls;

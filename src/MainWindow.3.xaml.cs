@@ -78,8 +78,7 @@ namespace MiriNo
 
 
 
-            // File rename in mode 4 is not handled by any branch below. That combination skips
-            // straight to the summary with all counters at zero.
+            // File rename in mode 4 renames the Google Drive rows (GDFiles) in the else below.
             if (!((foldersOnly == "Add Files") && (operations == "Rename") && (FileOperationMode == 4)))
             {
                 // Rename Files from mp3 Tags
@@ -1602,6 +1601,53 @@ namespace MiriNo
                             j++;
                         }
                     }
+                }
+            }
+            else
+            {
+                int j = 0;
+                foreach (Model.Files FileInformation in GDFiles)
+                {
+                    Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalGDSelectedFiles.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                    if (FileInformation.Checked)
+                    {
+                        _checkedFilesCount++;
+                        newFilename = FileInformation.fileNewName;
+                        if (FileInformation.fileName == newFilename)
+                        {
+                            FileInformation.ErrorStatus = "No Change";
+                            FileInformation.IsProcessed = 0;
+                            FileInformation.imgStatusOK = 1;
+                        }
+                        else
+                        {
+                            FileInformation.IsProcessed = 1;
+                            Model.GoogleDriveManagerResponse response = Core.GoogleDriveManager.UpdateFile(new Google.Apis.Drive.v2.Data.File { Id = FileInformation.id, Title = FileInformation.fileName }, false, newFilename);
+                            if (response.Success)
+                            {
+                                FileInformation.IsProcessed = 0;
+                                _filesRenamed++;
+                                FileInformation.imgStatusOK = 1;
+                                FileInformation.ErrorStatus = "Rename";
+                            }
+                            else
+                            {
+                                FileInformation.ErrorStatus = response.Message;
+                                _nonexistingFiles++;
+                                FileInformation.imgStatusError = 1;
+                                FileInformation.IsProcessed = 0;
+                                FileInformation.imgStatusLoad = 0;
+                                FileInformation.imgStatusOK = 0;
+                            }
+                        }
+                        if (Common.Functions.KeepHistory())
+                        {
+                            logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                            logHelper.SaveLog();
+                            rowIndex++;
+                        }
+                    }
+                    j++;
                 }
             }
             // Cancellation is checked only after all rows are processed. A cancel request does not

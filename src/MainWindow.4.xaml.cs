@@ -61,7 +61,7 @@ namespace MiriNo
                 pnlSwapText.Visibility = Visibility.Visible;
                 return;
             }
-            if (selectedrule == "MP3 Name Pattern")
+            if (selectedrule == "Mp3 Name Pattern")
             {
                 pnlStringTitleCase.Visibility = Visibility.Collapsed;
                 pnlTrimText.Visibility = Visibility.Collapsed;
@@ -682,5 +682,31 @@ namespace MiriNo
             }
             return text;
         }
+
+        #region IComponentConnector
+
+        private bool _contentLoaded;
+
+        /// <summary>
+        /// Loads MainWindow.xaml into this window. The markup has no x:Class, so nothing is
+        /// connected here: MainWindow.6 finds the named elements once the markup is loaded.
+        /// </summary>
+        public void InitializeComponent()
+        {
+            if (_contentLoaded)
+            {
+                return;
+            }
+            _contentLoaded = true;
+            System.Uri resourceLocater = new System.Uri("/MiriNo;component/MainWindow.xaml", System.UriKind.Relative);
+            System.Windows.Application.LoadComponent(this, resourceLocater);
+        }
+
+        void System.Windows.Markup.IComponentConnector.Connect(int connectionId, object target)
+        {
+            this._contentLoaded = true;
+        }
+
+        #endregion
     }
 }

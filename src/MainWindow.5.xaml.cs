@@ -13,11 +13,9 @@ using System.Xml.Linq;
 using System.Windows.Documents;
 using System.Reflection;
 using TagLib;
-using MiriNo.Properties;
 using System.ComponentModel;
 using MiriNo.UserControls;
 using CustomEnumerator;
-using MiriNo.MusicName;
 using Microsoft.Win32;
 using Google.Apis.Auth.OAuth2;
 using Newtonsoft.Json;
@@ -300,11 +298,12 @@ namespace MiriNo
         #region Pop up 1
         private void UserContelLongOath_RegisterActionEventHandler(object sender, RoutedEventArgs e)
         {
+            this.popUpManager.HidePopUp();
         }
 
         private void UserContelLongOath_CancelActionEventHandler(object sender, RoutedEventArgs e)
         {
-
+            this.popUpManager.HidePopUp();
         }
         #endregion Pop up 1
 

@@ -21,6 +21,8 @@ namespace MiriNo
         internal DockPanel sectionOrganize;
         internal Button btnHelpOrganize;
         internal ListBox lstBoxAddPath;
+        internal RadioButton chkAddPaths;
+        internal RadioButton chkAddImages;
         internal Button btnAddPath;
         internal TextBlock txtAddPath;
         internal Button btnRemovePath;
@@ -316,6 +318,10 @@ namespace MiriNo
             btnHelpOrganize = Named<Button>("btnHelpOrganize");
             btnHelpOrganize.Click += btnHelpOrganize_Click;
             lstBoxAddPath = Named<ListBox>("lstBoxAddPath");
+            chkAddPaths = Named<RadioButton>("chkAddPaths");
+            chkAddPaths.Checked += scanTypeChanged;
+            chkAddImages = Named<RadioButton>("chkAddImages");
+            chkAddImages.Checked += scanTypeChanged;
             btnAddPath = Named<Button>("btnAddPath");
             btnAddPath.Click += btnAddPath_Click;
             txtAddPath = Named<TextBlock>("txtAddPath");
@@ -487,6 +493,20 @@ namespace MiriNo
             listBoxFolders = Named<ListBox>("listBoxFolders");
             listBoxMp3Files = Named<ListBox>("listBoxMp3Files");
             listBoxMp3Files.SelectionChanged += listBoxMp3Files_SelectionChanged;
+            // The remove button of a rule entry sits in the item template, so its click is caught
+            // on each rule list and handed on with the button as sender; its DataContext is the
+            // Rules row.
+            RoutedEventHandler removeRuleClick = (s, e) =>
+            {
+                if (e.OriginalSource is Button)
+                {
+                    btnRemoveRule_Click(e.OriginalSource, e);
+                }
+            };
+            listBoxGDFiles.AddHandler(ButtonBase.ClickEvent, removeRuleClick);
+            listBox1.AddHandler(ButtonBase.ClickEvent, removeRuleClick);
+            listBoxFolders.AddHandler(ButtonBase.ClickEvent, removeRuleClick);
+            listBoxMp3Files.AddHandler(ButtonBase.ClickEvent, removeRuleClick);
             BtnFileRenameMode = Named<ToggleButton>("BtnFileRenameMode");
             // All six mode toggles share FileMode_Click. Four of them also have a Checked handler.
             // BtnFileCopyMode has only the click handler.
@@ -537,6 +557,12 @@ namespace MiriNo
             txtAlertTags = Named<TextBlock>("txtAlertTags");
             grdPopUp = Named<Grid>("grdPopUp");
             lstSelectMenu = Named<ListBox>("lstSelectMenu");
+            // A ListBoxItem handles MouseLeftButtonDown itself to select, so each filter item is
+            // wired on the preview event; the handler reads the item's Tag.
+            foreach (ListBoxItem filterItem in lstSelectMenu.Items.OfType<ListBoxItem>())
+            {
+                filterItem.PreviewMouseLeftButtonDown += lstSelectMenu_MouseLeftButtonDown;
+            }
             lbiAllSongs = Named<TextBlock>("lbiAllSongs");
             imgMissingTitlea = Named<Image>("imgMissingTitlea");
             imgMissingTitle = Named<Image>("imgMissingTitle");
@@ -559,6 +585,7 @@ namespace MiriNo
             pnlAuth = Named<StackPanel>("pnlAuth");
             txtUserAccount = Named<TextBlock>("txtUserAccount");
             btnSignOut = Named<Button>("btnSignOut");
+            btnSignOut.Click += btnSignOut_Click;
             btnOpenFolder = Named<Button>("btnOpenFolder");
             btnOpenFolder.Click += btnOpenFolder_Click;
             txtAddFiles = Named<TextBlock>("txtAddFiles");
@@ -628,6 +655,15 @@ namespace MiriNo
             // does not affect the other.
             listMp3Files.SelectionChanged += ListViewMp3Files_SelectionChanged;
             listMp3Files.ContextMenuOpening += Mp3ListViewFiles_ContextMenuOpening;
+            // The tag button of each row is a Button in the cell template; column headers and the
+            // row check boxes are other ButtonBase kinds and are let through.
+            listMp3Files.AddHandler(ButtonBase.ClickEvent, new RoutedEventHandler((s, e) =>
+            {
+                if (e.OriginalSource is Button)
+                {
+                    SingleItemUpdate_Click(e.OriginalSource, e);
+                }
+            }));
             menuMp3Open = Named<MenuItem>("menuMp3Open");
             menuMp3Open.Click += menuMp3Open_Click;
             menuMp3OpenFileLocation = Named<MenuItem>("menuMp3OpenFileLocation");

@@ -1,10 +1,7 @@
 namespace MiriNo
 {
     using MiriNo.Common;
-    using MiriNo.Core.Events;
-    using MiriNo.Core.Interface;
     using MiriNo.Helper;
-    using MiriNo.LongFilePath;
     using MiriNo.Model;
     using MiriNo.Updater;
     using MiriNo.UserControls;

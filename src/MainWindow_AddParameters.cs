@@ -961,16 +961,37 @@ namespace MiriNo
             // to remove.
             Rules r = (sender as Button).DataContext as Rules;
 
+            // Rules are applied on top of the current fileNewName, not the original name. Removing
+            // one rule therefore means resetting every name of the shown tab to fileName and
+            // replaying the remaining rules in order.
+            if (tabfolders.IsSelected)
+            {
+                appliedFolderRules.Remove(r);
+                listBoxFolders.Items.Remove(r);
+                foreach (Files f in folders) f.fileNewName = f.fileName;
+            }
+            else if (tabmp3.IsSelected)
+            {
+                Mp3appliedRules.Remove(r);
+                listBoxMp3Files.Items.Remove(r);
+                foreach (Mp3Files f in mp3Items) f.fileNewName = f.filename;
+            }
+            else if (FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
+            {
+                appliedGDFilesRules.Remove(r);
+                listBoxGDFiles.Items.Remove(r);
+                foreach (Files f in GDFiles) f.fileNewName = f.fileName;
+            }
+            else
+            {
             appliedRules.Remove(r);
             listBox1.Items.Remove(r);
             listBox1.Items.Refresh();
 
-            // Rules are applied on top of the current fileNewName, not the original name. Removing
-            // one rule therefore means resetting every name to fileName and replaying the
-            // remaining rules in order.
             foreach (Files f in items)
             {
                 f.fileNewName = f.fileName;
+            }
             }
             // refreshNames() replays from whatever fileNewName holds, so the reset loop above must
             // run first. Otherwise the remaining rules would be applied twice.

@@ -1,0 +1,10 @@
+namespace MiriNo.Common
+{
+    /// <summary>Licence state of the program.</summary>
+    public enum AppStatus
+    {
+        Trail,
+        LocalRegistered,
+        Registered
+    }
+}

@@ -1,0 +1,9 @@
+namespace MiriNo.UserControls
+{
+    public enum UIWindowState
+    {
+        Normal,
+        Minimized,
+        Maximized
+    }
+}
