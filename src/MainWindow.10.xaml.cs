@@ -61,18 +61,14 @@ namespace MiriNo
                         try
                         {
                             DateTime date = GetOrganizeDate(file, by);
-                            string y = date.ToString("yyyy");
-                            string m = depth != OrganizeAs.Y ? date.ToString("MM") : null;
-                            string d = depth == OrganizeAs.YMD ? date.ToString("dd") : null;
+                            string year = date.ToString("yyyy");
+                            string month = depth != OrganizeAs.Y ? date.ToString("MM") : null;
+                            string day = depth == OrganizeAs.YMD ? date.ToString("dd") : null;
                             // The date format orders the folder levels; organizeAs leaves out day or month.
-                            string[] levels = format == DateFormat.MDY ? new[] { m, d, y } : format == DateFormat.DMY ? new[] { d, m, y } : new[] { y, m, d };
+                            string[] levels = format == DateFormat.MDY ? new[] { month, day, year } : format == DateFormat.DMY ? new[] { day, month, year } : new[] { year, month, day };
                             string folder = Path.Combine(new[] { destination }.Concat(levels.Where(l => l != null)).ToArray());
                             Directory.CreateDirectory(folder);
-                            target = Path.Combine(folder, Path.GetFileName(file));
-                            if (File.Exists(target))
-                            {
-                                target = NextAvailableFilename(target);
-                            }
+                            target = NextAvailableFilename(Path.Combine(folder, Path.GetFileName(file)));
                             if (operations == "Move")
                                 File.Move(file, target);
                             else
@@ -113,6 +109,11 @@ namespace MiriNo
             organizeWorker.RunWorkerCompleted += (s, e) =>
             {
                 popUpManager.HidePopUp();
+                if (e.Error != null)
+                {
+                    CustomMessageBox.Show(this, e.Error.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
                 SuccessResult result = new SuccessResult((ObservableCollection<FIleoperarionResults>)e.Result, new ObservableCollection<Rules>());
                 // "Keep the list" keeps the source folders; otherwise they are cleared.
                 result.RegisterActionEventHandler += (o, a) => popUpManager.HidePopUp();
@@ -216,7 +217,7 @@ namespace MiriNo
                     organizeAs = OrganizeAs.Y;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
 
@@ -238,7 +239,7 @@ namespace MiriNo
                     dateFormat = DateFormat.DMY;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             { }
         }
 

@@ -59,9 +59,19 @@ namespace MiriNo
             popUpManager.ShowPopUpWithContent(new Settings(this.modalPresenter));
         }
 
+        /// <summary>
+        /// Opens the history file that LogHelper keeps with the program the system gives its type.
+        /// </summary>
         private void btnHistory_Click(object sender, RoutedEventArgs e)
         {
-            //HISTORY
+            if (File.Exists(LogHelper.HistoryFile))
+            {
+                Process.Start(new ProcessStartInfo(LogHelper.HistoryFile));
+            }
+            else
+            {
+                CustomMessageBox.Show(this, "No history has been kept yet.", "Easy File Renamer", MessageBoxButton.OK, MessageBoxImage.Information);
+            }
         }
 
         private void cfrlink_Click(object sender, RoutedEventArgs e)

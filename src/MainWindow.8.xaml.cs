@@ -75,10 +75,11 @@ namespace MiriNo
         {
             Image[] normal = { imgRenameNormal, imgMoveNormal, imgCopyNormal, imgMusicNormal, imgcloudNormal, imgOrganizeNormal };
             Image[] chosen = { imgRenameSelcted, imgMoveSelected, imgCopySelected, imgMusicSelected, imgCloudSelected, imgOrganizeSelected };
+            ToggleButton[] toggles = ModeToggles;
             FileOperationMode = mode;
-            for (int t = 0; t < normal.Length; t++)
+            for (int t = 0; t < toggles.Length; t++)
             {
-                ModeToggles[t].IsChecked = t == mode;
+                toggles[t].IsChecked = t == mode;
                 normal[t].Visibility = Shown(t != mode);
                 chosen[t].Visibility = Shown(t == mode);
             }
@@ -88,8 +89,6 @@ namespace MiriNo
             taskOperate.Content = mode == (int)FileMode.MOVE ? "Move" : mode == (int)FileMode.COPY ? "Copy" : mode == (int)FileMode.ORGANIZE ? "Organize" : "Rename";
             sectionOrganize.Visibility = Shown(mode == (int)FileMode.ORGANIZE);
             imgGoogleDrive.Visibility = Shown(drive);
-            lblmsgInfoMp3.Visibility = Shown(music);
-            radioItuneMusic.Visibility = Shown(music);
             radiofiles.Visibility = Shown(!music && !drive);
             radiofolders.Visibility = Shown(!music && !drive);
             tabFIle.Visibility = Shown(!music);
@@ -115,9 +114,9 @@ namespace MiriNo
         }
 
         /// <summary>
-        /// Shows the selected tab's list, rule list and add text: tabFIle shows items (GDFiles in
-        /// Google Drive mode) and tabfolders shows folders, both in ListViewFiles; tabmp3 shows
-        /// listMp3Files. The rule panel starts again from "Select Rule".
+        /// Shows the selected tab's list, rule list and add text: ListViewFiles holds items (GDFiles
+        /// in Google Drive mode) on tabFIle and folders on tabfolders. The rule panel starts again
+        /// from "Select Rule".
         /// </summary>
         private void ShowSelectedTab()
         {
@@ -135,8 +134,6 @@ namespace MiriNo
                 radiofolders.IsChecked = tabfolders.IsSelected;
                 radiofiles.IsChecked = !tabfolders.IsSelected;
             }
-            ListViewFiles.Visibility = Shown(!tabmp3.IsSelected);
-            listMp3Files.Visibility = Shown(tabmp3.IsSelected);
             listBox1.Visibility = Shown(tabFIle.IsSelected && !drive);
             listBoxGDFiles.Visibility = Shown(tabFIle.IsSelected && drive);
             listBoxFolders.Visibility = Shown(tabfolders.IsSelected);
@@ -397,7 +394,7 @@ namespace MiriNo
             bool isFile = info.Exists;
             fileDIrectory.Text = isFile ? info.DirectoryName : Path.GetDirectoryName(file.path);
             fileSize.Text = isFile ? (info.Length / 1024).ToString() + " KB" : "";
-            fileExtension.Text = info.Extension;
+            fileExtension.Text = isFile ? info.Extension : "";
             fileAttribute.Text = info.Attributes.ToString();
             fileCreated.Text = info.CreationTime.ToString();
             fileLastWriteTime.Text = info.LastWriteTime.ToString();
@@ -408,7 +405,6 @@ namespace MiriNo
             }
             else if (group == FileGroup.MUSIC || group == FileGroup.VIDEO)
             {
-                McMediaElement.LoadedBehavior = MediaState.Manual;
                 McMediaElement.Source = new Uri(file.path);
                 // Opens the media paused; MediaOpened then shows the player.
                 McMediaElement.Pause();
@@ -422,7 +418,6 @@ namespace MiriNo
                 // OnLoad reads the whole file, so the preview does not lock it against a rename.
                 BitmapFrame frame = BitmapFrame.Create(new Uri(path), BitmapCreateOptions.None, BitmapCacheOption.OnLoad);
                 perviewImage.Source = frame;
-                pnlImage.Visibility = Visibility.Visible;
                 imgSizeInPixel.Text = frame.PixelWidth + " x " + frame.PixelHeight + " pixels";
                 imgHeightWidth.Text = (frame.PixelWidth / frame.DpiX).ToString("0.##") + " x " + (frame.PixelHeight / frame.DpiY).ToString("0.##") + " inches";
                 imgResolution.Text = Math.Round(frame.DpiX) + " x " + Math.Round(frame.DpiY) + " dpi";
@@ -445,7 +440,6 @@ namespace MiriNo
             perviewImage.Source = null;
             imgMmp3ImgPreview.Source = null;
             McMediaElement.Source = null;
-            pnlImage.Visibility = Visibility.Collapsed;
             imgMmp3ImgPreview.Visibility = Visibility.Collapsed;
             McMediaElement.Visibility = Visibility.Collapsed;
             mediaButtons.Visibility = Visibility.Collapsed;
@@ -464,7 +458,6 @@ namespace MiriNo
         {
             IsPreviewChecked = false;
             perviewImage.Source = null;
-            pnlImage.Visibility = Visibility.Collapsed;
         }
 
         private void Element_MediaOpened(object sender, RoutedEventArgs e)

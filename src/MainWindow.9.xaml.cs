@@ -171,7 +171,7 @@ namespace MiriNo
             lbiMissingAlbum.Text = "Missing Album(" + missingAlbum + ")";
             lbiMissingYear.Text = "Missing Year(" + missingYear + ")";
             lbiMissingGener.Text = "Missing Genre(" + missingGener + ")";
-            lbiMissingAlbumArt.Text = "Missing Album Art(" + missingCoverArt + ")";
+            lbiMissingAlbumArt.Text = "Missing Cover Art(" + missingCoverArt + ")";
         }
 
         /// <summary>
@@ -183,12 +183,16 @@ namespace MiriNo
         }
 
         /// <summary>
-        /// Names the checked songs by the chosen pattern; not for iTunes songs, which keep their names.
+        /// Shows the chosen pattern and names the checked songs by it; iTunes songs keep their
+        /// names, as rules do not apply to them.
         /// </summary>
         private void cmbxMP3PattrnNewName_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBoxItem pattern = cmbxMP3PattrnNewName.SelectedItem as ComboBoxItem;
-            if (pattern != null && !isItuneFilesLoaded)
+            if (pattern == null)
+                return;
+            txtMp3Pattern.Text = pattern.Content + ".mp3";
+            if (!isItuneFilesLoaded)
             {
                 UpdateNewName(pattern.Content.ToString());
             }

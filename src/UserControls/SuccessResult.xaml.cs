@@ -25,7 +25,7 @@ namespace MiriNo.UserControls
         /// </summary>
         public static readonly RoutedEvent CancelActionEvent =
         EventManager.RegisterRoutedEvent("CancelAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler),
-        typeof(Results));
+        typeof(SuccessResult));
 
         public event RoutedEventHandler CancelActionEventHandler
         {
@@ -36,7 +36,7 @@ namespace MiriNo.UserControls
 
         public static readonly RoutedEvent RegisterActionEvent =
         EventManager.RegisterRoutedEvent("RegisterAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler),
-        typeof(Results));
+        typeof(SuccessResult));
 
         public event RoutedEventHandler RegisterActionEventHandler
         {
