@@ -70,7 +70,7 @@ namespace MiriNo
             }
             else
             {
-                CustomMessageBox.Show(this, "No history has been kept yet.", "Easy File Renamer", MessageBoxButton.OK, MessageBoxImage.Information);
+                CustomMessageBox.Show(this, "No history has been kept yet.", "MiriNo", MessageBoxButton.OK, MessageBoxImage.Information);
             }
         }
 

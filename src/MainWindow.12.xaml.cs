@@ -63,7 +63,7 @@ namespace MiriNo
             worker.RunWorkerCompleted += (s, c) =>
             {
                 if (c.Error != null || message != null)
-                    CustomMessageBox.Show(this, "Google Drive files could not be loaded: " + (c.Error != null ? c.Error.Message : message), "Easy File Renamer", MessageBoxButton.OK, MessageBoxImage.Hand);
+                    CustomMessageBox.Show(this, "Google Drive files could not be loaded: " + (c.Error != null ? c.Error.Message : message), "MiriNo", MessageBoxButton.OK, MessageBoxImage.Hand);
 
                 GDFiles.Clear();
                 foreach (Google.Apis.Drive.v2.Data.File file in driveFiles.GroupBy(f => f.Id).Select(g => g.First()))

@@ -626,7 +626,7 @@ namespace MiriNo
 
         private void btnClearList_Click(object sender, RoutedEventArgs e)
         {
-            if (CustomMessageBox.Show(this, "Do you want to clear the list and its applied rules?", "Easy File Renamer", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
+            if (CustomMessageBox.Show(this, "Do you want to clear the list and its applied rules?", "MiriNo", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
             {
                 ClearList();
             }

@@ -22,7 +22,7 @@ namespace MiriNo.Updater
     public static class AutoUpdater
     {
         public static string DialogTitle = "Update Available";
-        public static string AppTitle = "Easy File Renamer";
+        public static string AppTitle = "MiriNo";
         /// <summary>The version the update description offers.</summary>
         public static Version CurrentVersion;
         public static Version InstalledVersion = typeof(AutoUpdater).Assembly.GetName().Version;
