@@ -6,6 +6,9 @@ using MiriNo.Helper;
 using MiriNo.Model;
 using Xunit;
 
+// Mono's file-backed registry is shared by the licence and updater tests: they run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MiriNo.Tests
 {
     /// <summary>The text helpers of the Swap, Remove and Replace rules, as Build_New_Name calls them.</summary>
@@ -146,6 +149,29 @@ namespace MiriNo.Tests
             Assert.False(response.Success);
             Assert.Equal(AppStatus.Trail, response.Status);
             Assert.False(string.IsNullOrEmpty(response.Message));
+        }
+
+        [Fact]
+        public void StoredRegistrationIsWithdrawnOnStartUp()
+        {
+            const string key = "5555-6666-7777-8888";
+            RegistryHelper.SetRegistryKeyValue("RegisteredEmail", "someone@mail.example");
+            RegistryHelper.SetRegistryKeyValue("RegisteredKey", key);
+            RegistryHelper.SetRegistryKeyValue("IsOfflineRegistered", true);
+            try
+            {
+                Assert.False(AppManager.IsAppLocalRegistered());
+
+                AppManagerResponse response = AppManager.VerifyOnStartUp();
+
+                Assert.Equal(AppStatus.Trail, response.Status);
+                Assert.Equal("False", RegistryHelper.GetRegistryKeyValue("IsOfflineRegistered").ToString());
+                Assert.Contains(key, RegistryHelper.GetRegistryKeyValue("InvalidKeys").ToString().Split(','));
+            }
+            finally
+            {
+                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(@"Software\MiriNo", false);
+            }
         }
     }
 }
