@@ -390,15 +390,8 @@ namespace MiriNo
             {
                 return;
             }
-            FileInfo info = new FileInfo(file.path);
-            bool isFile = info.Exists;
-            fileDIrectory.Text = isFile ? info.DirectoryName : Path.GetDirectoryName(file.path);
-            fileSize.Text = isFile ? (info.Length / 1024).ToString() + " KB" : "";
-            fileExtension.Text = isFile ? info.Extension : "";
-            fileAttribute.Text = info.Attributes.ToString();
-            fileCreated.Text = info.CreationTime.ToString();
-            fileLastWriteTime.Text = info.LastWriteTime.ToString();
-            FileGroup group = isFile ? Files.GetFileType(info.Extension) : FileGroup.OTHER;
+            FileInfo info = ShowFileDetails(file.path);
+            FileGroup group = info.Exists ? Files.GetFileType(info.Extension) : FileGroup.OTHER;
             if (group == FileGroup.IMAGES && IsPreviewChecked)
             {
                 ShowImagePreview(file.path);
@@ -409,6 +402,23 @@ namespace MiriNo
                 // Opens the media paused; MediaOpened then shows the player.
                 McMediaElement.Pause();
             }
+        }
+
+        /// <summary>
+        /// Shows the details of a file, or of a folder, in the preview pane.
+        /// </summary>
+        private FileInfo ShowFileDetails(string path)
+        {
+            FileInfo info = new FileInfo(path);
+            bool isFile = info.Exists;
+            fileName.Text = info.Name;
+            fileDIrectory.Text = isFile ? info.DirectoryName : Path.GetDirectoryName(path);
+            fileSize.Text = isFile ? (info.Length / 1024).ToString() + " KB" : "";
+            fileExtension.Text = isFile ? info.Extension : "";
+            fileAttribute.Text = info.Attributes.ToString();
+            fileCreated.Text = info.CreationTime.ToString();
+            fileLastWriteTime.Text = info.LastWriteTime.ToString();
+            return info;
         }
 
         private void ShowImagePreview(string path)

@@ -17,23 +17,19 @@ namespace MiriNo
         #region Mp3 tag fixer
 
         /// <summary>
-        /// Adds MP3 rows to the list: the .mp3 files of the folder path when path is not empty
-        /// (sub folders as the SearchOption setting says), else the .mp3 files among locations.
-        /// Tags are read on loadMp3FIlesWorker while ImgLoadingFiles shows; files already listed
+        /// Adds MP3 rows to the list: the .mp3 files among locations (both callers pass an empty
+        /// path). Tags are read on loadMp3FIlesWorker while ImgLoadingFiles shows; files already listed
         /// or without readable tags are skipped.
         /// </summary>
         private void loadMp3FIles(string path, List<string> locations)
         {
             if (loadMp3FIlesWorker.IsBusy)
                 return;
-            bool subFolders = MiriNo.AppSetting.Settings1.Default.SearchOption;
             loadMp3FIlesWorker = new BackgroundWorker();
             loadMp3FIlesWorker.DoWork += (s, d) =>
             {
-                IEnumerable<string> paths = string.IsNullOrEmpty(path) ? locations
-                    : Directory.GetFiles(path, "*.mp3", subFolders ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly);
                 List<Mp3Files> rows = new List<Mp3Files>();
-                foreach (string file in paths.Where(p => p.EndsWith(".mp3", StringComparison.OrdinalIgnoreCase) && File.Exists(p)))
+                foreach (string file in locations.Where(p => p.EndsWith(".mp3", StringComparison.OrdinalIgnoreCase) && File.Exists(p)))
                 {
                     try
                     {
@@ -216,14 +212,7 @@ namespace MiriNo
             Mp3Files item = listMp3Files.SelectedItem as Mp3Files;
             if (item == null || !File.Exists(item.path))
                 return;
-            FileInfo info = new FileInfo(item.path);
-            fileName.Text = info.Name;
-            fileDIrectory.Text = info.DirectoryName;
-            fileSize.Text = (info.Length / 1024).ToString() + " KB";
-            fileExtension.Text = info.Extension;
-            fileAttribute.Text = info.Attributes.ToString();
-            fileCreated.Text = info.CreationTime.ToString();
-            fileLastWriteTime.Text = info.LastWriteTime.ToString();
+            ShowFileDetails(item.path);
             try
             {
                 using (TagLib.File file = TagLib.File.Create(item.path))

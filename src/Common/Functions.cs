@@ -45,23 +45,13 @@ namespace MiriNo.Common
         /// <summary>Replaces the first match of search (case sensitive); no match keeps text.</summary>
         public static string ReplaceFirst(string text, string search, string replace)
         {
-            int pos = text.IndexOf(search, StringComparison.Ordinal);
-            if (pos < 0)
-            {
-                return text;
-            }
-            return text.Substring(0, pos) + replace + text.Substring(pos + search.Length);
+            return text.ReplaceAllIgnoreCase(search, replace, StringComparison.Ordinal, false);
         }
 
         /// <summary>Replaces the last match of find (case sensitive); no match keeps source.</summary>
         public static string ReplaceLastOccurrence(string source, string find, string replace)
         {
-            int place = source.LastIndexOf(find, StringComparison.Ordinal);
-            if (place < 0)
-            {
-                return source;
-            }
-            return source.Remove(place, find.Length).Insert(place, replace);
+            return source.ReplacelastIgnoreCase(find, replace, StringComparison.Ordinal, false);
         }
         #endregion
 
