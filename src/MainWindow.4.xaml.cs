@@ -21,6 +21,7 @@ namespace MiriNo
             // depends on the exact item text in the XAML.
             var selectedrule = (((System.Windows.Controls.ComboBox)sender).SelectedItem as ComboBoxItem).Content as string;
             btnAddRule.Visibility = Visibility.Visible;
+            pnlSwapText.Visibility = Visibility.Collapsed;
             // "Select Rule" has no return, so the checks below still run for it. None of them
             // match that text, so the panels set here are what stays on screen.
             if (selectedrule == "Select Rule")
@@ -41,7 +42,7 @@ namespace MiriNo
                 this.pnInsertAT.Visibility = Visibility.Collapsed;
                 this.pnINewName.Visibility = Visibility.Collapsed;
             }
-            // Swap also sets pnlSwapText, which the other branches here never touch.
+            // pnlSwapText is collapsed above for every rule and shown only for Swap.
             if (selectedrule == "Swap")
             {
                 pnlStringTitleCase.Visibility = Visibility.Collapsed;
@@ -297,7 +298,7 @@ namespace MiriNo
         /// kept out of the change. Numbering and "Increment with Numbers" read and advance the
         /// fields a and i, so the order of calls decides which number each item gets.
         /// </summary>
-        private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2)
+        private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2, string path = null)
         {
             // Any rule that matches nothing, or returns early, gives back the original name
             // unchanged.
@@ -356,29 +357,26 @@ namespace MiriNo
                 {
                     if (condition1 == "At Start")
                     {
-                        // In a custom format, "/" becomes the current culture's date separator, so
-                        // the text added to the name depends on regional settings.
-                        text = filename + "-" + now.ToString("dd/MM/yyyy") + extension;
+                        // "-" separates the date parts, so the name stays valid in every culture.
+                        text = now.ToString("dd-MM-yyyy") + "-" + filename + extension;
                     }
                     else
                     {
-                        text = now.ToString("dd/MM/yyyy") + "-" + filename + extension;
+                        text = filename + "-" + now.ToString("dd-MM-yyyy") + extension;
                     }
                 }
                 else
                 {
-                    // FileInfo resolves a relative name against the process's current directory,
-                    // so originalName must locate the file for the creation date to be the right
-                    // one.
-                    FileInfo fileInfo = new FileInfo(originalName);
+                    // The creation date is read from the row's own file, given as path.
+                    FileInfo fileInfo = new FileInfo(path);
                     DateTime creationTime = fileInfo.CreationTime;
                     if (condition1 == "At Start")
                     {
-                        text = filename + "-" + creationTime.ToString("dd/MM/yyyy") + extension;
+                        text = creationTime.ToString("dd-MM-yyyy") + "-" + filename + extension;
                     }
                     else
                     {
-                        text = creationTime.ToString("dd/MM/yyyy") + "-" + filename + extension;
+                        text = filename + "-" + creationTime.ToString("dd-MM-yyyy") + extension;
                     }
                 }
             }
@@ -407,7 +405,7 @@ namespace MiriNo
                         }
                         else
                         {
-                            text = filename.Replace(txtRemoveString.Text, "");
+                            text = filename.Replace(find, "");
                             text += extension;
                         }
                     }
@@ -440,7 +438,7 @@ namespace MiriNo
                     }
                     else
                     {
-                        text = originalName.Replace(txtRemoveString.Text, "");
+                        text = originalName.Replace(find, "");
                     }
                 }
                 else if (condition1 == "Remove First")

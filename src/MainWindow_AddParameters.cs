@@ -70,10 +70,12 @@ namespace MiriNo
                 // SelectedItem must be a ComboBoxItem. A null or different item throws, and the
                 // outer catch ends the handler silently.
                 string ruleName = ((ComboBoxItem)cmboxAddRules.SelectedItem).Content.ToString();
-                // flag and count are shared fields that the rule builders use. They are reset
-                // before each new rule so numbering starts at 1.
+                // flag, count, a and i are shared fields that the rule builders use. They are
+                // reset before each new rule so its running number starts again.
                 flag = 0;
                 count = 1;
+                a = 0;
+                i = 1;
 
                 //Rename condition
                 string findString = "";
@@ -137,14 +139,24 @@ namespace MiriNo
                     // combo needs a selection when this rule is added.
                     firstCondition = ((ComboBoxItem)cmbxDate.SelectedItem).Content.ToString();
                     
-                    if (tabFIle.IsSelected)
+                    if (tabFIle.IsSelected && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                     {
                         foreach (Files f in items)
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
+                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition, f.path);
                                 count++;
+                            }
+                        }
+                    }
+                    else if (tabFIle.IsSelected && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
+                    {
+                        foreach (Files f in GDFiles)
+                        {
+                            if (f.Checked == true)
+                            {
+                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition, f.path);
                             }
                         }
                     }
@@ -154,7 +166,7 @@ namespace MiriNo
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
+                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition, f.path);
                                 count++;
                             }
                         }
@@ -167,7 +179,7 @@ namespace MiriNo
                             {
                                 if (mp3.Checked == true)
                                 {
-                                    mp3.fileNewName = Build_New_Name(mp3.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
+                                    mp3.fileNewName = Build_New_Name(mp3.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition, mp3.path);
                                     count++;
                                 }
                             }
@@ -1007,15 +1019,17 @@ namespace MiriNo
                 {
                     foreach (Rules r in appliedFolderRules)
                     {
-                        // count is reset for every rule, so each replayed rule starts its running
-                        // number at 1, as it did when the rule was first added.
+                        // count, a and i are reset for every rule, so each replayed rule starts its
+                        // running number again, as it did when the rule was first added.
                         count = 1;
+                        a = 0;
+                        i = 1;
                         flag = 0;
                         foreach (Files f in folders)
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition);
+                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition, f.path);
                             }
                         }
                     }
@@ -1028,6 +1042,8 @@ namespace MiriNo
                     foreach (Rules r in Mp3appliedRules)
                     {
                         count = 1;
+                        a = 0;
+                        i = 1;
                         // The MP3 and Google Drive replays set flag to 1, while the folder and
                         // local-file replays set it to 0. The value is part of the state
                         // Build_New_Name reads, so it must stay paired with its tab.
@@ -1036,7 +1052,7 @@ namespace MiriNo
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition);
+                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition, f.path);
                             }
                         }
                     }
@@ -1050,11 +1066,13 @@ namespace MiriNo
                     {
                         flag = 1;
                         count = 1;
+                        a = 0;
+                        i = 1;
                         foreach (Files f in GDFiles)
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition);
+                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition, f.path);
                             }
                         }
                     }
@@ -1066,11 +1084,13 @@ namespace MiriNo
                 {
                     flag = 0;
                     count = 1;
+                    a = 0;
+                    i = 1;
                     foreach (Files f in items)
                     {
                         if (f.Checked == true)
                         {
-                            f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition);
+                            f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition, f.path);
                         }
                     }
                 }
