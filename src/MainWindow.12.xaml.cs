@@ -41,6 +41,9 @@ namespace MiriNo
             bool rootFiles = googleDriveDialogue.loadParentFIles || googleDriveDialogue.loadOnlyParentFIles || googleDriveDialogue.lstGoogleDriveFolders.First().IsChecked == true;
             List<Tuple<string, string, string, string>> chosenFolders = googleDriveDialogue.loadOnlyParentFIles || googleDriveDialogue.selectedFolders == null ? new List<Tuple<string, string, string, string>>() : googleDriveDialogue.selectedFolders;
             this.popUpManager.HidePopUp();
+            // With no folder and no root files chosen, the list stays as it was.
+            if (!rootFiles && chosenFolders.Count == 0)
+                return;
 
             List<Google.Apis.Drive.v2.Data.File> driveFiles = new List<Google.Apis.Drive.v2.Data.File>();
             string message = null;
@@ -83,6 +86,7 @@ namespace MiriNo
                 }
                 ListViewFiles.ItemsSource = GDFiles;
                 refreshNames();
+                ShowListCount();
             };
             worker.RunWorkerAsync();
         }

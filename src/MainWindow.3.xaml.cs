@@ -142,11 +142,8 @@ namespace MiriNo
                                                                    , @"\");
                                         }
                                         #region DO --
-                                        // Every file move in this branch sits under the
-                                        // non-"Replace" rule. With "Replace" selected, the try
-                                        // block ends here and the row keeps IsProcessed = 1 with
-                                        // no status change.
-                                        if (nameCollisionRule != "Replace")
+                                        // The rename runs under every name-clash rule, "Replace"
+                                        // included, as the file rename does.
                                         {
                                             // The name is unchanged. Tags are still written and
                                             // the row is marked done without touching the file,
@@ -340,7 +337,8 @@ namespace MiriNo
                                                                    , @"\");
                                         }
                                         #region DO --
-                                        if (nameCollisionRule != "Replace")
+                                        // The rename runs under every name-clash rule, "Replace"
+                                        // included, as the file rename does.
                                         {
                                             if (sourceFilename == newFilename)
                                             {

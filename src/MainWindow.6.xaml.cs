@@ -21,8 +21,6 @@ namespace MiriNo
         internal DockPanel sectionOrganize;
         internal Button btnHelpOrganize;
         internal ListBox lstBoxAddPath;
-        internal RadioButton chkAddPaths;
-        internal RadioButton chkAddImages;
         internal Button btnAddPath;
         internal TextBlock txtAddPath;
         internal Button btnRemovePath;
@@ -318,10 +316,6 @@ namespace MiriNo
             btnHelpOrganize = Named<Button>("btnHelpOrganize");
             btnHelpOrganize.Click += btnHelpOrganize_Click;
             lstBoxAddPath = Named<ListBox>("lstBoxAddPath");
-            chkAddPaths = Named<RadioButton>("chkAddPaths");
-            chkAddPaths.Checked += scanTypeChanged;
-            chkAddImages = Named<RadioButton>("chkAddImages");
-            chkAddImages.Checked += scanTypeChanged;
             btnAddPath = Named<Button>("btnAddPath");
             btnAddPath.Click += btnAddPath_Click;
             txtAddPath = Named<TextBlock>("txtAddPath");

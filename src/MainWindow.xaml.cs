@@ -150,6 +150,7 @@ namespace MiriNo
             this.Main_Worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.Main_Worker_ProgressChanged);
             this.Main_Worker.WorkerReportsProgress = true;
             this.Main_Worker.WorkerSupportsCancellation = true;
+            lp.CancelActionEventHandler += (s, a) => this.Main_Worker.CancelAsync();
             this.MaxHeight = System.Windows.SystemParameters.MaximizedPrimaryScreenHeight - 13;
 
         }

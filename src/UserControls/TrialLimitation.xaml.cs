@@ -67,11 +67,12 @@ namespace MiriNo.UserControls
         }
 
         /// <summary>
-        /// Raises nothing, so choosing to continue the trial leaves closing the panel to other
-        /// code.
+        /// Continuing the trial closes the notice as X does; the job that raised it does not run.
         /// </summary>
         private void btnKeepTrail_Click(object sender, System.Windows.RoutedEventArgs e)
         {
+            System.Windows.RoutedEventArgs newArgs = new System.Windows.RoutedEventArgs(TrialLimitation.CancelActionEvent);
+            RaiseEvent(newArgs);
         }
 
         private void TrialClose_Click(object sender, System.Windows.RoutedEventArgs e)

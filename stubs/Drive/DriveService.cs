@@ -1,13 +1,15 @@
 // Stands in for Google.Apis.Drive.v2 (not served): the members MiriNo calls, working on a local folder that
 // stands for the drive. The folder is MIRINO_DRIVE_ROOT, else %LocalAppData%\MiriNo\Drive. Folders are folders,
-// files are files, an id is the path relative to that folder ('/'-separated; "root" for the folder itself), and
-// trashed items go to the recycle bin. List answers the queries MiriNo sends: mimeType = / != '...',
-// title = '...', '...' in parents and trashed = false, joined by "and", 100 items a page.
+// files are files, an id is the path relative to that folder ('/'-separated) in hex, so it holds no quote or
+// space ("root" for the folder itself), and trashed items go to the recycle bin. List answers the queries MiriNo
+// sends: mimeType = / != '...', title = '...', '...' in parents and trashed = false, joined by "and", 100 items
+// a page.
 using Google.Apis.Services;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using Microsoft.VisualBasic.FileIO;
 
@@ -186,12 +188,17 @@ namespace Google.Apis.Drive.v2
 
         private static string PathOf(string id)
         {
-            return id == "root" ? Root : Path.Combine(Root, id.Replace('/', Path.DirectorySeparatorChar));
+            if (id == "root")
+                return Root;
+            byte[] bytes = Enumerable.Range(0, id.Length / 2).Select(i => Convert.ToByte(id.Substring(i * 2, 2), 16)).ToArray();
+            return Path.Combine(Root, Encoding.UTF8.GetString(bytes).Replace('/', Path.DirectorySeparatorChar));
         }
 
         private static string IdOf(string path)
         {
-            return path.Length <= Root.Length ? "root" : path.Substring(Root.Length + 1).Replace(Path.DirectorySeparatorChar, '/');
+            if (path.Length <= Root.Length)
+                return "root";
+            return BitConverter.ToString(Encoding.UTF8.GetBytes(path.Substring(Root.Length + 1).Replace(Path.DirectorySeparatorChar, '/'))).Replace("-", "");
         }
 
         private static Data.File Describe(string path)
