@@ -298,7 +298,7 @@ namespace MiriNo
         /// kept out of the change. Numbering and "Increment with Numbers" read and advance the
         /// fields a and i, so the order of calls decides which number each item gets.
         /// </summary>
-        private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2, string path = null)
+        private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2, string path = null, DateTime? created = null)
         {
             // Any rule that matches nothing, or returns early, gives back the original name
             // unchanged.
@@ -367,9 +367,9 @@ namespace MiriNo
                 }
                 else
                 {
-                    // The creation date is read from the row's own file, given as path.
-                    FileInfo fileInfo = new FileInfo(path);
-                    DateTime creationTime = fileInfo.CreationTime;
+                    // The creation date is the one given as created (a Google Drive row's own
+                    // date); otherwise it is read from the row's own file, given as path.
+                    DateTime creationTime = created ?? new FileInfo(path).CreationTime;
                     if (condition1 == "At Start")
                     {
                         text = creationTime.ToString("dd-MM-yyyy") + "-" + filename + extension;

@@ -156,7 +156,7 @@ namespace MiriNo
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition, f.path);
+                                f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition, f.path, f.createdDate);
                             }
                         }
                     }
@@ -1072,7 +1072,7 @@ namespace MiriNo
                         {
                             if (f.Checked == true)
                             {
-                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition, f.path);
+                                f.fileNewName = Build_New_Name(f.fileNewName, r.ruleName, r.findString, r.replacetString, r.firstCondition, r.lastCondition, f.path, f.createdDate);
                             }
                         }
                     }
