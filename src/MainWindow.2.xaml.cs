@@ -149,8 +149,8 @@ namespace MiriNo
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
-                    else if (((string)taskOperate.Content == "Move" &&
-                        txtAddFiles.Text == "Add Files" || txtAddFiles.Text == "Mp3 Files"))
+                    else if ((string)taskOperate.Content == "Move" &&
+                        (txtAddFiles.Text == "Add Files" || txtAddFiles.Text == "Mp3 Files"))
                     {
                         var taskAction = (string)taskOperate.Content;
 

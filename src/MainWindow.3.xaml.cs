@@ -55,8 +55,8 @@ namespace MiriNo
             string nameCollisionRule = testarr[1];
             string operations = testarr[2];
             string foldersOnly = testarr[3];
-            // Declared outside the loops, so it keeps the last target computed and is passed to
-            // every later history row.
+            // Declared outside the loops; a row whose source is missing clears it, so its history
+            // row carries no earlier row's target.
             string newFilename = "";
             Model.FIleoperarionResults fIleoperarionResults = new Model.FIleoperarionResults();
             // lp belongs to the UI thread, so its maximum is set through the Dispatcher.
@@ -93,6 +93,7 @@ namespace MiriNo
                         foreach (Model.Mp3Files item1 in listMp3Files.Items)
                         {
 
+                            if (Main_Worker.CancellationPending) break;
                             // Progress is reported for every row, checked or not, so j advances
                             // over the full list. The payload is current path, total, checked so
                             // far, and failures so far (both failure counters summed).
@@ -110,11 +111,13 @@ namespace MiriNo
                                         string sourceFilename = item1.path;
                                         // In a normal C# string, "\\\\" is two backslashes.
                                         // Doubled separators collapse to one, so "C:\Music\\a.mp3"
-                                        // becomes "C:\Music\a.mp3". This keeps the equality tests
-                                        // below from treating one path as two.
+                                        // becomes "C:\Music\a.mp3"; the first character is kept
+                                        // out, so a share path "\\server\share" keeps its leading
+                                        // pair. This keeps the equality tests below from treating
+                                        // one path as two.
                                         if (sourceFilename.Contains("\\\\"))
                                         {
-                                            sourceFilename = sourceFilename.Replace(@"\\"
+                                            sourceFilename = sourceFilename.Substring(0, 1) + sourceFilename.Substring(1).Replace(@"\\"
                                                                         , @"\");
                                         }
                                         string originalFileName = System.IO.Path.GetFileNameWithoutExtension(item1.filename);
@@ -138,7 +141,7 @@ namespace MiriNo
                                         newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
                                         if (newFilename.Contains("\\\\"))
                                         {
-                                            newFilename = newFilename.Replace(@"\\"
+                                            newFilename = newFilename.Substring(0, 1) + newFilename.Substring(1).Replace(@"\\"
                                                                    , @"\");
                                         }
                                         #region DO --
@@ -275,6 +278,7 @@ namespace MiriNo
                                 else
                                 {
                                     _nonexistingFiles++;
+                                    newFilename = "";
                                     item1.ErrorStatus = "File not found";
                                     item1.imgStatusError = 1;
                                     item1.IsProcessed = 0;
@@ -304,6 +308,7 @@ namespace MiriNo
                         foreach (Model.Mp3Files item1 in listMp3Files.Items)
                         {
 
+                            if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[] { item1.path.ToString(), totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (item1.Checked)
                             {
@@ -316,7 +321,7 @@ namespace MiriNo
                                         string sourceFilename = item1.path;
                                         if (sourceFilename.Contains("\\\\"))
                                         {
-                                            sourceFilename = sourceFilename.Replace(@"\\"
+                                            sourceFilename = sourceFilename.Substring(0, 1) + sourceFilename.Substring(1).Replace(@"\\"
                                                                           , @"\");
                                         }
                                         string originalFileName = System.IO.Path.GetFileNameWithoutExtension(item1.filename);
@@ -333,7 +338,7 @@ namespace MiriNo
                                         newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
                                         if (newFilename.Contains("\\\\"))
                                         {
-                                            newFilename = newFilename.Replace(@"\\"
+                                            newFilename = newFilename.Substring(0, 1) + newFilename.Substring(1).Replace(@"\\"
                                                                    , @"\");
                                         }
                                         #region DO --
@@ -463,6 +468,7 @@ namespace MiriNo
                                 else
                                 {
                                     _nonexistingFiles++;
+                                    newFilename = "";
                                     item1.ErrorStatus = "File not found";
                                     item1.imgStatusError = 1;
                                     item1.IsProcessed = 0;
@@ -489,6 +495,7 @@ namespace MiriNo
                         int j = 0;
                         foreach (Model.Files FileInformation in folders)
                         {
+                            if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[]
                             {
                                                 FileInformation.path.ToString()
@@ -510,7 +517,7 @@ namespace MiriNo
                                         string sourceFolder = FileInformation.path;
                                         if (sourceFolder.Contains("\\\\"))
                                         {
-                                            sourceFolder = sourceFolder.Replace(@"\\"
+                                            sourceFolder = sourceFolder.Substring(0, 1) + sourceFolder.Substring(1).Replace(@"\\"
                                                                            , @"\");
                                         }
                                         // GetFileNameWithoutExtension and GetExtension split at
@@ -527,7 +534,7 @@ namespace MiriNo
                                         newFilename = System.IO.Path.GetDirectoryName(sourceFolder) + "\\" + newFilename;
                                         if (newFilename.Contains("\\\\"))
                                         {
-                                            newFilename = newFilename.Replace(@"\\"
+                                            newFilename = newFilename.Substring(0, 1) + newFilename.Substring(1).Replace(@"\\"
                                                                    , @"\");
                                         }
 
@@ -569,10 +576,9 @@ namespace MiriNo
                                             {
                                                 string RenameFileName = GetNextFolderName(newFilename);
                                                 System.IO.Directory.Move(sourceFolder, RenameFileName);
-                                                // fileNewName takes the numbered folder's name
-                                                // without any part after its last dot, using the
-                                                // same split as above.
-                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(RenameFileName); ;
+                                                // fileNewName takes the numbered folder's whole
+                                                // name.
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName); ;
                                                 FileInformation.fileNewName = newFileName;
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
@@ -590,9 +596,9 @@ namespace MiriNo
                                             {
 
                                                 // A free target: Directory.Move renames the folder
-                                                // in place. fileNewPath is set from path.
+                                                // in place. fileNewPath is the renamed folder.
                                                 System.IO.Directory.Move(sourceFolder, newFilename);
-                                                FileInformation.fileNewPath = FileInformation.path;
+                                                FileInformation.fileNewPath = newFilename;
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                                 _filesRenamed++;
@@ -659,6 +665,7 @@ namespace MiriNo
                                 }
                                 else
                                 {
+                                    newFilename = "";
                                     FileInformation.ErrorStatus = "Directory not found";
                                     _nonexistingFiles++;
                                     FileInformation.imgStatusError = 1;
@@ -687,6 +694,7 @@ namespace MiriNo
                         int j = 0;
                         foreach (Model.Files FileInformation in items)
                         {
+                            if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
@@ -722,6 +730,7 @@ namespace MiriNo
                                                 FileInformation.fileNewName = newFileName;
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
+                                                _filesRenamed++;
                                                 FileInformation.ErrorStatus = "Rename";
                                             }
                                             else
@@ -729,6 +738,7 @@ namespace MiriNo
                                                 FileInformation.IsProcessed = 1;
                                                 System.IO.File.Move(sourceFilename, newFilename);
                                                 FileInformation.IsProcessed = 0;
+                                                _filesRenamed++;
                                                 FileInformation.imgStatusOK = 1;
                                                 FileInformation.ErrorStatus = "Rename";
                                             }
@@ -832,6 +842,7 @@ namespace MiriNo
                                 }
                                 else
                                 {
+                                    newFilename = "";
                                     FileInformation.ErrorStatus = "File not found";
                                     _nonexistingFiles++;
                                     FileInformation.imgStatusError = 1;
@@ -861,6 +872,7 @@ namespace MiriNo
                         foreach (Model.Files FileInformation in folders)
                         {
 
+                            if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
@@ -872,18 +884,17 @@ namespace MiriNo
                                         string sourceFolder = FileInformation.path;
                                         if (sourceFolder.Contains("\\\\"))
                                         {
-                                            sourceFolder = sourceFolder.Replace(@"\\"
+                                            sourceFolder = sourceFolder.Substring(0, 1) + sourceFolder.Substring(1).Replace(@"\\"
                                                                            , @"\");
                                         }
-                                        // GetFileNameWithoutExtension drops anything after the
-                                        // last dot. "D:\Work\Photos.old" lands as
-                                        // "<output>\Photos".
-                                        string folderName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.path);
+                                        // The whole folder name is kept, dots included.
+                                        // "D:\Work\Photos.old" lands as "<output>\Photos.old".
+                                        string folderName = System.IO.Path.GetFileName(FileInformation.path);
                                         string destinationFolder = outPutFolder;
                                         string destinationPath = destinationFolder + "\\" + folderName;
                                         if (destinationPath.Contains("\\\\"))
                                         {
-                                            destinationPath = destinationPath.Replace(@"\\"
+                                            destinationPath = destinationPath.Substring(0, 1) + destinationPath.Substring(1).Replace(@"\\"
                                                                            , @"\");
                                         }
                                         // DestParent holds the source's root and SrceParent the
@@ -954,7 +965,7 @@ namespace MiriNo
                                             {
                                                 string RenameFileName = GetNextFolderName(destinationPath);
                                                 System.IO.Directory.Move(sourceFolder, RenameFileName);
-                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.fileNewName = newFileName;
                                                 FileInformation.ErrorStatus = "Move";
                                                 FileInformation.IsProcessed = 0;
@@ -1057,6 +1068,7 @@ namespace MiriNo
                         int j = 0;
                         foreach (Model.Files FileInformation in folders)
                         {
+                            if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
@@ -1068,15 +1080,15 @@ namespace MiriNo
                                     string sourceFolder = FileInformation.path;
                                     if (sourceFolder.Contains("\\\\"))
                                     {
-                                        sourceFolder = sourceFolder.Replace(@"\\"
+                                        sourceFolder = sourceFolder.Substring(0, 1) + sourceFolder.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                     }
-                                    // As with folder move, the folder name is cut at its last dot.
-                                    string folderName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.path);
+                                    // As with folder move, the whole folder name is kept.
+                                    string folderName = System.IO.Path.GetFileName(FileInformation.path);
                                     string destinationFolder = outPutFolder;
                                     if (destinationFolder.Contains("\\\\"))
                                     {
-                                        destinationFolder = destinationFolder.Replace(@"\\"
+                                        destinationFolder = destinationFolder.Substring(0, 1) + destinationFolder.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                     }
                                     string destinationPath = destinationFolder + "\\" + folderName;
@@ -1141,7 +1153,7 @@ namespace MiriNo
                                                 DirectoryInfo dir = new DirectoryInfo(sourceFolder);
                                                 DirectoryInfo target = new DirectoryInfo(RenameFileName);
                                                 Common.Functions.CopyAll(dir, target);
-                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(RenameFileName);
+                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.fileNewName = newFileName;
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
@@ -1152,7 +1164,7 @@ namespace MiriNo
                                                 DirectoryInfo dir = new DirectoryInfo(sourceFolder);
                                                 DirectoryInfo target = new DirectoryInfo(destinationFolder + "\\" + folderName);
                                                 Common.Functions.CopyAll(dir, target);
-                                                string newFileName = System.IO.Path.GetFileNameWithoutExtension(destinationFolder + "\\" + folderName);
+                                                string newFileName = System.IO.Path.GetFileName(destinationFolder + "\\" + folderName);
                                                 FileInformation.fileNewName = newFileName;
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
@@ -1248,6 +1260,7 @@ namespace MiriNo
                     int j = 0;
                     foreach (Model.Files FileInformation in items)
                     {
+                        if (Main_Worker.CancellationPending) break;
                         Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                         if (FileInformation.Checked)
                         {
@@ -1259,7 +1272,7 @@ namespace MiriNo
                                     string sourceFilename = FileInformation.path;
                                     if (sourceFilename.Contains("\\\\"))
                                     {
-                                        sourceFilename = sourceFilename.Replace(@"\\"
+                                        sourceFilename = sourceFilename.Substring(0, 1) + sourceFilename.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                     }
                                     // The destination keeps the file's original name inside
@@ -1268,7 +1281,7 @@ namespace MiriNo
                                     string destinationFile = outPutFolder + "\\" + FileInformation.fileName;
                                     if (destinationFile.Contains("\\\\"))
                                     {
-                                        destinationFile = destinationFile.Replace(@"\\"
+                                        destinationFile = destinationFile.Substring(0, 1) + destinationFile.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                     }
                                     string archiveFilename = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
@@ -1419,8 +1432,8 @@ namespace MiriNo
                                 logHelper.SaveLog();
                                 rowIndex++;
                             }
-                            j++;
                         }
+                        j++;
                     }
                 }
                 // Copy Files
@@ -1431,6 +1444,7 @@ namespace MiriNo
                     {
                         foreach (Model.Files FileInformation in items)
                         {
+                            if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
@@ -1444,13 +1458,13 @@ namespace MiriNo
                                         string sourceFilename = FileInformation.path;
                                         if (sourceFilename.Contains("\\\\"))
                                         {
-                                            sourceFilename = sourceFilename.Replace(@"\\"
+                                            sourceFilename = sourceFilename.Substring(0, 1) + sourceFilename.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                         }
                                         string destinationfile = outPutFolder + "\\" + FileInformation.fileName;
                                         if (destinationfile.Contains("\\\\"))
                                         {
-                                            destinationfile = destinationfile.Replace(@"\\"
+                                            destinationfile = destinationfile.Substring(0, 1) + destinationfile.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                         }
                                         #region DO --
@@ -1606,6 +1620,7 @@ namespace MiriNo
                 int j = 0;
                 foreach (Model.Files FileInformation in GDFiles)
                 {
+                    if (Main_Worker.CancellationPending) break;
                     Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalGDSelectedFiles.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                     if (FileInformation.Checked)
                     {
@@ -1648,8 +1663,8 @@ namespace MiriNo
                     j++;
                 }
             }
-            // Cancellation is checked only after all rows are processed. A cancel request does not
-            // stop a running loop; it only discards the summary.
+            // Each loop stops at the first row after a cancel request, and a cancelled run shows no
+            // summary.
             if (Main_Worker.CancellationPending)
             {
                 e.Cancel = true;

@@ -137,7 +137,7 @@ namespace MiriNo
                 pnlMp3Pattern.Visibility = Visibility.Collapsed;
                 pnINewName.Visibility = Visibility.Collapsed;
                 pnlRemoveText.Visibility = Visibility.Collapsed;
-                pnlReplaceText.Visibility = Visibility.Visible;
+                pnlReplaceText.Visibility = Visibility.Collapsed;
                 pnlString.Visibility = Visibility.Collapsed;
                 pnlStringLowerCase.Visibility = Visibility.Collapsed;
                 pnlStringUpperCase.Visibility = Visibility.Collapsed;
@@ -603,10 +603,13 @@ namespace MiriNo
                     {
                         int startIndex = int.Parse(serach);
                         // For folders, the position counts over the whole name. A position out of
-                        // range is swallowed, and the name stays unchanged.
+                        // range or not a number is swallowed, and the name stays unchanged.
                         text = originalName.Insert(startIndex, find);
                     }
                     catch (ArgumentOutOfRangeException)
+                    {
+                    }
+                    catch (FormatException)
                     {
                     }
                 }

@@ -234,7 +234,7 @@ namespace MiriNo
             {
                 if (string.IsNullOrEmpty(MiriNo.AppSetting.Settings1.Default.UpdatePath))
                 {
-                    AutoUpdater.Start("http://updates.example/online/Update/UpdateInfo.xml");
+                    AutoUpdater.Start("https://updates.example/online/Update/UpdateInfo.xml");
                 }
                 else
                 {
@@ -310,6 +310,7 @@ namespace MiriNo
                          Title = z.Element(ns + "title").Value,
 
                      });
+            e.Result.Dispose();
             foreach (var song in y)
             {
                 AllDisc.Add(song.Title);

@@ -68,7 +68,7 @@ namespace MiriNo
                 listBoxGDFiles.Items.Clear();
 
                 // SelectedItem must be a ComboBoxItem. A null or different item throws, and the
-                // outer catch ends the handler silently.
+                // outer catch fills the rule list again and shows the error.
                 string ruleName = ((ComboBoxItem)cmboxAddRules.SelectedItem).Content.ToString();
                 // flag, count, a and i are shared fields that the rule builders use. They are
                 // reset before each new rule so its running number starts again.
@@ -769,7 +769,7 @@ namespace MiriNo
                         return;
                     }
                     // int.Parse throws for text that is not a whole number in int range. The
-                    // exception reaches the outer catch and ends the handler before the rule is
+                    // exception reaches the outer catch, which shows it, before the rule is
                     // recorded.
                     int num = int.Parse(findString);
                     if (rbAtStart.IsChecked == true)
@@ -926,7 +926,11 @@ namespace MiriNo
                     }
                 }
             }
-            catch (Exception ex) { }
+            catch (Exception ex)
+            {
+                refreshRules();
+                CustomMessageBox.Show(this, ex.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+            }
         }
 
         // Refresh rule list on add rule and remove rule
