@@ -1,4 +1,6 @@
 using System;
+using System.Windows;
+using MiriNo.UserControls;
 
 namespace MiriNo.Behaviors
 {
@@ -6,10 +8,14 @@ namespace MiriNo.Behaviors
     public class AboutButoonBehaviour : WindowButtonBehaviorBase
     {
         /// <summary>
-        /// Clicking ends the whole process with exit code 0.
+        /// Clicking shows the About panel in a dialogue over the button's window; its close
+        /// button closes the dialogue.
         /// </summary>
         protected override void OnButtonClicked() {
-            System.Environment.Exit(0);
+            About about = new About();
+            Window window = new Window { Content = about, Owner = AssociatedWindow, SizeToContent = SizeToContent.WidthAndHeight, WindowStartupLocation = WindowStartupLocation.CenterOwner, ResizeMode = ResizeMode.NoResize };
+            about.CancelActionEventHandler += (s, e) => window.Close();
+            window.ShowDialog();
         }
     }
 }

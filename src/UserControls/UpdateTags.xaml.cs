@@ -31,7 +31,8 @@ namespace MiriNo.UserControls
 
         /// <summary>
         /// Any failure to open or read the file skips the remaining steps, leaving those boxes
-        /// empty or as set so far.
+        /// empty or as set so far; the error is shown and Update Tags is turned off, so those
+        /// boxes are not written back as tags.
         /// </summary>
         private void loadSelectedFIleTags(string path)
         {
@@ -184,7 +185,8 @@ namespace MiriNo.UserControls
             }
             catch(Exception ex)
             {
-
+                btnUpdateTags.IsEnabled = false;
+                CustomMessageBox.Show(ex.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
             }
         }
 

@@ -128,11 +128,13 @@ namespace MiriNo.Updater.UI
 
         public void SetTimer(DateTime remindLater)
         {
-            // The interval is in milliseconds. A 30-minute delay gives 1,800,000.
+            // The interval is in milliseconds. A 30-minute delay gives 1,800,000. A timer waits
+            // at most int.MaxValue ms (about 24.8 days); a later reminder fires then, and the check
+            // it starts sets the timer again for the rest.
             var timeSpan = remindLater - DateTime.Now;
             _timer = new Timer
             {
-                Interval = (int)timeSpan.TotalMilliseconds
+                Interval = Math.Min(timeSpan.TotalMilliseconds, int.MaxValue)
             };
             // System.Timers raises Elapsed on a thread-pool thread, so AutoUpdater.Start runs off
             // the UI thread.
