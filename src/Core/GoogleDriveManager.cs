@@ -180,8 +180,8 @@ namespace MiriNo.Core
                         list.Spaces = "drive";
                         list.Fields = "items(id,title,mimeType,parents(id,isRoot)),nextPageToken";
                         var filesList = list.Execute();
-                        // If a later page fails, the checks below still report Success with the
-                        // pages already read, and the error text stays in Message.
+                        // If a later page fails, the listing fails as a whole and the pages
+                        // already read are dropped.
                         result.AddRange(filesList.Items);
                         list.PageToken = filesList.NextPageToken;
                     } while (!String.IsNullOrEmpty(list.PageToken));
@@ -190,6 +190,7 @@ namespace MiriNo.Core
                 {
                     response.Message = ex.Message;
                     response.Success = false;
+                    return response;
                 }
 
                 if (result.Count > 0)
@@ -199,7 +200,7 @@ namespace MiriNo.Core
                         GoogleDriveFolder folder = new GoogleDriveFolder { Name = files.Title, IsChecked = false, FolderId = files.Id };
                         // Builds the whole tree recursively, with at least one request per folder.
                         // A folder with no subfolders returns null Data, so its Children list is
-                        // never created.
+                        // never created. A failed subfolder listing fails the whole tree.
                         var responsefile = ListFolders(folder.FolderId);
                         if (responsefile.Success)
                         {
@@ -210,6 +211,8 @@ namespace MiriNo.Core
                                 folder.Initialize();
                             }
                         }
+                        else
+                            return responsefile;
 
                         folderlist.Add(folder);
                     }
@@ -245,6 +248,9 @@ namespace MiriNo.Core
             try
             {
                 InitializeDriveService();
+                // A declined permission dialog leaves no service.
+                if (driveService == null)
+                    throw new InvalidOperationException("Google Drive Authentication failed.");
             }
             catch (Exception ex)
             {
@@ -289,6 +295,9 @@ namespace MiriNo.Core
                     HasStopped(null, new EventArgs());
                 return response;
             }
+            // A failed request stays a failure, with no data.
+            if (response.Message != null)
+                return response;
 
             if (result.Count > 0)
             {
@@ -314,6 +323,9 @@ namespace MiriNo.Core
             try
             {
                 InitializeDriveService();
+                // A declined permission dialog leaves no service.
+                if (driveService == null)
+                    throw new InvalidOperationException("Google Drive Authentication failed.");
             }
             catch (Exception ex)
             {
@@ -368,6 +380,9 @@ namespace MiriNo.Core
                     HasStopped(null, new EventArgs());
                 return response;
             }
+            // A failed request stays a failure, with no data.
+            if (response.Message != null)
+                return response;
 
             if (result.Count > 0)
             {
@@ -378,7 +393,8 @@ namespace MiriNo.Core
                 foreach (var file in filelist)
                 {
                     // Stop is checked before each subfolder, so a deep listing ends at the next
-                    // folder boundary and returns no data.
+                    // folder boundary and returns no data. A subfolder that stopped (and reset the
+                    // flag) or failed ends this listing too.
                     if (_stopped)
                     {
                         _stopped = false;
@@ -401,6 +417,8 @@ namespace MiriNo.Core
                             result.AddRange((List<Google.Apis.Drive.v2.Data.File>)responsefile.Data);
                         }
                     }
+                    else
+                        return responsefile;
                     // The folder entry is removed once its contents are merged, so the returned
                     // list holds files only. For example, folder A with 2 files and subfolder B
                     // with 1 file returns A's 2 files plus B's 1 file, and neither A nor B.
@@ -434,6 +452,9 @@ namespace MiriNo.Core
             try
             {
                 InitializeDriveService();
+                // A declined permission dialog leaves no service.
+                if (driveService == null)
+                    throw new InvalidOperationException("Google Drive Authentication failed.");
             }
             catch (Exception ex)
             {
@@ -460,6 +481,7 @@ namespace MiriNo.Core
             {
                 response.Message = ex.Message;
                 response.Success = false;
+                return response;
             }
 
             if (result.Count > 0)
@@ -484,6 +506,9 @@ namespace MiriNo.Core
             try
             {
                 InitializeDriveService();
+                // A declined permission dialog leaves no service.
+                if (driveService == null)
+                    throw new InvalidOperationException("Google Drive Authentication failed.");
             }
             catch (Exception ex)
             {
@@ -549,7 +574,10 @@ namespace MiriNo.Core
                 } while (!String.IsNullOrEmpty(tlist.PageToken));
             }
             catch (Exception)
-            { }
+            {
+                // A failed lookup creates no second data folder.
+                return null;
+            }
 
             if (TempResult.Count > 0)
             {

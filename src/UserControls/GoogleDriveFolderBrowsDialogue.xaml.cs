@@ -168,10 +168,10 @@ namespace MiriNo.UserControls
 
         /// <summary>
         /// Walks the tree depth first and returns one tuple per checked folder as (FolderId, Name,
-        /// path, parent name). A null IsChecked, the indeterminate state, counts as unchecked, and
+        /// path, parent id). A null IsChecked, the indeterminate state, counts as unchecked, and
         /// the walk still descends into that node.
         /// </summary>
-        private List<Tuple<string, string, string, string>> GetSelectedFolders(GoogleDriveFolder parent, bool isRoot)
+        private List<Tuple<string, string, string, string>> GetSelectedFolders(GoogleDriveFolder parent, string parentPath)
         {
             List<Tuple<string, string, string, string>> selectedDirectories = new List<Tuple<string, string, string, string>>();
 
@@ -181,31 +181,22 @@ namespace MiriNo.UserControls
                 {
                     if (child.IsChecked.Value)
                     {
-                        string path = "";
-                        if (isRoot)
-                        {
-                            path = "\\Root\\" + child.Name;
-                        }
-                        else
-                        {
-                            // Only the immediate parent name goes into the path, so a folder three
-                            // levels deep under My Drive/A/B/C yields "\Root\B\C", not the full
-                            // chain.
-                            path = "\\Root\\" + parent.Name + "\\" + child.Name;
-                        }
+                        // The path holds every ancestor, so a folder under My Drive/A/B/C yields
+                        // "\Root\A\B\C".
+                        string path = parentPath + "\\" + child.Name;
 
-                        selectedDirectories.Add(new Tuple<string, string, string, string>(child.FolderId, child.Name, path, parent.Name));
+                        selectedDirectories.Add(new Tuple<string, string, string, string>(child.FolderId, child.Name, path, parent.FolderId));
                     }
                 }
                 if (child.Children != null)
                 {
-                    var childFolders = GetSelectedFolders(child, false);
+                    var childFolders = GetSelectedFolders(child, parentPath + "\\" + child.Name);
                     if (childFolders.Any())
                     {
                         foreach (var childFolder in childFolders)
                         {
-                            //remove duplicacy
-                            if (selectedDirectories.All(x => x.Item2 != childFolder.Item4))
+                            //remove duplicacy: a folder whose parent is selected is listed with it
+                            if (selectedDirectories.All(x => x.Item1 != childFolder.Item4))
                             {
                                 selectedDirectories.Add(childFolder);
                             }
@@ -219,7 +210,7 @@ namespace MiriNo.UserControls
         public void loadGDFIless()
         {
             // Close stays disabled from this point. Nothing here re-enables it after the load, so
-            // the host has to take over when RegisterAction is raised.
+            // the host has to take over when RegisterAction or CancelAction is raised.
             btnGDriveClose.IsEnabled = false;
             tvGFolders.Visibility = Visibility.Hidden;
             lblwait.Visibility = Visibility.Visible;
@@ -276,10 +267,12 @@ namespace MiriNo.UserControls
                 }
                 // The result is published through the public field, which the host reads after
                 // RegisterAction is raised.
-                selectedFolders = GetSelectedFolders(parent, true);
+                selectedFolders = GetSelectedFolders(parent, "\\Root");
             }
-            catch (Exception ex)
+            catch (Exception)
             {
+                // Handed to RunWorkerCompleted as its Error.
+                throw;
             }
         }
 
@@ -287,6 +280,13 @@ namespace MiriNo.UserControls
         {
             lblwait.Visibility = Visibility.Hidden;
             tvGFolders.Visibility = Visibility.Visible;
+            // A failed load is shown and closes the dialogue; the host gets no RegisterAction.
+            if (e.Error != null)
+            {
+                CustomMessageBox.Show(e.Error.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                this.RaiseEvent(new RoutedEventArgs(GoogleDriveFolderBrowsDialogue.CancelActionEvent));
+                return;
+            }
             RoutedEventArgs registerActionRoutedEventArgs = new RoutedEventArgs(GoogleDriveFolderBrowsDialogue.RegisterActionEvent);
             this.RaiseEvent(registerActionRoutedEventArgs);
             
