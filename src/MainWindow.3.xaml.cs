@@ -710,7 +710,7 @@ namespace MiriNo
                                         string archiveFilename = originalFileName + originalext;
                                         newFilename = FileInformation.fileNewName;
 
-                                        newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
+                                        newFilename = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sourceFilename), newFilename);
                                         #region DO --
 
                                         if (nameCollisionRule == "Replace")
@@ -929,7 +929,7 @@ namespace MiriNo
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                             }
-                                            else if (destinationPath.Equals(sourceFolder))
+                                            else if (string.Equals(destinationPath, sourceFolder, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 FileInformation.ErrorStatus = "Move";
                                                 FileInformation.IsProcessed = 0;
@@ -1091,7 +1091,7 @@ namespace MiriNo
                                         destinationFolder = destinationFolder.Substring(0, 1) + destinationFolder.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                     }
-                                    string destinationPath = destinationFolder + "\\" + folderName;
+                                    string destinationPath = System.IO.Path.Combine(destinationFolder, folderName);
 
                                     #region DO --
 
@@ -1105,7 +1105,7 @@ namespace MiriNo
                                             FileInformation.IsProcessed = 0;
                                             FileInformation.imgStatusOK = 1;
                                         }
-                                        else if (destinationPath.Equals(sourceFolder))
+                                        else if (string.Equals(destinationPath, sourceFolder, StringComparison.OrdinalIgnoreCase))
                                         {
                                             FileInformation.ErrorStatus = "Move";
                                             FileInformation.IsProcessed = 0;
@@ -1294,7 +1294,7 @@ namespace MiriNo
                                     {
                                         // Already in place: the file is counted in _filesRenamed
                                         // without being touched.
-                                        if (sourceFilename == destinationFile)
+                                        if (string.Equals(sourceFilename, destinationFile, StringComparison.OrdinalIgnoreCase))
                                         {
                                             FileInformation.ErrorStatus = "Move";
                                             _filesRenamed++;
@@ -1472,14 +1472,14 @@ namespace MiriNo
                                         {
                                             // Same path: no copy is made, but the file is still
                                             // counted.
-                                            if (sourceFilename == destinationfile)
+                                            if (string.Equals(sourceFilename, destinationfile, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 FileInformation.ErrorStatus = "Copy";
                                                 _filesRenamed++;
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                             }
-                                            else if (System.IO.File.Exists(destinationfile) && sourceFilename != destinationfile)
+                                            else if (System.IO.File.Exists(destinationfile) && !string.Equals(sourceFilename, destinationfile, StringComparison.OrdinalIgnoreCase))
                                             {
                                                 // Copy with overwrite still fails on a read-only
                                                 // destination. The attributes are cleared and the
