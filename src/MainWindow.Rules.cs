@@ -690,7 +690,7 @@ namespace MiriNo
 
         /// <summary>
         /// Loads MainWindow.xaml into this window. The markup has no x:Class, so nothing is
-        /// connected here: MainWindow.6 finds the named elements once the markup is loaded.
+        /// connected here: ConnectNamedElements finds the named elements once the markup is loaded.
         /// </summary>
         public void InitializeComponent()
         {

@@ -9,9 +9,9 @@ using System.Windows.Media.Animation;
 namespace MiriNo.UserControls
 {
     /// <summary>
-    /// Interaction logic for DuplicaterialScreen.xaml
+    /// Interaction logic for DuplicateTrialScreen.xaml
     /// </summary>
-    public partial class DuplicaterialScreen : UserControl
+    public partial class DuplicateTrialScreen : UserControl
     {
          #region Routed Events
 
@@ -19,14 +19,14 @@ namespace MiriNo.UserControls
         /// Bubbles from this control up the visual tree, so any ancestor can handle closing without
         /// holding a reference to the panel.
         /// </summary>
-        public static readonly RoutedEvent CancelActionEvent = EventManager.RegisterRoutedEvent("CancelAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DuplicaterialScreen));
+        public static readonly RoutedEvent CancelActionEvent = EventManager.RegisterRoutedEvent("CancelAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DuplicateTrialScreen));
         public event RoutedEventHandler CancelActionEventHandler
         {
             add { AddHandler(CancelActionEvent, value); }
             remove { RemoveHandler(CancelActionEvent, value); }
         }
 
-        public static readonly RoutedEvent RegisterActionEvent = EventManager.RegisterRoutedEvent("RegisterAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DuplicaterialScreen));
+        public static readonly RoutedEvent RegisterActionEvent = EventManager.RegisterRoutedEvent("RegisterAction", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(DuplicateTrialScreen));
         public event RoutedEventHandler RegisterActionEventHandler
         {
             add { AddHandler(RegisterActionEvent, value); }
@@ -36,7 +36,7 @@ namespace MiriNo.UserControls
 
         #endregion
 
-        public DuplicaterialScreen()
+        public DuplicateTrialScreen()
         {
             InitializeComponent();
         }
@@ -44,7 +44,7 @@ namespace MiriNo.UserControls
 
         private void btnDuplicateTrialClose_Click(object sender, RoutedEventArgs e)
         {
-            RoutedEventArgs newEventArgs = new RoutedEventArgs(DuplicaterialScreen.CancelActionEvent);
+            RoutedEventArgs newEventArgs = new RoutedEventArgs(DuplicateTrialScreen.CancelActionEvent);
             RaiseEvent(newEventArgs);
         }
 
@@ -52,7 +52,7 @@ namespace MiriNo.UserControls
         {
             // The screen itself raises this event, so handlers see it as the source rather than
             // the button.
-            RoutedEventArgs newEventArgs = new RoutedEventArgs(DuplicaterialScreen.RegisterActionEvent);
+            RoutedEventArgs newEventArgs = new RoutedEventArgs(DuplicateTrialScreen.RegisterActionEvent);
             RaiseEvent(newEventArgs);
         }
 
