@@ -36,7 +36,7 @@ namespace MiriNo
                 if (CustomMessageBox.Show(this, "Do you want to start this operation?", "Easy File Renamer", MessageBoxButton.YesNo, MessageBoxImage.Question) == MessageBoxResult.Yes)
                 {
                     // Branches are tested top to bottom and the first match wins. Mp3 rename is
-                    // tested before the general "Add Files" rename, and FileOperationMode 4 picks
+                    // tested before the general "Add Files" rename, and Google Drive mode picks
                     // the GDFiles list instead of items.
                     if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Mp3 Files")
                     {
@@ -64,7 +64,7 @@ namespace MiriNo
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
-                    else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Files" && FileOperationMode != 4)
+                    else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                     {
                         if (items.Count == 0 || ListViewFiles.ItemsSource == null)
                         {
@@ -222,7 +222,7 @@ namespace MiriNo
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
-                    else if ((string)taskOperate.Content == "Copy" && txtAddFiles.Text == "Add Files" && FileOperationMode != 4)
+                    else if ((string)taskOperate.Content == "Copy" && txtAddFiles.Text == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                     {
                         if (items.Count == 0)
                         {
@@ -251,9 +251,9 @@ namespace MiriNo
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
-                    else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Files" && FileOperationMode == 4)
+                    else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
                     {
-                        // Mode 4 renames run on GDFiles, but the binding check still uses
+                        // Google Drive renames run on GDFiles, but the binding check still uses
                         // ListViewFiles.
                         if (GDFiles.Count == 0 || ListViewFiles.ItemsSource == null)
                         {
@@ -275,7 +275,7 @@ namespace MiriNo
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
-                    else if ((string)taskOperate.Content == "Organize" && FileOperationMode == 5)
+                    else if ((string)taskOperate.Content == "Organize" && FileOperationMode == (int)FileMode.ORGANIZE)
                     {
                         // Organize checks the destination first and the source list second, the
                         // reverse of the other jobs.

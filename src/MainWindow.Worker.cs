@@ -66,9 +66,9 @@ namespace MiriNo
             {
                 // This selection mirrors the one that picks totalNoOfFiles at the end. Keep the
                 // two in step so the bar's range matches the reported total.
-                if (foldersOnly == "Add Files" && FileOperationMode == 4)
+                if (foldersOnly == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
                     lp.maximum = totalGDSelectedFiles;
-                else if (foldersOnly == "Add Files" && FileOperationMode != 4)
+                else if (foldersOnly == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                     lp.maximum = totalSelectedItems;
                 else if (foldersOnly == "Mp3 Files")
                     lp.maximum = totalMp3Selected;
@@ -78,8 +78,8 @@ namespace MiriNo
 
 
 
-            // File rename in mode 4 renames the Google Drive rows (GDFiles) in the else below.
-            if (!((foldersOnly == "Add Files") && (operations == "Rename") && (FileOperationMode == 4)))
+            // File rename in Google Drive mode renames the Google Drive rows (GDFiles) in the else below.
+            if (!((foldersOnly == "Add Files") && (operations == "Rename") && (FileOperationMode == (int)FileMode.GOOGLE_DRIVE)))
             {
                 // Rename Files from mp3 Tags
                 if (foldersOnly == "Mp3 Files" && operations == "Rename" && selectedItemSource == default(itemSourceSelection))
@@ -687,7 +687,7 @@ namespace MiriNo
                     }
                 }
                 // Rename Files
-                else if (foldersOnly == "Add Files" && operations == "Rename" && FileOperationMode != 4)
+                else if (foldersOnly == "Add Files" && operations == "Rename" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                 {
                     if (items.Count > 0)
                     {
@@ -1682,7 +1682,7 @@ namespace MiriNo
                 fIleoperarionResults.totalNoOfFiles = totalSelectedFolders.ToString();
             else if (foldersOnly == "Mp3 Files")
                 fIleoperarionResults.totalNoOfFiles = totalMp3Selected.ToString();
-            else if (foldersOnly == "Add Files" && FileOperationMode == 4)
+            else if (foldersOnly == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
                 fIleoperarionResults.totalNoOfFiles = totalGDSelectedFiles.ToString();
             else
                 fIleoperarionResults.totalNoOfFiles = totalSelectedItems.ToString();
