@@ -649,9 +649,9 @@ namespace MiriNo
         {
             if (tabmp3.IsSelected)
             {
-                mp3Item.Clear();
-                listMissingTitle.Clear();
-                mp3Items = mp3Item;
+                allMp3Items.Clear();
+                filteredSongs.Clear();
+                mp3Items = allMp3Items;
                 listMp3Files.ItemsSource = null;
                 Mp3appliedRules.Clear();
                 isItuneFilesLoaded = false;

@@ -60,7 +60,7 @@ namespace MiriNo
                         // and the popup is not shown again.
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -82,7 +82,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -105,7 +105,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -145,7 +145,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -188,7 +188,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -218,7 +218,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -247,7 +247,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -271,7 +271,7 @@ namespace MiriNo
 
                         if (!Main_Worker.IsBusy)
                         {
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             Main_Worker.RunWorkerAsync(arrStr);
                         }
                     }
@@ -293,7 +293,7 @@ namespace MiriNo
                         {
                             // Organize does not go through Main_Worker, so it has no IsBusy guard.
                             // The loading popup is shown before OrganizeFiles is called.
-                            popUpManager.ShowPopUpWithContent(lp);
+                            popUpManager.ShowPopUpWithContent(progressPopup);
                             OrganizeFiles();
                         }
                     }

@@ -53,16 +53,16 @@ namespace MiriNo
                     CustomMessageBox.Show(this, c.Error.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                     return;
                 }
-                HashSet<string> listed = new HashSet<string>(mp3Item.Select(m => m.path));
+                HashSet<string> listed = new HashSet<string>(allMp3Items.Select(m => m.path));
                 foreach (Mp3Files row in (List<Mp3Files>)c.Result)
                 {
                     if (!listed.Add(row.path))
                         continue;
-                    row.id = mp3Item.Count + 1;
-                    mp3Item.Add(row);
+                    row.id = allMp3Items.Count + 1;
+                    allMp3Items.Add(row);
                 }
-                listMissingTitle.Clear();
-                mp3Items = mp3Item;
+                filteredSongs.Clear();
+                mp3Items = allMp3Items;
                 listMp3Files.ItemsSource = mp3Items;
                 selectedItemSource = itemSourceSelection.allSongs;
                 CountMissingTags();
@@ -144,13 +144,13 @@ namespace MiriNo
         /// </summary>
         private void CountMissingTags()
         {
-            missingTitle = mp3Item.Count(m => m.isTitleMissing);
-            missingArtist = mp3Item.Count(m => m.isArtistMissing);
-            missingAlbum = mp3Item.Count(m => m.isAlbumMissing);
-            missingYear = mp3Item.Count(m => m.isYearMissing);
-            missingGener = mp3Item.Count(m => m.isGenerMissing);
-            missingCoverArt = mp3Item.Count(m => m.isCoverArtMissing);
-            ShowFilterCount(mp3Item.Count);
+            missingTitle = allMp3Items.Count(m => m.isTitleMissing);
+            missingArtist = allMp3Items.Count(m => m.isArtistMissing);
+            missingAlbum = allMp3Items.Count(m => m.isAlbumMissing);
+            missingYear = allMp3Items.Count(m => m.isYearMissing);
+            missingGener = allMp3Items.Count(m => m.isGenerMissing);
+            missingCoverArt = allMp3Items.Count(m => m.isCoverArtMissing);
+            ShowFilterCount(allMp3Items.Count);
         }
 
         private void ClearFilterCount()
@@ -303,7 +303,7 @@ namespace MiriNo
                         tag.Pictures = new TagLib.IPicture[] { new TagLib.Picture(editor.imgPath) };
                     file.Save();
 
-                    Mp3Files row = mp3Item.FirstOrDefault(m => m.id == this.current_ID);
+                    Mp3Files row = allMp3Items.FirstOrDefault(m => m.id == this.current_ID);
                     if (row != null)
                         ReadMp3Tags(row, tag);
                 }

@@ -39,7 +39,7 @@ namespace MiriNo
         //Update missing Tags
         private void UpdateMssingTags(string artist, string album, string year, string genere, string coverpath, bool chk)
         {
-            foreach (var item in listMissingTitle)
+            foreach (var item in filteredSongs)
             {
                 if (item.Checked)
                 {
@@ -120,7 +120,7 @@ namespace MiriNo
         
         private void RenameToAlbum_Title()
         {
-            this.i = 1;
+            this.newNameNumber = 1;
             foreach (Mp3Files item in mp3Items)
             {
                 if (item.Checked)
@@ -136,14 +136,14 @@ namespace MiriNo
 
                     string MP3NewName = item.album + "_" + item.title + ".mp3";
                     item.fileNewName = GetSafeFilename(MP3NewName);
-                    this.i++;
+                    this.newNameNumber++;
                 }
             }
         }
 
         private void RenameToTItle_Album()
         {
-            this.i = 1;
+            this.newNameNumber = 1;
             foreach (Mp3Files item in mp3Items)
             {
                 if (item.Checked)
@@ -157,14 +157,14 @@ namespace MiriNo
 
                     string MP3NewName = item.title + "_" + item.album + ".mp3";
                     item.fileNewName = GetSafeFilename(MP3NewName);
-                    this.i++;
+                    this.newNameNumber++;
                 }
             }
         }
 
         private void RenameToArtist_TItle()
         {
-            this.i = 1;
+            this.newNameNumber = 1;
             foreach (Mp3Files item in mp3Items)
             {
                 if (item.Checked)
@@ -178,14 +178,14 @@ namespace MiriNo
 
                     string MP3NewName = item.artist + "_" + item.title + ".mp3";
                     item.fileNewName = GetSafeFilename(MP3NewName);
-                    this.i++;
+                    this.newNameNumber++;
                 }
             }
         }
 
         private void RenameToTitle_Artist()
         {
-            this.i = 1;
+            this.newNameNumber = 1;
             foreach (Mp3Files item in mp3Items)
             {
                 if (item.Checked)
@@ -199,7 +199,7 @@ namespace MiriNo
 
                     string MP3NewName = item.title + "_" + item.artist + ".mp3";
                     item.fileNewName = GetSafeFilename(MP3NewName);
-                    this.i++;
+                    this.newNameNumber++;
                 }
             }
         }
@@ -411,12 +411,12 @@ namespace MiriNo
 
         private void lbiTitleMissing_Click()
         {
-            // The filter always starts from the full list held in mp3Item, not from whatever the
-            // previous filter left, and listMissingTitle is emptied first so results never pile
+            // The filter always starts from the full list held in allMp3Items, not from whatever the
+            // previous filter left, and filteredSongs is emptied first so results never pile
             // up.
-            this.mp3Items = mp3Item;
-            if (listMissingTitle.Count > 0)
-            { listMissingTitle.Clear(); }
+            this.mp3Items = allMp3Items;
+            if (filteredSongs.Count > 0)
+            { filteredSongs.Clear(); }
             try
             {
                 if (Main_Worker.IsBusy == false)
@@ -425,7 +425,7 @@ namespace MiriNo
                     {
                         var worker = new BackgroundWorker();
 
-                        // This runs on a worker thread. Each add to listMissingTitle and each
+                        // This runs on a worker thread. Each add to filteredSongs and each
                         // change to txtTotalFiles is marshalled through Dispatcher.Invoke because
                         // both are UI-bound. The filter reads mp3Items, which the completed
                         // handler below then reassigns.
@@ -437,8 +437,8 @@ namespace MiriNo
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        listMissingTitle.Add(sublist);
-                                        txtTotalFiles.Text = "Missing Title(" + listMissingTitle.Count.ToString() + ")";
+                                        filteredSongs.Add(sublist);
+                                        txtTotalFiles.Text = "Missing Title(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
                             }
@@ -449,12 +449,12 @@ namespace MiriNo
                         // c.Error, never through the catch block below.
                         worker.RunWorkerCompleted += (s, c) =>
                         {
-                            if (listMissingTitle.Count > 0)
+                            if (filteredSongs.Count > 0)
                             {
                                 // Unlike the other filters, this one reassigns mp3Items to the
                                 // filtered list itself. A later filter click restores it from
-                                // mp3Item before filtering again.
-                                mp3Items = listMissingTitle;
+                                // allMp3Items before filtering again.
+                                mp3Items = filteredSongs;
                                 listMp3Files.ItemsSource = mp3Items;
                             }
                             if (c.Error != null)
@@ -478,8 +478,8 @@ namespace MiriNo
             {
                 if (mp3Items.Count > 0)
                 {
-                    listMissingTitle.Clear();
-                    mp3Items = mp3Item;
+                    filteredSongs.Clear();
+                    mp3Items = allMp3Items;
                     listMp3Files.ItemsSource = mp3Items;
                     lbiAllSongs.Text = "All Songs(" + mp3Items.Count + ")";
                     txtTotalFiles.Text = "Total Files(" + mp3Items.Count.ToString() + ")";
@@ -492,9 +492,9 @@ namespace MiriNo
         {
             // Same pattern as the missing-title filter, but mp3Items stays the full list, and only
             // ItemsSource and selectedItemSource point at the filtered results.
-            this.mp3Items = mp3Item;
-            if (listMissingTitle.Count > 0)
-            { listMissingTitle.Clear(); }
+            this.mp3Items = allMp3Items;
+            if (filteredSongs.Count > 0)
+            { filteredSongs.Clear(); }
             try
             {
                 if (Main_Worker.IsBusy == false)
@@ -510,17 +510,17 @@ namespace MiriNo
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        listMissingTitle.Add(sublist);
-                                        txtTotalFiles.Text = "Missing Artist(" + listMissingTitle.Count.ToString() + ")";
+                                        filteredSongs.Add(sublist);
+                                        txtTotalFiles.Text = "Missing Artist(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
                             }
                         };
                         worker.RunWorkerCompleted += (s, c) =>
                         {
-                            if (listMissingTitle.Count > 0)
+                            if (filteredSongs.Count > 0)
                             {
-                                listMp3Files.ItemsSource = listMissingTitle;
+                                listMp3Files.ItemsSource = filteredSongs;
                                 selectedItemSource = itemSourceSelection.filterSongs;
                             }
                             if (c.Error != null)
@@ -540,9 +540,9 @@ namespace MiriNo
 
         private void lbiMissingAlbum_Click()
         {
-            this.mp3Items = mp3Item;
-            if (listMissingTitle.Count > 0)
-            { listMissingTitle.Clear(); }
+            this.mp3Items = allMp3Items;
+            if (filteredSongs.Count > 0)
+            { filteredSongs.Clear(); }
             try
             {
                 if (Main_Worker.IsBusy == false)
@@ -558,17 +558,17 @@ namespace MiriNo
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        listMissingTitle.Add(sublist);
-                                        txtTotalFiles.Text = "Missing Album(" + listMissingTitle.Count.ToString() + ")";
+                                        filteredSongs.Add(sublist);
+                                        txtTotalFiles.Text = "Missing Album(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
                             }
                         };
                         worker.RunWorkerCompleted += (s, c) =>
                         {
-                            if (listMissingTitle.Count > 0)
+                            if (filteredSongs.Count > 0)
                             {
-                                listMp3Files.ItemsSource = listMissingTitle;
+                                listMp3Files.ItemsSource = filteredSongs;
                                 selectedItemSource = itemSourceSelection.filterSongs;
                             }
                             if (c.Error != null)
@@ -588,9 +588,9 @@ namespace MiriNo
 
         private void lbiMissingGener_Click()
         {
-            this.mp3Items = mp3Item;
-            if (listMissingTitle.Count > 0)
-            { listMissingTitle.Clear(); }
+            this.mp3Items = allMp3Items;
+            if (filteredSongs.Count > 0)
+            { filteredSongs.Clear(); }
             try
             {
                 if (Main_Worker.IsBusy == false)
@@ -606,17 +606,17 @@ namespace MiriNo
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        listMissingTitle.Add(sublist);
-                                        txtTotalFiles.Text = "Missing Gener(" + listMissingTitle.Count.ToString() + ")";
+                                        filteredSongs.Add(sublist);
+                                        txtTotalFiles.Text = "Missing Gener(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
                             }
                         };
                         worker.RunWorkerCompleted += (s, c) =>
                         {
-                            if (listMissingTitle.Count > 0)
+                            if (filteredSongs.Count > 0)
                             {
-                                listMp3Files.ItemsSource = listMissingTitle;
+                                listMp3Files.ItemsSource = filteredSongs;
                                 selectedItemSource = itemSourceSelection.filterSongs;
                             }
                             if (c.Error != null)
@@ -636,9 +636,9 @@ namespace MiriNo
 
         private void lbiMissingYear_Click()
         {
-            this.mp3Items = mp3Item;
-            if (listMissingTitle.Count > 0)
-            { listMissingTitle.Clear(); }
+            this.mp3Items = allMp3Items;
+            if (filteredSongs.Count > 0)
+            { filteredSongs.Clear(); }
             try
             {
                 if (Main_Worker.IsBusy == false)
@@ -654,8 +654,8 @@ namespace MiriNo
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        listMissingTitle.Add(sublist);
-                                        txtTotalFiles.Text = "Total Year(" + listMissingTitle.Count.ToString() + ")";
+                                        filteredSongs.Add(sublist);
+                                        txtTotalFiles.Text = "Total Year(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
                             }
@@ -663,9 +663,9 @@ namespace MiriNo
                         worker.RunWorkerCompleted += (s, c) =>
                         {
 
-                            if (listMissingTitle.Count > 0)
+                            if (filteredSongs.Count > 0)
                             {
-                                listMp3Files.ItemsSource = listMissingTitle;
+                                listMp3Files.ItemsSource = filteredSongs;
                                 // The list is refreshed explicitly after ItemsSource is assigned;
                                 // the other filters do not do this.
                                 listMp3Files.Items.Refresh();
@@ -688,9 +688,9 @@ namespace MiriNo
 
         private void lbiMissingAlbumArt_Click()
         {
-            this.mp3Items = mp3Item;
-            if (listMissingTitle.Count > 0)
-            { listMissingTitle.Clear(); }
+            this.mp3Items = allMp3Items;
+            if (filteredSongs.Count > 0)
+            { filteredSongs.Clear(); }
             try
             {
                 if (Main_Worker.IsBusy == false)
@@ -706,8 +706,8 @@ namespace MiriNo
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        listMissingTitle.Add(sublist);
-                                        txtTotalFiles.Text = "Missing CoverArt(" + listMissingTitle.Count.ToString() + ")";
+                                        filteredSongs.Add(sublist);
+                                        txtTotalFiles.Text = "Missing CoverArt(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
                             }
@@ -715,9 +715,9 @@ namespace MiriNo
 
                         worker.RunWorkerCompleted += (s, c) =>
                         {
-                            if (listMissingTitle.Count > 0)
+                            if (filteredSongs.Count > 0)
                             {
-                                listMp3Files.ItemsSource = listMissingTitle;
+                                listMp3Files.ItemsSource = filteredSongs;
                                 selectedItemSource = itemSourceSelection.filterSongs;
                             }
                             if (c.Error != null)

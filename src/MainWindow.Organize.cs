@@ -19,7 +19,7 @@ namespace MiriNo
 
         /// <summary>
         /// Copies or moves the files of every folder in lstBoxAddPath that fit organizeFiles into
-        /// date folders under destinatonPath, on a worker thread, with progress in lp. A clash gets
+        /// date folders under destinatonPath, on a worker thread, with progress in progressPopup. A clash gets
         /// a numbered name. Ends with the run's summary in SuccessResult.
         /// </summary>
         private void OrganizeFiles()
@@ -48,7 +48,7 @@ namespace MiriNo
                     CollectOrganizeFiles(source, subFolders, files);
                 }
                 files = files.Where(f => filter == Common.OrganizeFiles.All || OrganizeGroup(filter) == Files.GetFileType(Path.GetExtension(f))).ToList();
-                Dispatcher.BeginInvoke((Action)(() => lp.maximum = files.Count));
+                Dispatcher.BeginInvoke((Action)(() => progressPopup.maximum = files.Count));
 
                 for (int j = 0; j < files.Count; j++)
                 {

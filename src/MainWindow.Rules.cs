@@ -296,7 +296,7 @@ namespace MiriNo
         /// Builds the new name for one item under one rule. find, serach, condition1 and condition2
         /// mean different things for each rule. The tab selection decides whether the extension is
         /// kept out of the change. Numbering and "Increment with Numbers" read and advance the
-        /// fields a and i, so the order of calls decides which number each item gets.
+        /// fields runningNumber and newNameNumber, so the order of calls decides which number each item gets.
         /// </summary>
         private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2, string path = null, DateTime? created = null)
         {
@@ -465,11 +465,11 @@ namespace MiriNo
                     if (condition1 == "Increment with Numbers")
                     {
                         filename = find;
-                        // i is a field, so the number keeps rising across items. For example,
+                        // newNameNumber is a field, so the number keeps rising across items. For example,
                         // "photo" gives "photo_1.jpg", "photo_2.jpg" and so on, starting from
-                        // whatever i holds.
-                        text = string.Concat(filename, "_", i, extension);
-                        i++;
+                        // whatever newNameNumber holds.
+                        text = string.Concat(filename, "_", newNameNumber, extension);
+                        newNameNumber++;
                     }
                     else
                     {
@@ -634,7 +634,7 @@ namespace MiriNo
             }
             else if (mainCase == "Numbering")
             {
-                // a is a field that carries the running number between items. While a is 0 it is
+                // runningNumber is a field that carries the number between items. While it is 0 it is
                 // seeded from find, and each item then adds one. For example, find "5" and
                 // separator "_" give "5_song.mp3", then "6_next.mp3".
                 if (tabFIle.IsSelected || tabmp3.IsSelected)
@@ -643,42 +643,42 @@ namespace MiriNo
                     string filename = Path.GetFileNameWithoutExtension(originalName);
                     if (condition1 == "In the Start")
                     {
-                        if (a == 0)
+                        if (runningNumber == 0)
                         {
                             // int.Parse throws FormatException when the start number is not
                             // numeric.
-                            a = int.Parse(find);
+                            runningNumber = int.Parse(find);
                         }
-                        text = string.Concat(a, serach, filename, extension);
-                        a++;
+                        text = string.Concat(runningNumber, serach, filename, extension);
+                        runningNumber++;
                     }
                     else
                     {
-                        if (a == 0)
+                        if (runningNumber == 0)
                         {
-                            a = int.Parse(find);
+                            runningNumber = int.Parse(find);
                         }
-                        text = string.Concat(filename, serach, a, extension);
-                        a++;
+                        text = string.Concat(filename, serach, runningNumber, extension);
+                        runningNumber++;
                     }
                 }
                 else if (condition1 == "In the Start")
                 {
-                    if (a == 0)
+                    if (runningNumber == 0)
                     {
-                        a = int.Parse(find);
+                        runningNumber = int.Parse(find);
                     }
-                    text = string.Concat(a, serach, originalName);
-                    a++;
+                    text = string.Concat(runningNumber, serach, originalName);
+                    runningNumber++;
                 }
                 else
                 {
-                    if (a == 0)
+                    if (runningNumber == 0)
                     {
-                        a = int.Parse(find);
+                        runningNumber = int.Parse(find);
                     }
-                    text = string.Concat(originalName, serach, a);
-                    a++;
+                    text = string.Concat(originalName, serach, runningNumber);
+                    runningNumber++;
                 }
             }
             return text;

@@ -27,7 +27,7 @@ namespace MiriNo
         /// <summary>
         /// This matches a single colon.
         /// </summary>
-        private static Regex r = new Regex(":");
+        private static Regex colonPattern = new Regex(":");
 
         public enum itemSourceSelection
         {

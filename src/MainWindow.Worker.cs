@@ -26,7 +26,7 @@ namespace MiriNo
         /// </summary>
         private void Main_Worker_DoWork(object sender, DoWorkEventArgs e)
         {
-            mp3Items = mp3Item;
+            mp3Items = allMp3Items;
             Helper.LogHelper logHelper = new Helper.LogHelper();
             ObservableCollection<Model.FIleoperarionResults> resultsList = new ObservableCollection<Model.FIleoperarionResults>();
             int rowIndex = 0;
@@ -36,7 +36,7 @@ namespace MiriNo
             int totalGDSelectedFiles = GDFiles.Count;
             int totalSelectedFolders = folders.Count;
             int totalMp3Selected = mp3Items.Count;
-            int totalMissingTags = listMissingTitle.Count;
+            int totalMissingTags = filteredSongs.Count;
             // _notRenamedFiles is reported as filesNotExist and _nonexistingFiles as filesInUse.
             // Only the Move Files and Copy Files branches raise _notRenamedFiles for a missing
             // source. Every other failure, including a missing source in the other branches,
@@ -59,7 +59,7 @@ namespace MiriNo
             // row carries no earlier row's target.
             string newFilename = "";
             Model.FIleoperarionResults fIleoperarionResults = new Model.FIleoperarionResults();
-            // lp belongs to the UI thread, so its maximum is set through the Dispatcher.
+            // progressPopup belongs to the UI thread, so its maximum is set through the Dispatcher.
             // BeginInvoke does not wait, so the first ReportProgress calls may run before the
             // maximum is set.
             Dispatcher.BeginInvoke((Action)(() =>
@@ -67,13 +67,13 @@ namespace MiriNo
                 // This selection mirrors the one that picks totalNoOfFiles at the end. Keep the
                 // two in step so the bar's range matches the reported total.
                 if (foldersOnly == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
-                    lp.maximum = totalGDSelectedFiles;
+                    progressPopup.maximum = totalGDSelectedFiles;
                 else if (foldersOnly == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
-                    lp.maximum = totalSelectedItems;
+                    progressPopup.maximum = totalSelectedItems;
                 else if (foldersOnly == "Mp3 Files")
-                    lp.maximum = totalMp3Selected;
+                    progressPopup.maximum = totalMp3Selected;
                 else
-                    lp.maximum = totalSelectedFolders;
+                    progressPopup.maximum = totalSelectedFolders;
             }));
 
 
@@ -302,7 +302,7 @@ namespace MiriNo
                 else if (foldersOnly == "Mp3 Files" && operations == "Rename" && selectedItemSource == itemSourceSelection.filterSongs)
                 {
                     _id = 0;
-                    if (listMissingTitle.Count > 0)
+                    if (filteredSongs.Count > 0)
                     {
                         int j = 0;
                         foreach (Model.Mp3Files item1 in listMp3Files.Items)

@@ -52,9 +52,9 @@ namespace MiriNo
         public ObservableCollection<Files> loadedFolders { get; set; }
         private Popup pop = new Popup() { };
 
-        int i = 1;
+        int newNameNumber = 1;
         private int _id;
-        private int a;
+        private int runningNumber;
         private itemSourceSelection selectedItemSource;
 
         public ObservableCollection<FileInformation> filesAdded = new ObservableCollection<FileInformation>();
@@ -67,8 +67,8 @@ namespace MiriNo
         public ObservableCollection<Files> items = new ObservableCollection<Files>();
         public ObservableCollection<Files> GDFiles = new ObservableCollection<Files>();
         public ObservableCollection<Mp3Files> mp3Items = new ObservableCollection<Mp3Files>();
-        public ObservableCollection<Mp3Files> listMissingTitle = new ObservableCollection<Mp3Files>();
-        public ObservableCollection<Mp3Files> mp3Item = new ObservableCollection<Mp3Files>();
+        public ObservableCollection<Mp3Files> filteredSongs = new ObservableCollection<Mp3Files>();
+        public ObservableCollection<Mp3Files> allMp3Items = new ObservableCollection<Mp3Files>();
         private ObservableCollection<Files> folders = new ObservableCollection<Files>();
         public ObservableCollection<Rules> appliedRules = new ObservableCollection<Rules>();
         public ObservableCollection<Rules> Mp3appliedRules = new ObservableCollection<Rules>();
@@ -83,9 +83,9 @@ namespace MiriNo
         private BackgroundWorker loadMp3FIlesWorker = new BackgroundWorker();
         public int FileOperationMode;
         public string ItuneFilePath { get; private set; }
-        private MiriNo.UserControls.LongPaths lp = new MiriNo.UserControls.LongPaths();
+        private MiriNo.UserControls.LongPaths progressPopup = new MiriNo.UserControls.LongPaths();
         private bool IsPreviewChecked = true;
-        private EnumerationParameter pm = new EnumerationParameter();
+        private EnumerationParameter enumerationParameter = new EnumerationParameter();
 
         #endregion
 
@@ -108,7 +108,6 @@ namespace MiriNo
         public MiriNo.Common.Occu occurence;
         #endregion
 
-        private int trial_RegisterActionEventHandler;
         private int _current;
         public FileEnumerator Enumerator;
         private List<FileInfo> listImages;
@@ -150,7 +149,7 @@ namespace MiriNo
             this.Main_Worker.ProgressChanged += new System.ComponentModel.ProgressChangedEventHandler(this.Main_Worker_ProgressChanged);
             this.Main_Worker.WorkerReportsProgress = true;
             this.Main_Worker.WorkerSupportsCancellation = true;
-            lp.CancelActionEventHandler += (s, a) => this.Main_Worker.CancelAsync();
+            progressPopup.CancelActionEventHandler += (s, a) => this.Main_Worker.CancelAsync();
             this.MaxHeight = System.Windows.SystemParameters.MaximizedPrimaryScreenHeight - 13;
 
         }
@@ -158,11 +157,11 @@ namespace MiriNo
         private void Main_Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             string[] userState = e.UserState as string[];
-            lp.TotlalFiles = userState[1].ToString();
-            lp.ErrorFiles = userState[3].ToString();
-            lp.Message1 = userState[0].ToString();
-            lp.Message = e.ProgressPercentage.ToString();
-            lp.progressBar1.Value = e.ProgressPercentage;
+            progressPopup.TotlalFiles = userState[1].ToString();
+            progressPopup.ErrorFiles = userState[3].ToString();
+            progressPopup.Message1 = userState[0].ToString();
+            progressPopup.Message = e.ProgressPercentage.ToString();
+            progressPopup.progressBar1.Value = e.ProgressPercentage;
         }
         #region MinMaxSize
         private void win_SourceInitialized(object sender, System.EventArgs e)

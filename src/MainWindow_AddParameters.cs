@@ -70,12 +70,12 @@ namespace MiriNo
                 // SelectedItem must be a ComboBoxItem. A null or different item throws, and the
                 // outer catch fills the rule list again and shows the error.
                 string ruleName = ((ComboBoxItem)cmboxAddRules.SelectedItem).Content.ToString();
-                // flag, count, a and i are shared fields that the rule builders use. They are
+                // flag, count, runningNumber and newNameNumber are shared fields that the rule builders use. They are
                 // reset before each new rule so its running number starts again.
                 flag = 0;
                 count = 1;
-                a = 0;
-                i = 1;
+                runningNumber = 0;
+                newNameNumber = 1;
 
                 //Rename condition
                 string findString = "";
@@ -1023,11 +1023,11 @@ namespace MiriNo
                 {
                     foreach (Rules r in appliedFolderRules)
                     {
-                        // count, a and i are reset for every rule, so each replayed rule starts its
+                        // count, runningNumber and newNameNumber are reset for every rule, so each replayed rule starts its
                         // running number again, as it did when the rule was first added.
                         count = 1;
-                        a = 0;
-                        i = 1;
+                        runningNumber = 0;
+                        newNameNumber = 1;
                         flag = 0;
                         foreach (Files f in folders)
                         {
@@ -1046,8 +1046,8 @@ namespace MiriNo
                     foreach (Rules r in Mp3appliedRules)
                     {
                         count = 1;
-                        a = 0;
-                        i = 1;
+                        runningNumber = 0;
+                        newNameNumber = 1;
                         // The MP3 and Google Drive replays set flag to 1, while the folder and
                         // local-file replays set it to 0. The value is part of the state
                         // Build_New_Name reads, so it must stay paired with its tab.
@@ -1070,8 +1070,8 @@ namespace MiriNo
                     {
                         flag = 1;
                         count = 1;
-                        a = 0;
-                        i = 1;
+                        runningNumber = 0;
+                        newNameNumber = 1;
                         foreach (Files f in GDFiles)
                         {
                             if (f.Checked == true)
@@ -1088,8 +1088,8 @@ namespace MiriNo
                 {
                     flag = 0;
                     count = 1;
-                    a = 0;
-                    i = 1;
+                    runningNumber = 0;
+                    newNameNumber = 1;
                     foreach (Files f in items)
                     {
                         if (f.Checked == true)
