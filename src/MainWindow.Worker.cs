@@ -36,7 +36,6 @@ namespace MiriNo
             int totalGDSelectedFiles = GDFiles.Count;
             int totalSelectedFolders = folders.Count;
             int totalMp3Selected = mp3Items.Count;
-            int totalMissingTags = filteredSongs.Count;
             // _notRenamedFiles is reported as filesNotExist and _nonexistingFiles as filesInUse.
             // Only the Move Files and Copy Files branches raise _notRenamedFiles for a missing
             // source. Every other failure, including a missing source in the other branches,
@@ -50,11 +49,11 @@ namespace MiriNo
             // folder, collision rule ("Replace" or any other value for numbering), operation
             // ("Rename", "Move" or "Copy"), and source kind ("Add Files", "Add Folders" or "Mp3
             // Files").
-            string[] testarr = e.Argument as string[];
-            string outPutFolder = testarr[0];
-            string nameCollisionRule = testarr[1];
-            string operations = testarr[2];
-            string foldersOnly = testarr[3];
+            string[] workerArgs = e.Argument as string[];
+            string outPutFolder = workerArgs[0];
+            string nameCollisionRule = workerArgs[1];
+            string operations = workerArgs[2];
+            string sourceKind = workerArgs[3];
             // Declared outside the loops; a row whose source is missing clears it, so its history
             // row carries no earlier row's target.
             string newFilename = "";
@@ -66,11 +65,11 @@ namespace MiriNo
             {
                 // This selection mirrors the one that picks totalNoOfFiles at the end. Keep the
                 // two in step so the bar's range matches the reported total.
-                if (foldersOnly == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
+                if (sourceKind == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
                     progressPopup.maximum = totalGDSelectedFiles;
-                else if (foldersOnly == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
+                else if (sourceKind == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                     progressPopup.maximum = totalSelectedItems;
-                else if (foldersOnly == "Mp3 Files")
+                else if (sourceKind == "Mp3 Files")
                     progressPopup.maximum = totalMp3Selected;
                 else
                     progressPopup.maximum = totalSelectedFolders;
@@ -79,10 +78,10 @@ namespace MiriNo
 
 
             // File rename in Google Drive mode renames the Google Drive rows (GDFiles) in the else below.
-            if (!((foldersOnly == "Add Files") && (operations == "Rename") && (FileOperationMode == (int)FileMode.GOOGLE_DRIVE)))
+            if (!((sourceKind == "Add Files") && (operations == "Rename") && (FileOperationMode == (int)FileMode.GOOGLE_DRIVE)))
             {
                 // Rename Files from mp3 Tags
-                if (foldersOnly == "Mp3 Files" && operations == "Rename" && selectedItemSource == default(itemSourceSelection))
+                if (sourceKind == "Mp3 Files" && operations == "Rename" && selectedItemSource == default(itemSourceSelection))
                 {
                     _id = 0;
                     // Guarded on the mp3 count, yet the loop walks listMp3Files.Items. Each row is
@@ -90,25 +89,25 @@ namespace MiriNo
                     if (mp3Items.Count > 0)
                     {
                         int j = 0;
-                        foreach (Model.Mp3Files item1 in listMp3Files.Items)
+                        foreach (Model.Mp3Files song in listMp3Files.Items)
                         {
 
                             if (Main_Worker.CancellationPending) break;
                             // Progress is reported for every row, checked or not, so j advances
                             // over the full list. The payload is current path, total, checked so
                             // far, and failures so far (both failure counters summed).
-                            Main_Worker.ReportProgress(j, new string[] { item1.path.ToString(), totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
-                            if (item1.Checked)
+                            Main_Worker.ReportProgress(j, new string[] { song.path, totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (song.Checked)
                             {
-                                item1.IsProcessed = 1;
+                                song.IsProcessed = 1;
                                 _checkedFilesCount++;
                                 // A missing file never reaches the try block. It is counted and
                                 // marked here with "File not found".
-                                if (System.IO.File.Exists(item1.path))
+                                if (System.IO.File.Exists(song.path))
                                 {
                                     try
                                     {
-                                        string sourceFilename = item1.path;
+                                        string sourceFilename = song.path;
                                         // In a normal C# string, "\\\\" is two backslashes.
                                         // Doubled separators collapse to one, so "C:\Music\\a.mp3"
                                         // becomes "C:\Music\a.mp3"; the first character is kept
@@ -120,17 +119,7 @@ namespace MiriNo
                                             sourceFilename = sourceFilename.Substring(0, 1) + sourceFilename.Substring(1).Replace(@"\\"
                                                                         , @"\");
                                         }
-                                        string originalFileName = System.IO.Path.GetFileNameWithoutExtension(item1.filename);
-
-                                        // originalFileName and archiveFilename are computed but
-                                        // not used to build the target.
-                                        originalFileName = GetSafeFilename(originalFileName);
-
-                                        string originalext = System.IO.Path.GetExtension(item1.filename);
-
-                                        string archiveFilename = originalFileName + originalext;
-
-                                        newFilename = item1.fileNewName;
+                                        newFilename = song.fileNewName;
                                         // Only the new name is passed through GetSafeFilename. The
                                         // directory part comes unchanged from the source path.
                                         newFilename = GetSafeFilename(newFilename);
@@ -158,63 +147,60 @@ namespace MiriNo
                                                     // Tag writing runs before the move and its
                                                     // exceptions are dropped, so a tag failure never
                                                     // blocks the rename itself.
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
-                                                item1.ErrorStatus = "Rename";
-                                                item1.IsProcessed = 0;
-                                                item1.imgStatusOK = 1;
+                                                song.ErrorStatus = "Rename";
+                                                song.IsProcessed = 0;
+                                                song.imgStatusOK = 1;
                                             }
                                             else if (File.Exists(newFilename) && (sourceFilename.ToLower() != newFilename.ToLower()))
                                             {
-                                                item1.IsProcessed = 1;
+                                                song.IsProcessed = 1;
                                                 string RenameFileName = GetNextFileName(newFilename);
-                                                item1.ErrorStatus = "Rename";
+                                                song.ErrorStatus = "Rename";
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
                                                 System.IO.File.Move(sourceFilename, RenameFileName);
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                item1.fileNewName = newFileName;
-                                                item1.IsProcessed = 0;
-                                                item1.imgStatusOK = 1;
+                                                song.fileNewName = System.IO.Path.GetFileName(RenameFileName);
+                                                song.IsProcessed = 0;
+                                                song.imgStatusOK = 1;
                                                 _filesRenamed++;
                                             }
                                             else if (File.Exists(newFilename) && sourceFilename.ToLower() == newFilename.ToLower())
                                             {
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
                                                 if (Common.Functions.MoveFile(sourceFilename, newFilename))
                                                 {
-                                                    item1.ErrorStatus = "Rename";
-                                                    string newFileName = System.IO.Path.GetFileName(newFilename);
-                                                    item1.fileNewName = newFileName;
-                                                    item1.IsProcessed = 0;
-                                                    item1.imgStatusOK = 1;
+                                                    song.ErrorStatus = "Rename";
+                                                    song.fileNewName = System.IO.Path.GetFileName(newFilename);
+                                                    song.IsProcessed = 0;
+                                                    song.imgStatusOK = 1;
                                                 }
                                             }
                                             else
                                             {
-                                                item1.IsProcessed = 1;
+                                                song.IsProcessed = 1;
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
                                                 // No clash: a plain move to the target, which
                                                 // renames in place.
                                                 System.IO.File.Move(sourceFilename, newFilename);
-                                                string newFileName = System.IO.Path.GetFileName(newFilename);
-                                                item1.fileNewName = newFileName;
-                                                item1.ErrorStatus = "Rename";
-                                                item1.IsProcessed = 0;
+                                                song.fileNewName = System.IO.Path.GetFileName(newFilename);
+                                                song.ErrorStatus = "Rename";
+                                                song.IsProcessed = 0;
                                                 _filesRenamed++;
-                                                item1.imgStatusOK = 1;
+                                                song.imgStatusOK = 1;
                                             }
                                         }
                                         #endregion
@@ -222,75 +208,75 @@ namespace MiriNo
                                     }
                                     catch (IOException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (ArgumentNullException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (ArgumentException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (UnauthorizedAccessException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (NotSupportedException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (Exception ex)
                                     {
                                         _nonexistingFiles++;
-                                        item1.ErrorStatus = ex.Message;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.ErrorStatus = ex.Message;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                 }
                                 else
                                 {
                                     _nonexistingFiles++;
                                     newFilename = "";
-                                    item1.ErrorStatus = "File not found";
-                                    item1.imgStatusError = 1;
-                                    item1.IsProcessed = 0;
-                                    item1.imgStatusLoad = 0;
-                                    item1.imgStatusOK = 0;
+                                    song.ErrorStatus = "File not found";
+                                    song.imgStatusError = 1;
+                                    song.IsProcessed = 0;
+                                    song.imgStatusLoad = 0;
+                                    song.imgStatusOK = 0;
                                 }
 
                                 // When history is kept, one log row is written and saved per
                                 // checked item. rowIndex counts only logged rows.
                                 if (Common.Functions.KeepHistory())
                                 {
-                                    logHelper.formateLog(rowIndex, item1.filename, item1.path, newFilename, item1.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, song.filename, song.path, newFilename, song.ErrorStatus, operations, nameCollisionRule, sourceKind, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -299,40 +285,32 @@ namespace MiriNo
                         }
                     }
                 }
-                else if (foldersOnly == "Mp3 Files" && operations == "Rename" && selectedItemSource == itemSourceSelection.filterSongs)
+                else if (sourceKind == "Mp3 Files" && operations == "Rename" && selectedItemSource == itemSourceSelection.filterSongs)
                 {
                     _id = 0;
                     if (filteredSongs.Count > 0)
                     {
                         int j = 0;
-                        foreach (Model.Mp3Files item1 in listMp3Files.Items)
+                        foreach (Model.Mp3Files song in listMp3Files.Items)
                         {
 
                             if (Main_Worker.CancellationPending) break;
-                            Main_Worker.ReportProgress(j, new string[] { item1.path.ToString(), totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
-                            if (item1.Checked)
+                            Main_Worker.ReportProgress(j, new string[] { song.path, totalMp3Selected.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            if (song.Checked)
                             {
-                                item1.IsProcessed = 1;
+                                song.IsProcessed = 1;
                                 _checkedFilesCount++;
-                                if (System.IO.File.Exists(item1.path))
+                                if (System.IO.File.Exists(song.path))
                                 {
                                     try
                                     {
-                                        string sourceFilename = item1.path;
+                                        string sourceFilename = song.path;
                                         if (sourceFilename.Contains("\\\\"))
                                         {
                                             sourceFilename = sourceFilename.Substring(0, 1) + sourceFilename.Substring(1).Replace(@"\\"
                                                                           , @"\");
                                         }
-                                        string originalFileName = System.IO.Path.GetFileNameWithoutExtension(item1.filename);
-
-                                        originalFileName = GetSafeFilename(originalFileName);
-
-                                        string originalext = System.IO.Path.GetExtension(item1.filename);
-
-                                        string archiveFilename = originalFileName + originalext;
-
-                                        newFilename = item1.fileNewName;
+                                        newFilename = song.fileNewName;
                                         newFilename = GetSafeFilename(newFilename);
 
                                         newFilename = System.IO.Path.GetDirectoryName(sourceFilename) + "\\" + newFilename;
@@ -349,61 +327,58 @@ namespace MiriNo
                                             {
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
-                                                item1.ErrorStatus = "Rename";
-                                                item1.IsProcessed = 0;
-                                                item1.imgStatusOK = 1;
+                                                song.ErrorStatus = "Rename";
+                                                song.IsProcessed = 0;
+                                                song.imgStatusOK = 1;
                                             }
                                             else if (File.Exists(newFilename) && (sourceFilename.ToLower() != newFilename.ToLower()))
                                             {
-                                                item1.IsProcessed = 1;
+                                                song.IsProcessed = 1;
                                                 string RenameFileName = GetNextFileName(newFilename);
-                                                item1.ErrorStatus = "Rename";
+                                                song.ErrorStatus = "Rename";
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
                                                 System.IO.File.Move(sourceFilename, RenameFileName);
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                item1.fileNewName = newFileName;
-                                                item1.IsProcessed = 0;
-                                                item1.imgStatusOK = 1;
+                                                song.fileNewName = System.IO.Path.GetFileName(RenameFileName);
+                                                song.IsProcessed = 0;
+                                                song.imgStatusOK = 1;
                                                 _filesRenamed++;
                                             }
                                             else if (File.Exists(newFilename) && sourceFilename.ToLower() == newFilename.ToLower())
                                             {
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
                                                 if (Common.Functions.MoveFile(sourceFilename, newFilename))
                                                 {
-                                                    item1.ErrorStatus = "Rename";
-                                                    string newFileName = System.IO.Path.GetFileName(newFilename);
-                                                    item1.fileNewName = newFileName;
-                                                    item1.IsProcessed = 0;
-                                                    item1.imgStatusOK = 1;
+                                                    song.ErrorStatus = "Rename";
+                                                    song.fileNewName = System.IO.Path.GetFileName(newFilename);
+                                                    song.IsProcessed = 0;
+                                                    song.imgStatusOK = 1;
                                                 }
                                             }
                                             else
                                             {
-                                                item1.IsProcessed = 1;
+                                                song.IsProcessed = 1;
                                                 try
                                                 {
-                                                    udateTagsInRename(item1);
+                                                    udateTagsInRename(song);
                                                 }
                                                 catch (Exception) { }
                                                 System.IO.File.Move(sourceFilename, newFilename);
-                                                string newFileName = System.IO.Path.GetFileName(newFilename);
-                                                item1.fileNewName = newFileName;
-                                                item1.ErrorStatus = "Rename";
-                                                item1.IsProcessed = 0;
+                                                song.fileNewName = System.IO.Path.GetFileName(newFilename);
+                                                song.ErrorStatus = "Rename";
+                                                song.IsProcessed = 0;
                                                 _filesRenamed++;
-                                                item1.imgStatusOK = 1;
+                                                song.imgStatusOK = 1;
                                             }
                                         }
                                         #endregion
@@ -412,73 +387,73 @@ namespace MiriNo
                                     }
                                     catch (IOException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (ArgumentNullException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (ArgumentException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (UnauthorizedAccessException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (NotSupportedException ex)
                                     {
-                                        item1.ErrorStatus = ex.Message;
+                                        song.ErrorStatus = ex.Message;
                                         _nonexistingFiles++;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                     catch (Exception ex)
                                     {
                                         _nonexistingFiles++;
-                                        item1.ErrorStatus = ex.Message;
-                                        item1.imgStatusError = 1;
-                                        item1.IsProcessed = 0;
-                                        item1.imgStatusLoad = 0;
-                                        item1.imgStatusOK = 0;
+                                        song.ErrorStatus = ex.Message;
+                                        song.imgStatusError = 1;
+                                        song.IsProcessed = 0;
+                                        song.imgStatusLoad = 0;
+                                        song.imgStatusOK = 0;
                                     }
                                 }
                                 else
                                 {
                                     _nonexistingFiles++;
                                     newFilename = "";
-                                    item1.ErrorStatus = "File not found";
-                                    item1.imgStatusError = 1;
-                                    item1.IsProcessed = 0;
-                                    item1.imgStatusLoad = 0;
-                                    item1.imgStatusOK = 0;
+                                    song.ErrorStatus = "File not found";
+                                    song.imgStatusError = 1;
+                                    song.IsProcessed = 0;
+                                    song.imgStatusLoad = 0;
+                                    song.imgStatusOK = 0;
                                 }
 
                                 if (Common.Functions.KeepHistory())
                                 {
-                                    logHelper.formateLog(rowIndex, item1.filename, item1.path, newFilename, item1.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, song.filename, song.path, newFilename, song.ErrorStatus, operations, nameCollisionRule, sourceKind, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -488,7 +463,7 @@ namespace MiriNo
                     }
                 }
                 // Rename Folders
-                else if (foldersOnly == "Add Folders" && operations == "Rename")
+                else if (sourceKind == "Add Folders" && operations == "Rename")
                 {
                     if (folders.Count > 0)
                     {
@@ -498,7 +473,7 @@ namespace MiriNo
                             if (Main_Worker.CancellationPending) break;
                             Main_Worker.ReportProgress(j, new string[]
                             {
-                                                FileInformation.path.ToString()
+                                                FileInformation.path
                                                 ,totalSelectedFolders.ToString()
                                                 ,_checkedFilesCount.ToString()
                                                 ,(_nonexistingFiles+_notRenamedFiles).ToString()
@@ -520,12 +495,6 @@ namespace MiriNo
                                             sourceFolder = sourceFolder.Substring(0, 1) + sourceFolder.Substring(1).Replace(@"\\"
                                                                            , @"\");
                                         }
-                                        // GetFileNameWithoutExtension and GetExtension split at
-                                        // the last dot, so a folder "My.Stuff" yields "My" and
-                                        // ".Stuff". archiveFilename is not used further.
-                                        string folderName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
-                                        string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
-                                        string archiveFilename = folderName + originalext;
                                         newFilename = FileInformation.fileNewName;
 
                                         // The target is a sibling of the source folder, built from
@@ -578,8 +547,7 @@ namespace MiriNo
                                                 System.IO.Directory.Move(sourceFolder, RenameFileName);
                                                 // fileNewName takes the numbered folder's whole
                                                 // name.
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName); ;
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                                 _filesRenamed++;
@@ -676,7 +644,7 @@ namespace MiriNo
 
                                 if (Common.Functions.KeepHistory())
                                 {
-                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -687,7 +655,7 @@ namespace MiriNo
                     }
                 }
                 // Rename Files
-                else if (foldersOnly == "Add Files" && operations == "Rename" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
+                else if (sourceKind == "Add Files" && operations == "Rename" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                 {
                     if (items.Count > 0)
                     {
@@ -695,7 +663,7 @@ namespace MiriNo
                         foreach (Model.Files FileInformation in items)
                         {
                             if (Main_Worker.CancellationPending) break;
-                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path, totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
                                 _checkedFilesCount++;
@@ -705,9 +673,6 @@ namespace MiriNo
                                     try
                                     {
                                         string sourceFilename = FileInformation.path;
-                                        string originalFileName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
-                                        string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
-                                        string archiveFilename = originalFileName + originalext;
                                         newFilename = FileInformation.fileNewName;
 
                                         newFilename = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(sourceFilename), newFilename);
@@ -726,8 +691,7 @@ namespace MiriNo
                                                 FileInformation.IsProcessed = 1;
                                                 string RenameFileName = GetNextFileName(newFilename);
                                                 System.IO.File.Move(sourceFilename, RenameFileName);
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                                 _filesRenamed++;
@@ -756,8 +720,7 @@ namespace MiriNo
                                                 FileInformation.IsProcessed = 1;
                                                 string RenameFileName = GetNextFileName(newFilename);
                                                 System.IO.File.Move(sourceFilename, RenameFileName);
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                                 _filesRenamed++;
@@ -853,7 +816,7 @@ namespace MiriNo
 
                                 if (Common.Functions.KeepHistory())
                                 {
-                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -863,7 +826,7 @@ namespace MiriNo
                     }
                 }
                 // Move Folders
-                else if (foldersOnly == "Add Folders" && operations == "Move")
+                else if (sourceKind == "Add Folders" && operations == "Move")
                 {
                     if (folders.Count > 0)
                     {
@@ -873,7 +836,7 @@ namespace MiriNo
                         {
 
                             if (Main_Worker.CancellationPending) break;
-                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path, totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
                                 _checkedFilesCount++;
@@ -897,12 +860,11 @@ namespace MiriNo
                                             destinationPath = destinationPath.Substring(0, 1) + destinationPath.Substring(1).Replace(@"\\"
                                                                            , @"\");
                                         }
-                                        // DestParent holds the source's root and SrceParent the
-                                        // destination's root. Directory.Move cannot cross volumes,
-                                        // so mismatched roots are refused up front.
-                                        string DestParent = System.IO.Path.GetPathRoot(sourceFolder);
-                                        string SrceParent = System.IO.Path.GetPathRoot(destinationPath);
-                                        if (DestParent != SrceParent)
+                                        // Directory.Move cannot cross volumes, so mismatched
+                                        // roots are refused up front.
+                                        string sourceRoot = System.IO.Path.GetPathRoot(sourceFolder);
+                                        string destinationRoot = System.IO.Path.GetPathRoot(destinationPath);
+                                        if (sourceRoot != destinationRoot)
                                         {
                                             Dispatcher.BeginInvoke((Action)(() =>
                                             {
@@ -965,8 +927,7 @@ namespace MiriNo
                                             {
                                                 string RenameFileName = GetNextFolderName(destinationPath);
                                                 System.IO.Directory.Move(sourceFolder, RenameFileName);
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.ErrorStatus = "Move";
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
@@ -1051,7 +1012,7 @@ namespace MiriNo
                                 {
                                     // Move and copy log rows pass outPutFolder as the target, not
                                     // the final path.
-                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -1061,7 +1022,7 @@ namespace MiriNo
                     }
                 }
                 // Copy Folder
-                else if (foldersOnly == "Add Folders" && operations == "Copy")
+                else if (sourceKind == "Add Folders" && operations == "Copy")
                 {
                     if (folders.Count > 0)
                     {
@@ -1069,7 +1030,7 @@ namespace MiriNo
                         foreach (Model.Files FileInformation in folders)
                         {
                             if (Main_Worker.CancellationPending) break;
-                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path, totalSelectedFolders.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
                                 FileInformation.imgStatusLoad = 0;
@@ -1153,8 +1114,7 @@ namespace MiriNo
                                                 DirectoryInfo dir = new DirectoryInfo(sourceFolder);
                                                 DirectoryInfo target = new DirectoryInfo(RenameFileName);
                                                 Common.Functions.CopyAll(dir, target);
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                             }
@@ -1164,8 +1124,7 @@ namespace MiriNo
                                                 DirectoryInfo dir = new DirectoryInfo(sourceFolder);
                                                 DirectoryInfo target = new DirectoryInfo(destinationFolder + "\\" + folderName);
                                                 Common.Functions.CopyAll(dir, target);
-                                                string newFileName = System.IO.Path.GetFileName(destinationFolder + "\\" + folderName);
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(destinationFolder + "\\" + folderName);
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                             }
@@ -1245,7 +1204,7 @@ namespace MiriNo
                                 }
                                 if (Common.Functions.KeepHistory())
                                 {
-                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, totalSelectedFolders, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -1255,13 +1214,13 @@ namespace MiriNo
                     }
                 }
                 // Move Files
-                else if (foldersOnly == "Add Files" && operations == "Move")
+                else if (sourceKind == "Add Files" && operations == "Move")
                 {
                     int j = 0;
                     foreach (Model.Files FileInformation in items)
                     {
                         if (Main_Worker.CancellationPending) break;
-                        Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                        Main_Worker.ReportProgress(j, new string[] { FileInformation.path, totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                         if (FileInformation.Checked)
                         {
                             _checkedFilesCount++;
@@ -1284,9 +1243,9 @@ namespace MiriNo
                                         destinationFile = destinationFile.Substring(0, 1) + destinationFile.Substring(1).Replace(@"\\"
                                                                        , @"\");
                                     }
-                                    string archiveFilename = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
+                                    string baseName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
                                     string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
-                                    string destinationpath = outPutFolder + "\\" + archiveFilename + originalext;
+                                    string destinationpath = outPutFolder + "\\" + baseName + originalext;
 
                                     #region DO --
 
@@ -1341,8 +1300,7 @@ namespace MiriNo
                                             // new name records it.
                                             string RenameFileName = GetNextFileName(destinationpath);
                                             System.IO.File.Move(sourceFilename, RenameFileName);
-                                            string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                            FileInformation.fileNewName = newFileName;
+                                            FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                             FileInformation.ErrorStatus = "Move";
                                             _filesRenamed++;
                                             FileInformation.IsProcessed = 0;
@@ -1428,7 +1386,7 @@ namespace MiriNo
                             }
                             if (Common.Functions.KeepHistory())
                             {
-                                logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                                logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
                                 logHelper.SaveLog();
                                 rowIndex++;
                             }
@@ -1437,7 +1395,7 @@ namespace MiriNo
                     }
                 }
                 // Copy Files
-                else if (foldersOnly == "Add Files" && operations == "Copy")
+                else if (sourceKind == "Add Files" && operations == "Copy")
                 {
                     int j = 0;
                     if (items.Count > 0)
@@ -1445,7 +1403,7 @@ namespace MiriNo
                         foreach (Model.Files FileInformation in items)
                         {
                             if (Main_Worker.CancellationPending) break;
-                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                            Main_Worker.ReportProgress(j, new string[] { FileInformation.path, totalSelectedItems.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                             if (FileInformation.Checked)
                             {
                                 FileInformation.IsProcessed = 1;
@@ -1503,9 +1461,9 @@ namespace MiriNo
                                         }
                                         else
                                         {
-                                            string archiveFilename = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
+                                            string baseName = System.IO.Path.GetFileNameWithoutExtension(FileInformation.fileName);
                                             string originalext = System.IO.Path.GetExtension(FileInformation.fileName);
-                                            string destinationpath = outPutFolder + "\\" + archiveFilename + originalext;
+                                            string destinationpath = outPutFolder + "\\" + baseName + originalext;
 
                                             // Without "Replace", a clash is resolved by
                                             // NextAvailableFilename, not the GetNextFileName used
@@ -1516,8 +1474,7 @@ namespace MiriNo
                                                 string RenameFileName = NextAvailableFilename(destinationpath);
                                                 System.IO.File.Copy(FileInformation.path, RenameFileName, true);
                                                 FileInformation.ErrorStatus = "Copy";
-                                                string newFileName = System.IO.Path.GetFileName(RenameFileName);
-                                                FileInformation.fileNewName = newFileName;
+                                                FileInformation.fileNewName = System.IO.Path.GetFileName(RenameFileName);
                                                 FileInformation.IsProcessed = 0;
                                                 FileInformation.imgStatusOK = 1;
                                                 _filesRenamed++;
@@ -1605,7 +1562,7 @@ namespace MiriNo
                                     // Unlike the other branches, this log row passes
                                     // totalSelectedItems as its count, not the running checked
                                     // count.
-                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, totalSelectedItems, _nonexistingFiles, _notRenamedFiles);
+                                    logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, outPutFolder, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, totalSelectedItems, _nonexistingFiles, _notRenamedFiles);
                                     logHelper.SaveLog();
                                     rowIndex++;
                                 }
@@ -1621,7 +1578,7 @@ namespace MiriNo
                 foreach (Model.Files FileInformation in GDFiles)
                 {
                     if (Main_Worker.CancellationPending) break;
-                    Main_Worker.ReportProgress(j, new string[] { FileInformation.path.ToString(), totalGDSelectedFiles.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
+                    Main_Worker.ReportProgress(j, new string[] { FileInformation.path, totalGDSelectedFiles.ToString(), _checkedFilesCount.ToString(), (_nonexistingFiles + _notRenamedFiles).ToString() });
                     if (FileInformation.Checked)
                     {
                         _checkedFilesCount++;
@@ -1655,7 +1612,7 @@ namespace MiriNo
                         }
                         if (Common.Functions.KeepHistory())
                         {
-                            logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, foldersOnly, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
+                            logHelper.formateLog(rowIndex, FileInformation.fileName, FileInformation.path, newFilename, FileInformation.ErrorStatus, operations, nameCollisionRule, sourceKind, _checkedFilesCount, _nonexistingFiles, _notRenamedFiles);
                             logHelper.SaveLog();
                             rowIndex++;
                         }
@@ -1671,18 +1628,18 @@ namespace MiriNo
                 return;
             }
 
-            fIleoperarionResults.operationOn = foldersOnly;
+            fIleoperarionResults.operationOn = sourceKind;
             fIleoperarionResults.outPutFolder = outPutFolder;
             fIleoperarionResults.operations = operations;
             fIleoperarionResults.nameCollisionRule = nameCollisionRule;
             // filesMoved carries _filesRenamed for every operation, including copies. Branches
             // that do not raise it (case-only renames, folder moves and copies) are not included.
             fIleoperarionResults.filesMoved = _filesRenamed.ToString();
-            if (foldersOnly == "Add Folders")
+            if (sourceKind == "Add Folders")
                 fIleoperarionResults.totalNoOfFiles = totalSelectedFolders.ToString();
-            else if (foldersOnly == "Mp3 Files")
+            else if (sourceKind == "Mp3 Files")
                 fIleoperarionResults.totalNoOfFiles = totalMp3Selected.ToString();
-            else if (foldersOnly == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
+            else if (sourceKind == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
                 fIleoperarionResults.totalNoOfFiles = totalGDSelectedFiles.ToString();
             else
                 fIleoperarionResults.totalNoOfFiles = totalSelectedItems.ToString();
