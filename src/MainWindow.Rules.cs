@@ -22,8 +22,9 @@ namespace MiriNo
             var selectedrule = (((System.Windows.Controls.ComboBox)sender).SelectedItem as ComboBoxItem).Content as string;
             btnAddRule.Visibility = Visibility.Visible;
             pnlSwapText.Visibility = Visibility.Collapsed;
-            // "Select Rule" has no return, so the checks below still run for it. None of them
-            // match that text, so the panels set here are what stays on screen.
+            // "Select Rule" has no return, so the checks below still run for it. Only the last
+            // one matches that text, and it sets the same panels, so the panels set here are what
+            // stays on screen.
             if (selectedrule == "Select Rule")
             {
                 pnlStringTitleCase.Visibility = Visibility.Collapsed;
@@ -275,7 +276,7 @@ namespace MiriNo
                 pnINewName.Visibility = Visibility.Collapsed;
                 return;
             }
-            if (!(selectedrule == "") && !(selectedrule == ""))
+            if (selectedrule != "")
             {
                 pnlTrimText.Visibility = Visibility.Collapsed;
                 pnlDateTime.Visibility = Visibility.Collapsed;
@@ -293,61 +294,61 @@ namespace MiriNo
         }
 
         /// <summary>
-        /// Builds the new name for one item under one rule. find, serach, condition1 and condition2
+        /// Builds the new name for one item under one rule. find, replacement, condition1 and condition2
         /// mean different things for each rule. The tab selection decides whether the extension is
         /// kept out of the change. Numbering and "Increment with Numbers" read and advance the
         /// fields runningNumber and newNameNumber, so the order of calls decides which number each item gets.
         /// </summary>
-        private string Build_New_Name(string originalName, string mainCase, string find, string serach, string condition1, string condition2, string path = null, DateTime? created = null)
+        private string Build_New_Name(string originalName, string ruleName, string find, string replacement, string condition1, string condition2, string path = null, DateTime? created = null)
         {
             // Any rule that matches nothing, or returns early, gives back the original name
             // unchanged.
             string text = originalName;
-            if (mainCase == "Swap")
+            if (ruleName == "Swap")
             {
                 // condition1 is the occurrence number. Convert.ToInt32 gives 0 for null and throws
                 // FormatException for text that is not a number.
-                var num3 = Convert.ToInt32(condition1);
+                var occurrence = Convert.ToInt32(condition1);
                 if (tabFIle.IsSelected || tabmp3.IsSelected || tabfolders.IsSelected)
                 {
                     string extension = Path.GetExtension(originalName);
                     string filename = Path.GetFileNameWithoutExtension(originalName);
-                    text = Functions.SplitAtOccurence(filename, find, num3, extension);
+                    text = Functions.SplitAtOccurence(filename, find, occurrence, extension);
                 }
             }
             // Trims find characters from the name without its extension. For example, "report.txt"
             // with find "2" becomes "port.txt" from the start or "repo.txt" from the end.
-            if (mainCase == "Trim Text")
+            if (ruleName == "Trim Text")
             {
                 if (tabFIle.IsSelected || tabmp3.IsSelected || tabfolders.IsSelected)
                 {
                     string extension = Path.GetExtension(originalName);
                     string filename = Path.GetFileNameWithoutExtension(originalName);
-                    int tolen = Convert.ToInt32(find);
+                    int trimLength = Convert.ToInt32(find);
                     if (condition1 == "Start of the Name")
                     {
                         // When the name is shorter than the count, the name is kept as it is
                         // rather than letting Substring throw.
-                        if (filename.Length < Convert.ToInt32(find))
+                        if (filename.Length < trimLength)
                         {
                             text = filename + extension;
                         }
                         else
                         {
-                            text = filename.Substring(tolen, filename.Length - tolen) + extension;
+                            text = filename.Substring(trimLength, filename.Length - trimLength) + extension;
                         }
                     }
-                    else if (filename.Length < Convert.ToInt32(find))
+                    else if (filename.Length < trimLength)
                     {
                         text = filename + extension;
                     }
                     else
                     {
-                        text = filename.Remove(filename.Length - tolen) + extension;
+                        text = filename.Remove(filename.Length - trimLength) + extension;
                     }
                 }
             }
-            else if (mainCase == "Current Date")
+            else if (ruleName == "Current Date")
             {
                 // Now is read once, so both branches stamp the same moment.
                 DateTime now = DateTime.Now;
@@ -380,7 +381,7 @@ namespace MiriNo
                     }
                 }
             }
-            else if (mainCase == "Remove Text")
+            else if (ruleName == "Remove Text")
             {
                 // Files and MP3s keep their extension out of the removal. Other tabs apply it to
                 // the whole name, extension included.
@@ -394,8 +395,8 @@ namespace MiriNo
                         {
                             // When find is not present, IndexOf returns -1 and the name is kept.
                             // Otherwise, only the first match is removed.
-                            int num = filename.IndexOf(find);
-                            text = ((num < 0) ? filename : filename.Remove(num, find.Length));
+                            int index = filename.IndexOf(find);
+                            text = ((index < 0) ? filename : filename.Remove(index, find.Length));
                             text += extension;
                         }
                         else if (condition1 == "Remove Last")
@@ -429,8 +430,8 @@ namespace MiriNo
                 {
                     if (condition1 == "Remove First")
                     {
-                        int num = originalName.IndexOf(find);
-                        text = ((num < 0) ? originalName : originalName.Remove(num, find.Length));
+                        int index = originalName.IndexOf(find);
+                        text = ((index < 0) ? originalName : originalName.Remove(index, find.Length));
                     }
                     else if (condition1 == "Remove Last")
                     {
@@ -454,7 +455,7 @@ namespace MiriNo
                     text = originalName.ReplaceAllIgnoreCase(find, "", StringComparison.OrdinalIgnoreCase);
                 }
             }
-            else if (mainCase == "New Name")
+            else if (ruleName == "New Name")
             {
                 string extension = Path.GetExtension(originalName);
                 string filename = Path.GetFileNameWithoutExtension(originalName);
@@ -464,28 +465,25 @@ namespace MiriNo
                 {
                     if (condition1 == "Increment with Numbers")
                     {
-                        filename = find;
                         // newNameNumber is a field, so the number keeps rising across items. For example,
                         // "photo" gives "photo_1.jpg", "photo_2.jpg" and so on, starting from
                         // whatever newNameNumber holds.
-                        text = string.Concat(filename, "_", newNameNumber, extension);
+                        text = string.Concat(find, "_", newNameNumber, extension);
                         newNameNumber++;
                     }
                     else
                     {
-                        filename = find;
-                        text = filename + extension;
+                        text = find + extension;
                     }
                 }
                 else if (!tabfolders.IsSelected)
                 {
-                    extension = find;
                     // find is joined after a dot, so it is given without a leading dot. For
                     // example, "a.txt" with "md" becomes "a.md".
-                    text = filename + "." + extension;
+                    text = filename + "." + find;
                 }
             }
-            else if (mainCase == "Replace Text")
+            else if (ruleName == "Replace Text")
             {
                 // Only the name without its extension is searched, so the extension is never
                 // replaced.
@@ -495,44 +493,43 @@ namespace MiriNo
                 {
                     if (condition1 == "Replace First")
                     {
-                        text = Functions.ReplaceFirst(filename, find, serach);
+                        text = Functions.ReplaceFirst(filename, find, replacement);
                         text += extension;
                     }
                     else if (condition1 == "Replace Last")
                     {
-                        text = Functions.ReplaceLastOccurrence(filename, find, serach);
+                        text = Functions.ReplaceLastOccurrence(filename, find, replacement);
                         text += extension;
                     }
                     else
                     {
-                        text = filename.Replace(find, serach);
+                        text = filename.Replace(find, replacement);
                         text += extension;
                     }
                 }
                 else if (condition1 == "Replace First")
                 {
-                    text = filename.ReplaceAllIgnoreCase(find, serach, StringComparison.OrdinalIgnoreCase, false);
+                    text = filename.ReplaceAllIgnoreCase(find, replacement, StringComparison.OrdinalIgnoreCase, false);
                     text += extension;
                 }
                 else if (condition1 == "Replace Last")
                 {
-                    text = filename.ReplacelastIgnoreCase(find, serach, StringComparison.OrdinalIgnoreCase, false);
+                    text = filename.ReplacelastIgnoreCase(find, replacement, StringComparison.OrdinalIgnoreCase, false);
                     text += extension;
                 }
                 else
                 {
-                    text = filename.ReplaceAllIgnoreCase(find, serach, StringComparison.OrdinalIgnoreCase);
+                    text = filename.ReplaceAllIgnoreCase(find, replacement, StringComparison.OrdinalIgnoreCase);
                     text += extension;
                 }
             }
-            else if (mainCase == "Suffix")
+            else if (ruleName == "Suffix")
             {
                 // With condition1 "Root", the suffix goes before the extension: "song.mp3" with
                 // "_x" becomes "song_x.mp3". Otherwise it goes after the whole name.
                 if (tabFIle.IsSelected || tabmp3.IsSelected)
                 {
                     string extension = Path.GetExtension(originalName);
-                    string filename = Path.GetFileNameWithoutExtension(originalName);
                     if (condition1 == "Root")
                     {
                         text = Path.GetFileNameWithoutExtension(originalName) + find + extension;
@@ -547,12 +544,11 @@ namespace MiriNo
                     text = originalName + find;
                 }
             }
-            else if (mainCase == "Prefix")
+            else if (ruleName == "Prefix")
             {
                 if (tabFIle.IsSelected || tabmp3.IsSelected)
                 {
                     string extension = Path.GetExtension(originalName);
-                    string filename = Path.GetFileNameWithoutExtension(originalName);
                     if (condition1 == "Root")
                     {
                         text = find + originalName;
@@ -567,7 +563,7 @@ namespace MiriNo
                     text = find + originalName;
                 }
             }
-            else if (mainCase == "Insert At")
+            else if (ruleName == "Insert At")
             {
                 if (tabFIle.IsSelected || tabmp3.IsSelected)
                 {
@@ -575,17 +571,16 @@ namespace MiriNo
                     {
                         string extension = Path.GetExtension(originalName);
                         string filename = Path.GetFileNameWithoutExtension(originalName);
-                        int num;
+                        int position;
                         // int.Parse throws on text that is not a number. The catch below then
                         // returns text, which still holds originalName, so the item keeps its
                         // name.
-                        int.Parse(serach);
-                        string text2 = filename;
+                        int.Parse(replacement);
                         // A position inside the name inserts there. For example, "song" at 2 with
                         // "X" gives "soXng". A position at or past the end appends find. A
                         // negative position makes Substring throw ArgumentOutOfRangeException,
                         // which is caught below.
-                        text = ((int.TryParse(serach, out num) && num < filename.Length) ? (filename.Substring(0, num) + find + ((num == filename.Length) ? string.Empty : filename.Substring(num))) : (text2 + find));
+                        text = ((int.TryParse(replacement, out position) && position < filename.Length) ? (filename.Substring(0, position) + find + ((position == filename.Length) ? string.Empty : filename.Substring(position))) : (filename + find));
                         text += extension;
                     }
                     catch (ArgumentOutOfRangeException)
@@ -601,7 +596,7 @@ namespace MiriNo
                 {
                     try
                     {
-                        int startIndex = int.Parse(serach);
+                        int startIndex = int.Parse(replacement);
                         // For folders, the position counts over the whole name. A position out of
                         // range or not a number is swallowed, and the name stays unchanged.
                         text = originalName.Insert(startIndex, find);
@@ -614,12 +609,12 @@ namespace MiriNo
                     }
                 }
             }
-            else if (mainCase == "Lowercase")
+            else if (ruleName == "Lowercase")
             {
                 // ToLower uses the current culture and changes the extension as well.
                 text = text.ToLower();
             }
-            else if (mainCase == "Title Case")
+            else if (ruleName == "Title Case")
             {
                 // A fixed en-US culture keeps the result the same on every machine.
                 TextInfo textInfo = new CultureInfo("en-US", false).TextInfo;
@@ -627,12 +622,12 @@ namespace MiriNo
                 // example, "MY SONG.MP3" becomes "My Song.Mp3", extension included.
                 text = textInfo.ToTitleCase(text.ToLower());
             }
-            else if (mainCase == "Uppercase")
+            else if (ruleName == "Uppercase")
             {
                 // ToUpper uses the current culture and changes the extension as well.
                 text = text.ToUpper();
             }
-            else if (mainCase == "Numbering")
+            else if (ruleName == "Numbering")
             {
                 // runningNumber is a field that carries the number between items. While it is 0 it is
                 // seeded from find, and each item then adds one. For example, find "5" and
@@ -649,7 +644,7 @@ namespace MiriNo
                             // numeric.
                             runningNumber = int.Parse(find);
                         }
-                        text = string.Concat(runningNumber, serach, filename, extension);
+                        text = string.Concat(runningNumber, replacement, filename, extension);
                         runningNumber++;
                     }
                     else
@@ -658,7 +653,7 @@ namespace MiriNo
                         {
                             runningNumber = int.Parse(find);
                         }
-                        text = string.Concat(filename, serach, runningNumber, extension);
+                        text = string.Concat(filename, replacement, runningNumber, extension);
                         runningNumber++;
                     }
                 }
@@ -668,7 +663,7 @@ namespace MiriNo
                     {
                         runningNumber = int.Parse(find);
                     }
-                    text = string.Concat(runningNumber, serach, originalName);
+                    text = string.Concat(runningNumber, replacement, originalName);
                     runningNumber++;
                 }
                 else
@@ -677,7 +672,7 @@ namespace MiriNo
                     {
                         runningNumber = int.Parse(find);
                     }
-                    text = string.Concat(originalName, serach, runningNumber);
+                    text = string.Concat(originalName, replacement, runningNumber);
                     runningNumber++;
                 }
             }

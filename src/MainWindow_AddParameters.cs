@@ -247,9 +247,6 @@ namespace MiriNo
                 }
                 else if (ruleName == "New Name")
                 {
-                    // cnt counts the renamed items locally and does not touch the shared count
-                    // field.
-                    int cnt = 1;
                     findString = txtnewName.Text;
                     if (findString == "")
                     {
@@ -272,7 +269,6 @@ namespace MiriNo
                                     if (f.Checked == true)
                                     {
                                         f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
-                                        cnt++;
                                     }
                                 }
                             }
@@ -283,7 +279,6 @@ namespace MiriNo
                                     if (f.Checked == true)
                                     {
                                         f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
-                                        cnt++;
                                     }
                                 }
                             }
@@ -294,7 +289,6 @@ namespace MiriNo
                                     if (f.Checked == true)
                                     {
                                         f.fileNewName = Build_New_Name(f.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
-                                        cnt++;
                                     }
                                 }
                             }
@@ -307,7 +301,6 @@ namespace MiriNo
                                         if (mp3.Checked == true)
                                         {
                                             mp3.fileNewName = Build_New_Name(mp3.fileNewName, ruleName, findString, replacetString, firstCondition, lastCondition);
-                                            cnt++;
                                         }
                                     }
                                 }
@@ -771,7 +764,7 @@ namespace MiriNo
                     // int.Parse throws for text that is not a whole number in int range. The
                     // exception reaches the outer catch, which shows it, before the rule is
                     // recorded.
-                    int num = int.Parse(findString);
+                    int.Parse(findString);
                     if (rbAtStart.IsChecked == true)
                     {
                         firstCondition = rbAtStart.Content.ToString();
@@ -868,13 +861,13 @@ namespace MiriNo
                 // validation return never adds an entry to the applied-rules collections.
                 if (tabfolders.IsSelected)
                 {
-                    Rules rr = new Rules();
-                    rr.ruleName = ruleName;
-                    rr.findString = findString;
-                    rr.replacetString = replacetString;
-                    rr.firstCondition = firstCondition;
-                    rr.lastCondition = lastCondition;
-                    appliedFolderRules.Add(rr);
+                    Rules newRule = new Rules();
+                    newRule.ruleName = ruleName;
+                    newRule.findString = findString;
+                    newRule.replacetString = replacetString;
+                    newRule.firstCondition = firstCondition;
+                    newRule.lastCondition = lastCondition;
+                    appliedFolderRules.Add(newRule);
                     // The list box was emptied at the top of the handler, so it is rebuilt here
                     // from the whole collection rather than having only the new rule appended.
                     // Rules appear in the order they were added.
@@ -885,13 +878,13 @@ namespace MiriNo
                 }
                 else if (tabFIle.IsSelected && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
                 {
-                    Rules rr = new Rules();
-                    rr.ruleName = ruleName;
-                    rr.findString = findString;
-                    rr.replacetString = replacetString;
-                    rr.firstCondition = firstCondition;
-                    rr.lastCondition = lastCondition;
-                    appliedRules.Add(rr);
+                    Rules newRule = new Rules();
+                    newRule.ruleName = ruleName;
+                    newRule.findString = findString;
+                    newRule.replacetString = replacetString;
+                    newRule.firstCondition = firstCondition;
+                    newRule.lastCondition = lastCondition;
+                    appliedRules.Add(newRule);
                     foreach (Rules r in appliedRules)
                     {
                         listBox1.Items.Add(r);
@@ -899,13 +892,13 @@ namespace MiriNo
                 }
                 else if (tabFIle.IsSelected && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
                 {
-                    Rules rr = new Rules();
-                    rr.ruleName = ruleName;
-                    rr.findString = findString;
-                    rr.replacetString = replacetString;
-                    rr.firstCondition = firstCondition;
-                    rr.lastCondition = lastCondition;
-                    appliedGDFilesRules.Add(rr);
+                    Rules newRule = new Rules();
+                    newRule.ruleName = ruleName;
+                    newRule.findString = findString;
+                    newRule.replacetString = replacetString;
+                    newRule.firstCondition = firstCondition;
+                    newRule.lastCondition = lastCondition;
+                    appliedGDFilesRules.Add(newRule);
                     foreach (Rules r in appliedGDFilesRules)
                     {
                         listBoxGDFiles.Items.Add(r);
@@ -913,13 +906,13 @@ namespace MiriNo
                 }
                 else
                 {
-                    Rules rr = new Rules();
-                    rr.ruleName = ruleName;
-                    rr.findString = findString;
-                    rr.replacetString = replacetString;
-                    rr.firstCondition = firstCondition;
-                    rr.lastCondition = lastCondition;
-                    Mp3appliedRules.Add(rr);
+                    Rules newRule = new Rules();
+                    newRule.ruleName = ruleName;
+                    newRule.findString = findString;
+                    newRule.replacetString = replacetString;
+                    newRule.firstCondition = firstCondition;
+                    newRule.lastCondition = lastCondition;
+                    Mp3appliedRules.Add(newRule);
                     foreach (Rules r in Mp3appliedRules)
                     {
                         listBoxMp3Files.Items.Add(r);
@@ -975,33 +968,33 @@ namespace MiriNo
             count = 1;
             // The button sits inside a rule's list entry, so its DataContext is the Rules object
             // to remove.
-            Rules r = (sender as Button).DataContext as Rules;
+            Rules rule = (sender as Button).DataContext as Rules;
 
             // Rules are applied on top of the current fileNewName, not the original name. Removing
             // one rule therefore means resetting every name of the shown tab to fileName and
             // replaying the remaining rules in order.
             if (tabfolders.IsSelected)
             {
-                appliedFolderRules.Remove(r);
-                listBoxFolders.Items.Remove(r);
+                appliedFolderRules.Remove(rule);
+                listBoxFolders.Items.Remove(rule);
                 foreach (Files f in folders) f.fileNewName = f.fileName;
             }
             else if (tabmp3.IsSelected)
             {
-                Mp3appliedRules.Remove(r);
-                listBoxMp3Files.Items.Remove(r);
+                Mp3appliedRules.Remove(rule);
+                listBoxMp3Files.Items.Remove(rule);
                 foreach (Mp3Files f in mp3Items) f.fileNewName = f.filename;
             }
             else if (FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
             {
-                appliedGDFilesRules.Remove(r);
-                listBoxGDFiles.Items.Remove(r);
+                appliedGDFilesRules.Remove(rule);
+                listBoxGDFiles.Items.Remove(rule);
                 foreach (Files f in GDFiles) f.fileNewName = f.fileName;
             }
             else
             {
-            appliedRules.Remove(r);
-            listBox1.Items.Remove(r);
+            appliedRules.Remove(rule);
+            listBox1.Items.Remove(rule);
             listBox1.Items.Refresh();
 
             foreach (Files f in items)
@@ -1049,8 +1042,8 @@ namespace MiriNo
                         runningNumber = 0;
                         newNameNumber = 1;
                         // The MP3 and Google Drive replays set flag to 1, while the folder and
-                        // local-file replays set it to 0. The value is part of the state
-                        // Build_New_Name reads, so it must stay paired with its tab.
+                        // local-file replays set it to 0. Nothing reads flag, so the value does not
+                        // change the names.
                         flag = 1;
                         foreach (Mp3Files f in mp3Items)
                         {
