@@ -337,9 +337,9 @@ namespace MiriNo
         }
 
         //check if entered text in to text box is digit or control
-        private bool TextBoxTextAllowed(String Text2)
+        private bool TextBoxTextAllowed(String text)
         {
-            return Array.TrueForAll<Char>(Text2.ToCharArray(),
+            return Array.TrueForAll<Char>(text.ToCharArray(),
                 delegate(Char c) { return Char.IsDigit(c) || Char.IsControl(c); }
             );
         }

@@ -54,14 +54,14 @@ namespace MiriNo
 
                         var movePattern = cmboxMovepattern.Text;
 
-                        var arrStr = new[] { "", movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { "", movePattern, taskAction, addMedia };
 
                         // A second click while the worker runs does nothing. There is no message,
                         // and the popup is not shown again.
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
@@ -78,12 +78,12 @@ namespace MiriNo
 
                         var movePattern = cmboxMovepattern.Text;
 
-                        var arrStr = new[] { "", movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { "", movePattern, taskAction, addMedia };
 
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Folders")
@@ -101,12 +101,12 @@ namespace MiriNo
 
                         var movePattern = cmboxMovepattern.Text;
 
-                        var arrStr = new[] { "", movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { "", movePattern, taskAction, addMedia };
 
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Move" && txtAddFiles.Text == "Add Folders")
@@ -122,7 +122,7 @@ namespace MiriNo
 
                         var addMedia = txtAddFiles.Text;
 
-                        var arrStr = new[] { filepath, movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { filepath, movePattern, taskAction, addMedia };
 
                         // The source check comes before the destination check, so an empty list is
                         // reported even when no destination is set.
@@ -146,7 +146,7 @@ namespace MiriNo
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Move" &&
@@ -160,7 +160,7 @@ namespace MiriNo
 
                         var addMedia = txtAddFiles.Text;
 
-                        var arrStr = new[] { filepath, movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { filepath, movePattern, taskAction, addMedia };
 
 
                         // Mp3 jobs check mp3Items. All other jobs in this branch check items.
@@ -189,7 +189,7 @@ namespace MiriNo
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Copy" && txtAddFiles.Text == "Add Folders")
@@ -202,7 +202,7 @@ namespace MiriNo
 
                         var addMedia = txtAddFiles.Text;
 
-                        var arrStr = new[] { filepath, movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { filepath, movePattern, taskAction, addMedia };
 
                         if (folders.Count == 0)
                         {
@@ -219,7 +219,7 @@ namespace MiriNo
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Copy" && txtAddFiles.Text == "Add Files" && FileOperationMode != (int)FileMode.GOOGLE_DRIVE)
@@ -237,7 +237,7 @@ namespace MiriNo
 
                         var addMedia = txtAddFiles.Text;
 
-                        var arrStr = new[] { filepath, movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { filepath, movePattern, taskAction, addMedia };
 
                         if (filepath.Trim() == string.Empty)
                         {
@@ -248,7 +248,7 @@ namespace MiriNo
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Rename" && txtAddFiles.Text == "Add Files" && FileOperationMode == (int)FileMode.GOOGLE_DRIVE)
@@ -267,12 +267,12 @@ namespace MiriNo
 
                         var movePattern = cmboxMovepattern.Text;
 
-                        var arrStr = new[] { "", movePattern, taskAction, addMedia };
+                        var workerArgs = new[] { "", movePattern, taskAction, addMedia };
 
                         if (!Main_Worker.IsBusy)
                         {
                             popUpManager.ShowPopUpWithContent(progressPopup);
-                            Main_Worker.RunWorkerAsync(arrStr);
+                            Main_Worker.RunWorkerAsync(workerArgs);
                         }
                     }
                     else if ((string)taskOperate.Content == "Organize" && FileOperationMode == (int)FileMode.ORGANIZE)

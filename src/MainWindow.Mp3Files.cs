@@ -339,11 +339,11 @@ namespace MiriNo
         private void bulkTagEditor_RegisterActionEventHandler(object sender, RoutedEventArgs e)
         {
             BulkTags bulk = sender as BulkTags;
-            bool title = bulk.chktitle.IsChecked == true;
+            bool titleFromName = bulk.chktitle.IsChecked == true;
             if (selectedItemSource == itemSourceSelection.filterSongs)
-                UpdateMssingTags(bulk.txtartist.Text, bulk.txtAlbum.Text, bulk.txtYear.Text, bulk.txtGenere.Text, bulk.txtAlbumCoverPath, title);
+                UpdateMssingTags(bulk.txtartist.Text, bulk.txtAlbum.Text, bulk.txtYear.Text, bulk.txtGenere.Text, bulk.txtAlbumCoverPath, titleFromName);
             else
-                UpdateTags(bulk.txtartist.Text, bulk.txtAlbum.Text, bulk.txtYear.Text, bulk.txtGenere.Text, bulk.txtAlbumCoverPath, title);
+                UpdateTags(bulk.txtartist.Text, bulk.txtAlbum.Text, bulk.txtYear.Text, bulk.txtGenere.Text, bulk.txtAlbumCoverPath, titleFromName);
             foreach (Mp3Files item in listMp3Files.Items)
             {
                 if (item.Checked)

@@ -37,19 +37,16 @@ namespace MiriNo
     public partial class MainWindow : Window
     {
         //Update missing Tags
-        private void UpdateMssingTags(string artist, string album, string year, string genere, string coverpath, bool chk)
+        private void UpdateMssingTags(string artist, string album, string year, string genere, string coverpath, bool fillEmptyTitle)
         {
             foreach (var item in filteredSongs)
             {
                 if (item.Checked)
                 {
-                    if (chk && string.IsNullOrEmpty(item.title))
+                    if (fillEmptyTitle && string.IsNullOrEmpty(item.title))
                     {
-                        var fileName1 = item.filename;
-                        item.title = fileName1;
-                        // The title from the line above is overwritten here, so the title finally
-                        // kept is the file name without its extension, for example "song.mp3"
-                        // gives "song".
+                        // An empty title becomes the file name without its extension, for example
+                        // "song.mp3" gives "song".
                         item.title = Path.GetFileNameWithoutExtension(item.filename);
                     }
                     if (!ConsistsOfWhiteSpace(artist)) item.artist = artist;
@@ -72,17 +69,15 @@ namespace MiriNo
         }
 
 
-        private void UpdateTags(string artist, string album, string year, string genere, string coverpath, bool chk)
+        private void UpdateTags(string artist, string album, string year, string genere, string coverpath, bool fillEmptyTitle)
         {
             foreach (var item in listMp3Files.Items)
             {
                 var mp3Item = item as Mp3Files;
                 if (mp3Item.Checked)
                 {
-                    if (chk && string.IsNullOrEmpty(mp3Item.title))
+                    if (fillEmptyTitle && string.IsNullOrEmpty(mp3Item.title))
                     {
-                        var fileName1 = mp3Item.filename;
-                        mp3Item.title = fileName1;
                         mp3Item.title = Path.GetFileNameWithoutExtension(mp3Item.filename);
                     }
                     if (!ConsistsOfWhiteSpace(artist)) mp3Item.artist = artist;
@@ -96,21 +91,21 @@ namespace MiriNo
 
         //Update new NAme
 
-        private void UpdateNewName(string Mp3NewName)
+        private void UpdateNewName(string namePattern)
         {
-            if (Mp3NewName.Equals("Title_Artist"))
+            if (namePattern.Equals("Title_Artist"))
             { 
                 RenameToTitle_Artist();
             }
-            else if (Mp3NewName.Equals("Artist_Title"))
+            else if (namePattern.Equals("Artist_Title"))
             { 
                 RenameToArtist_TItle();
             }
-            else if (Mp3NewName.Equals("TItle_Album"))
+            else if (namePattern.Equals("TItle_Album"))
             { 
                 RenameToTItle_Album();
             }
-            else if (Mp3NewName.Equals("Album_Title"))
+            else if (namePattern.Equals("Album_Title"))
             { 
                 RenameToAlbum_Title();
             }
@@ -209,7 +204,7 @@ namespace MiriNo
 
 
 
-        #region MyRegion
+        #region Pop-ups, song filters and organize settings
 
 
         private void bulkTagEditor_CancelActionEventHandler(object sender, RoutedEventArgs e)
@@ -244,7 +239,6 @@ namespace MiriNo
             {
                 Button btn = sender as Button;
                 Mp3Files item = btn.DataContext as Mp3Files;
-                string path = item.path;
                 this.current_ID = item.id;
 
                 // Nothing opens for a file that has disappeared from disk. item is used before the
@@ -264,10 +258,10 @@ namespace MiriNo
                         {
                             // The tag editor popup opens only while the MP3 tab is selected and
                             // the background worker is idle.
-                            UpdateTags ucupdatetags = new UpdateTags(item.path);
-                            ucupdatetags.CancelActionEventHandler += new RoutedEventHandler(UpdateTagEditorr_CancelActionEventHandler);
-                            ucupdatetags.RegisterActionEventHandler += new RoutedEventHandler(UpdateTagEditor_RegisterActionEventHandler);
-                            popUpManager.ShowPopUpWithContent(ucupdatetags);
+                            UpdateTags tagEditor = new UpdateTags(item.path);
+                            tagEditor.CancelActionEventHandler += new RoutedEventHandler(UpdateTagEditorr_CancelActionEventHandler);
+                            tagEditor.RegisterActionEventHandler += new RoutedEventHandler(UpdateTagEditor_RegisterActionEventHandler);
+                            popUpManager.ShowPopUpWithContent(tagEditor);
                         }
                     }
                 }
@@ -276,10 +270,10 @@ namespace MiriNo
 
         private void btnLongPathResolver_Click(object sender, RoutedEventArgs e)
         {
-            MiriNo.UserControls.LongPaths UCOLD = new MiriNo.UserControls.LongPaths();
-            UCOLD.CancelActionEventHandler += new RoutedEventHandler(UserContelLongOath_CancelActionEventHandler);
-            UCOLD.RegisterActionEventHandler += new RoutedEventHandler(UserContelLongOath_RegisterActionEventHandler);
-            popUpManager.ShowPopUpWithContent(UCOLD);
+            MiriNo.UserControls.LongPaths longPathsPopup = new MiriNo.UserControls.LongPaths();
+            longPathsPopup.CancelActionEventHandler += new RoutedEventHandler(LongPaths_CancelActionEventHandler);
+            longPathsPopup.RegisterActionEventHandler += new RoutedEventHandler(LongPaths_RegisterActionEventHandler);
+            popUpManager.ShowPopUpWithContent(longPathsPopup);
         }
 
 
@@ -295,17 +289,17 @@ namespace MiriNo
             this.popUpManager.HidePopUp();
         }
 
-        #region Pop up 1
-        private void UserContelLongOath_RegisterActionEventHandler(object sender, RoutedEventArgs e)
+        #region Long path pop-up
+        private void LongPaths_RegisterActionEventHandler(object sender, RoutedEventArgs e)
         {
             this.popUpManager.HidePopUp();
         }
 
-        private void UserContelLongOath_CancelActionEventHandler(object sender, RoutedEventArgs e)
+        private void LongPaths_CancelActionEventHandler(object sender, RoutedEventArgs e)
         {
             this.popUpManager.HidePopUp();
         }
-        #endregion Pop up 1
+        #endregion Long path pop-up
 
         private void radioItuneMusic_Click(object sender, RoutedEventArgs e)
         {
@@ -347,7 +341,7 @@ namespace MiriNo
                 }
                 if (!this.isItuneFilesLoaded)
                 {
-                    var location = new List<string>();
+                    var locations = new List<string>();
                     // The path is stored in a field and then looked up a second time for the
                     // reader, so both lookups must return the same file.
                     this.ItuneFilePath = Functions.GetItunesLibPath();
@@ -362,19 +356,19 @@ namespace MiriNo
                         {
                             libraryDocument = XDocument.Load(reader);
                         }
-                        var lst = (from key in libraryDocument.Descendants("plist").Elements("dict").Elements("dict").Elements("dict").Elements("key")
+                        var encodedLocations = (from key in libraryDocument.Descendants("plist").Elements("dict").Elements("dict").Elements("dict").Elements("key")
                                    where key.Value == "Location"
-                                   select key.ElementsAfterSelf().FirstOrDefault().Value.ToString().Replace("file://localhost/", "").Replace("%20", " ")).ToList();
-                        foreach (var item in lst)
+                                   select key.ElementsAfterSelf().FirstOrDefault().Value.Replace("file://localhost/", "").Replace("%20", " ")).ToList();
+                        foreach (var encodedLocation in encodedLocations)
                         {
                             // Removes the rest of the percent-encoding, then turns forward slashes
                             // into backslashes. For example "C:/Music/My%20Song.mp3" becomes
                             // "C:/Music/My Song.mp3" in the query and then "C:\Music\My Song.mp3"
                             // here.
-                            location.Add(Uri.UnescapeDataString(item).Replace(@"/", @"\"));
+                            locations.Add(Uri.UnescapeDataString(encodedLocation).Replace(@"/", @"\"));
                         }
 
-                        loadMp3FIles("", location);
+                        loadMp3FIles("", locations);
                         // The flag is set only after a successful load, so a missing library file
                         // leaves it false and the next click tries again.
                         this.isItuneFilesLoaded = true;
@@ -431,13 +425,13 @@ namespace MiriNo
                         // handler below then reassigns.
                         worker.DoWork += (s, d) =>
                         {
-                            foreach (var sublist in mp3Items)
+                            foreach (var song in mp3Items)
                             {
-                                if (sublist.isTitleMissing)
+                                if (song.isTitleMissing)
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        filteredSongs.Add(sublist);
+                                        filteredSongs.Add(song);
                                         txtTotalFiles.Text = "Missing Title(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
@@ -504,13 +498,13 @@ namespace MiriNo
                         var worker = new BackgroundWorker();
                         worker.DoWork += (s, d) =>
                         {
-                            foreach (var sublist in mp3Items)
+                            foreach (var song in mp3Items)
                             {
-                                if (sublist.isArtistMissing)
+                                if (song.isArtistMissing)
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        filteredSongs.Add(sublist);
+                                        filteredSongs.Add(song);
                                         txtTotalFiles.Text = "Missing Artist(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
@@ -552,13 +546,13 @@ namespace MiriNo
                         var worker = new BackgroundWorker();
                         worker.DoWork += (s, d) =>
                         {
-                            foreach (var sublist in mp3Items)
+                            foreach (var song in mp3Items)
                             {
-                                if (sublist.isAlbumMissing)
+                                if (song.isAlbumMissing)
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        filteredSongs.Add(sublist);
+                                        filteredSongs.Add(song);
                                         txtTotalFiles.Text = "Missing Album(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
@@ -600,13 +594,13 @@ namespace MiriNo
                         BackgroundWorker worker = new BackgroundWorker();
                         worker.DoWork += (s, d) =>
                         {
-                            foreach (var sublist in mp3Items)
+                            foreach (var song in mp3Items)
                             {
-                                if (sublist.isGenerMissing)
+                                if (song.isGenerMissing)
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        filteredSongs.Add(sublist);
+                                        filteredSongs.Add(song);
                                         txtTotalFiles.Text = "Missing Gener(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
@@ -648,13 +642,13 @@ namespace MiriNo
                         var worker = new BackgroundWorker();
                         worker.DoWork += (s, d) =>
                         {
-                            foreach (var sublist in mp3Items)
+                            foreach (var song in mp3Items)
                             {
-                                if (sublist.isYearMissing)
+                                if (song.isYearMissing)
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        filteredSongs.Add(sublist);
+                                        filteredSongs.Add(song);
                                         txtTotalFiles.Text = "Total Year(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
@@ -700,13 +694,13 @@ namespace MiriNo
                         var worker = new BackgroundWorker();
                         worker.DoWork += (s, d) =>
                         {
-                            foreach (var sublist in mp3Items)
+                            foreach (var song in mp3Items)
                             {
-                                if (sublist.isCoverArtMissing)
+                                if (song.isCoverArtMissing)
                                 {
                                     this.Dispatcher.Invoke(new Action(() =>
                                     {
-                                        filteredSongs.Add(sublist);
+                                        filteredSongs.Add(song);
                                         txtTotalFiles.Text = "Missing CoverArt(" + filteredSongs.Count.ToString() + ")";
                                     }));
                                 }
@@ -744,8 +738,8 @@ namespace MiriNo
             
             ScrollListToTop();
 
-            ListBoxItem clikedList = (sender as ListBoxItem);
-            switch (clikedList.Tag.ToString())
+            ListBoxItem clickedItem = (sender as ListBoxItem);
+            switch (clickedItem.Tag.ToString())
             {
                 case "lbiAllSongs":
                     lbiAllSongs_Click();
@@ -792,7 +786,7 @@ namespace MiriNo
             }
             // The menu item is deselected after every click so the same entry can be clicked again
             // to rerun its filter.
-            clikedList.IsSelected = false;
+            clickedItem.IsSelected = false;
         }//lstSelectMenu_MouseLeftButtonDown
 
         private void ScrollListToTop()
@@ -869,8 +863,8 @@ namespace MiriNo
             var folderDialog = new System.Windows.Forms.FolderBrowserDialog();
             // The WPF window handle is wrapped so the WinForms folder dialog opens as a modal
             // child of this window.
-            System.Windows.Forms.IWin32Window win = new OldWindow(((HwndSource)PresentationSource.FromVisual(this)).Handle);
-            if (folderDialog.ShowDialog(win) == System.Windows.Forms.DialogResult.OK)
+            System.Windows.Forms.IWin32Window owner = new OldWindow(((HwndSource)PresentationSource.FromVisual(this)).Handle);
+            if (folderDialog.ShowDialog(owner) == System.Windows.Forms.DialogResult.OK)
             {
                 ListBoxItem newListItem = new ListBoxItem();
                 newListItem.Content = folderDialog.SelectedPath;
@@ -893,11 +887,11 @@ namespace MiriNo
             // After a removal the selection moves to the item above. If the first item was
             // removed, the new first item is selected instead, and if the list is now empty the
             // index is set to -1, which means no selection.
-            int intTemp = lstBoxAddPath.SelectedIndex;
-            if (lstBoxAddPath.Items.Count >= 1 && intTemp >= 0)
+            int selectedIndex = lstBoxAddPath.SelectedIndex;
+            if (lstBoxAddPath.Items.Count >= 1 && selectedIndex >= 0)
             {
                 lstBoxAddPath.Items.RemoveAt(lstBoxAddPath.SelectedIndex);
-                if (intTemp == 0)
+                if (selectedIndex == 0)
                 {
                     if (lstBoxAddPath.Items.Count > 0)
                     {
@@ -905,7 +899,7 @@ namespace MiriNo
                         return;
                     }
                 }
-                lstBoxAddPath.SelectedIndex = intTemp = intTemp - 1;
+                lstBoxAddPath.SelectedIndex = selectedIndex - 1;
             }
         }
 
@@ -919,34 +913,33 @@ namespace MiriNo
 
         private void cmbxOrganizeFiles_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox removeFileSize = (ComboBox)sender;
             try
             {
                 // Maps the selected ComboBoxItem's Name to the OrganizeFiles value. An unknown
                 // name keeps the previous value. The catch swallows the null-reference that occurs
                 // when there is no selection, for example during initial load.
-                String str = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
-                if (str == "OrganizeAll")
+                String selectedName = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
+                if (selectedName == "OrganizeAll")
                 {
                     organizeFiles = Common.OrganizeFiles.All;
                 }
-                if (str == "OrganizeDoc")
+                if (selectedName == "OrganizeDoc")
                 {
                     organizeFiles = Common.OrganizeFiles.Documents;
                 }
-                if (str == "OrganizeArc")
+                if (selectedName == "OrganizeArc")
                 {
                     organizeFiles = Common.OrganizeFiles.Archive;
                 }
-                if (str == "OrganizeMusic")
+                if (selectedName == "OrganizeMusic")
                 {
                     organizeFiles = Common.OrganizeFiles.Music;
                 }
-                if (str == "OrganizeVideo")
+                if (selectedName == "OrganizeVideo")
                 {
                     organizeFiles = Common.OrganizeFiles.Video;
                 }
-                if (str == "OrganizeImages")
+                if (selectedName == "OrganizeImages")
                 {
                     organizeFiles = Common.OrganizeFiles.Images;
                 }
@@ -957,21 +950,20 @@ namespace MiriNo
 
         private void cmbxDateTaken_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            ComboBox dateTaken = (ComboBox)sender;
             try
             {
                 // Same mapping approach for the date source used when organizing. A missing
                 // selection is ignored and the previous organizeBy value stays.
-                String str = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
-                if (str == "dateTaken")
+                String selectedName = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
+                if (selectedName == "dateTaken")
                 {
                     organizeBy = Common.OrganizeBy.dateTaken;
                 }
-                if (str == "dateCreated")
+                if (selectedName == "dateCreated")
                 {
                     organizeBy = Common.OrganizeBy.dateCreated;
                 }
-                if (str == "dateModified")
+                if (selectedName == "dateModified")
                 {
                     organizeBy = Common.OrganizeBy.DateModified;
                 }

@@ -94,17 +94,17 @@ namespace MiriNo
                     }
                 }
 
-                FIleoperarionResults fIleoperarionResults = new FIleoperarionResults();
-                fIleoperarionResults.operationOn = "Add Folders";
-                fIleoperarionResults.outPutFolder = destination;
-                fIleoperarionResults.operations = operations;
-                fIleoperarionResults.nameCollisionRule = nameCollisionRule;
-                fIleoperarionResults.filesMoved = filesDone.ToString();
-                fIleoperarionResults.totalNoOfFiles = files.Count.ToString();
-                fIleoperarionResults.totalNoOfCheckedFIles = files.Count.ToString();
-                fIleoperarionResults.filesNotExist = filesNotExist.ToString();
-                fIleoperarionResults.filesInUse = filesFailed.ToString();
-                e.Result = new ObservableCollection<FIleoperarionResults> { fIleoperarionResults };
+                FIleoperarionResults summary = new FIleoperarionResults();
+                summary.operationOn = "Add Folders";
+                summary.outPutFolder = destination;
+                summary.operations = operations;
+                summary.nameCollisionRule = nameCollisionRule;
+                summary.filesMoved = filesDone.ToString();
+                summary.totalNoOfFiles = files.Count.ToString();
+                summary.totalNoOfCheckedFIles = files.Count.ToString();
+                summary.filesNotExist = filesNotExist.ToString();
+                summary.filesInUse = filesFailed.ToString();
+                e.Result = new ObservableCollection<FIleoperarionResults> { summary };
             };
             organizeWorker.RunWorkerCompleted += (s, e) =>
             {
@@ -203,16 +203,16 @@ namespace MiriNo
         {
             try
             {
-                String str = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
-                if (str == "ymd")
+                String itemName = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
+                if (itemName == "ymd")
                 {
                     organizeAs = OrganizeAs.YMD;
                 }
-                if (str == "ym")
+                if (itemName == "ym")
                 {
                     organizeAs = OrganizeAs.YM;
                 }
-                if (str == "y")
+                if (itemName == "y")
                 {
                     organizeAs = OrganizeAs.Y;
                 }
@@ -225,16 +225,16 @@ namespace MiriNo
         {
             try
             {
-                String str = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
-                if (str == "yemoda")
+                String itemName = ((sender as ComboBox).SelectedItem as ComboBoxItem).Name;
+                if (itemName == "yemoda")
                 {
                     dateFormat = DateFormat.YMD;
                 }
-                if (str == "modaye")
+                if (itemName == "modaye")
                 {
                     dateFormat = DateFormat.MDY;
                 }
-                if (str == "danoye")
+                if (itemName == "danoye")
                 {
                     dateFormat = DateFormat.DMY;
                 }

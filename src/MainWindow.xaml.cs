@@ -39,7 +39,7 @@ namespace MiriNo
         private BackgroundWorker Main_Worker;
         private FreedbHelper m_freedb = new FreedbHelper();
         public bool isItuneFilesLoaded = false;
-        #region not Used Varibale
+        #region Unused fields and the tag editor's song id
         private ToggleButton tb;
         private UIWindowState currentWinState;
         public int current_ID;
@@ -157,9 +157,9 @@ namespace MiriNo
         private void Main_Worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             string[] userState = e.UserState as string[];
-            progressPopup.TotlalFiles = userState[1].ToString();
-            progressPopup.ErrorFiles = userState[3].ToString();
-            progressPopup.Message1 = userState[0].ToString();
+            progressPopup.TotlalFiles = userState[1];
+            progressPopup.ErrorFiles = userState[3];
+            progressPopup.Message1 = userState[0];
             progressPopup.Message = e.ProgressPercentage.ToString();
             progressPopup.progressBar1.Value = e.ProgressPercentage;
         }
@@ -193,13 +193,13 @@ namespace MiriNo
 
             // Adjust the maximized size and position to fit the work area of the correct monitor
             System.Windows.Forms.Screen currentScreen = System.Windows.Forms.Screen.FromHandle(hwnd);
-            System.Drawing.Rectangle scr = currentScreen.WorkingArea;
-            System.Drawing.Rectangle si = currentScreen.Bounds;
+            System.Drawing.Rectangle workArea = currentScreen.WorkingArea;
+            System.Drawing.Rectangle monitorArea = currentScreen.Bounds;
 
-            mmi.ptMaxPosition.x = System.Math.Abs(scr.Left - si.Left);
-            mmi.ptMaxPosition.y = System.Math.Abs(scr.Top - si.Top);
-            mmi.ptMaxSize.x = System.Math.Abs(scr.Right - scr.Left);
-            mmi.ptMaxSize.y = System.Math.Abs(scr.Bottom - scr.Top);
+            mmi.ptMaxPosition.x = System.Math.Abs(workArea.Left - monitorArea.Left);
+            mmi.ptMaxPosition.y = System.Math.Abs(workArea.Top - monitorArea.Top);
+            mmi.ptMaxSize.x = System.Math.Abs(workArea.Right - workArea.Left);
+            mmi.ptMaxSize.y = System.Math.Abs(workArea.Bottom - workArea.Top);
             Marshal.StructureToPtr(mmi, lParam, true);
         }
         #endregion MinMaxSize
@@ -302,18 +302,18 @@ namespace MiriNo
             }
             XNamespace ns = "http://musicbrainz.org/ns/mmd-1.0#";
 
-            var y = XElement.Load(e.Result)
+            var releases = XElement.Load(e.Result)
                      .Descendants(ns + "release")
-                     .Select(z => new
+                     .Select(release => new
                      {
-                         Title = z.Element(ns + "title").Value,
+                         Title = release.Element(ns + "title").Value,
 
                      });
             e.Result.Dispose();
-            foreach (var song in y)
+            foreach (var release in releases)
             {
-                AllDisc.Add(song.Title);
-                Console.WriteLine(song.Title);
+                AllDisc.Add(release.Title);
+                Console.WriteLine(release.Title);
             }
         }
 
@@ -354,7 +354,7 @@ namespace MiriNo
 
         [DllImport("shell32.dll", EntryPoint = "SHGetKnownFolderPath")]
         private static extern int SHGetKnownFolderPath([MarshalAs(UnmanagedType.LPStruct)]Guid rfid, uint dwFlags, IntPtr hToken, ref IntPtr ppszPath);
-        #endregion WORK WITH MINMAXSIZE OF SCREEN E
+        #endregion WORK WITH MINMAXSIZE OF SCREEN
 
 
     }
