@@ -8,44 +8,44 @@ namespace MiriNo.Common
     {
         /// <summary>
         /// Replaces every match of oldValue, or only the first when replaceAll is false. An
-        /// empty oldValue or no match keeps str.
+        /// empty oldValue or no match keeps text.
         /// </summary>
-        public static string ReplaceAllIgnoreCase(this string str, string oldValue, string newValue, StringComparison comparison, bool replaceAll = true)
+        public static string ReplaceAllIgnoreCase(this string text, string oldValue, string newValue, StringComparison comparison, bool replaceAll = true)
         {
             if (string.IsNullOrEmpty(oldValue))
             {
-                return str;
+                return text;
             }
             StringBuilder sb = new StringBuilder();
             int previous = 0;
-            int index = str.IndexOf(oldValue, comparison);
+            int index = text.IndexOf(oldValue, comparison);
             while (index >= 0)
             {
-                sb.Append(str, previous, index - previous).Append(newValue);
+                sb.Append(text, previous, index - previous).Append(newValue);
                 previous = index + oldValue.Length;
                 if (!replaceAll)
                 {
                     break;
                 }
-                index = str.IndexOf(oldValue, previous, comparison);
+                index = text.IndexOf(oldValue, previous, comparison);
             }
-            sb.Append(str, previous, str.Length - previous);
+            sb.Append(text, previous, text.Length - previous);
             return sb.ToString();
         }
 
         /// <summary>Replaces the last match of oldValue, or every match when replaceAll is true.</summary>
-        public static string ReplacelastIgnoreCase(this string str, string oldValue, string newValue, StringComparison comparison, bool replaceAll)
+        public static string ReplacelastIgnoreCase(this string text, string oldValue, string newValue, StringComparison comparison, bool replaceAll)
         {
             if (replaceAll)
             {
-                return str.ReplaceAllIgnoreCase(oldValue, newValue, comparison);
+                return text.ReplaceAllIgnoreCase(oldValue, newValue, comparison);
             }
-            int index = string.IsNullOrEmpty(oldValue) ? -1 : str.LastIndexOf(oldValue, comparison);
+            int index = string.IsNullOrEmpty(oldValue) ? -1 : text.LastIndexOf(oldValue, comparison);
             if (index < 0)
             {
-                return str;
+                return text;
             }
-            return str.Substring(0, index) + newValue + str.Substring(index + oldValue.Length);
+            return text.Substring(0, index) + newValue + text.Substring(index + oldValue.Length);
         }
     }
 }

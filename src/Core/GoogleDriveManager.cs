@@ -195,24 +195,24 @@ namespace MiriNo.Core
 
                 if (result.Count > 0)
                 {
-                    foreach (var files in result)
+                    foreach (var subfolder in result)
                     {
-                        GoogleDriveFolder folder = new GoogleDriveFolder { Name = files.Title, IsChecked = false, FolderId = files.Id };
+                        GoogleDriveFolder folder = new GoogleDriveFolder { Name = subfolder.Title, IsChecked = false, FolderId = subfolder.Id };
                         // Builds the whole tree recursively, with at least one request per folder.
                         // A folder with no subfolders returns null Data, so its Children list is
                         // never created. A failed subfolder listing fails the whole tree.
-                        var responsefile = ListFolders(folder.FolderId);
-                        if (responsefile.Success)
+                        var subfolderResponse = ListFolders(folder.FolderId);
+                        if (subfolderResponse.Success)
                         {
-                            if (responsefile.Data != null)
+                            if (subfolderResponse.Data != null)
                             {
                                 folder.Children = new List<GoogleDriveFolder>();
-                                folder.Children.AddRange((List<GoogleDriveFolder>)responsefile.Data);
+                                folder.Children.AddRange((List<GoogleDriveFolder>)subfolderResponse.Data);
                                 folder.Initialize();
                             }
                         }
                         else
-                            return responsefile;
+                            return subfolderResponse;
 
                         folderlist.Add(folder);
                     }
@@ -241,8 +241,6 @@ namespace MiriNo.Core
         public static GoogleDriveManagerResponse ListRootFiles()
         {
             GoogleDriveManagerResponse response = new GoogleDriveManagerResponse();
-
-            List<GoogleDriveFolder> folderlist = new List<GoogleDriveFolder>();
 
             
             try
@@ -317,8 +315,6 @@ namespace MiriNo.Core
         {
             GoogleDriveManagerResponse response = new GoogleDriveManagerResponse();
 
-            List<GoogleDriveFolder> folderlist = new List<GoogleDriveFolder>();
-
             
             try
             {
@@ -388,9 +384,9 @@ namespace MiriNo.Core
             {
                 // ToList takes a snapshot because result is added to and removed from inside the
                 // loop below.
-                var filelist = result.Where(v => v.MimeType == "application/vnd.google-apps.folder").ToList();
+                var subfolders = result.Where(v => v.MimeType == "application/vnd.google-apps.folder").ToList();
 
-                foreach (var file in filelist)
+                foreach (var subfolder in subfolders)
                 {
                     // Stop is checked before each subfolder, so a deep listing ends at the next
                     // folder boundary and returns no data. A subfolder that stopped (and reset the
@@ -406,24 +402,23 @@ namespace MiriNo.Core
                     }
                     // Description carries the display path rather than the remote description. For
                     // example, "Docs" and a subfolder "Tax" give "Docs\Tax".
-                    file.Description = folderName + @"\" + file.Title;
+                    subfolder.Description = folderName + @"\" + subfolder.Title;
                     // Recursive calls always search the drive space, even when the top level was
                     // listed in photos.
-                    var responsefile = ListFiles(file.Id, file.Description, false, fileCount);
-                    if (responsefile.Success)
+                    var subfolderResponse = ListFiles(subfolder.Id, subfolder.Description, false, fileCount);
+                    if (subfolderResponse.Success)
                     {
-                        if (responsefile.Data != null)
+                        if (subfolderResponse.Data != null)
                         {
-                            result.AddRange((List<Google.Apis.Drive.v2.Data.File>)responsefile.Data);
+                            result.AddRange((List<Google.Apis.Drive.v2.Data.File>)subfolderResponse.Data);
                         }
                     }
                     else
-                        return responsefile;
+                        return subfolderResponse;
                     // The folder entry is removed once its contents are merged, so the returned
                     // list holds files only. For example, folder A with 2 files and subfolder B
                     // with 1 file returns A's 2 files plus B's 1 file, and neither A nor B.
-                    result.Remove(result.FirstOrDefault(v => v.Id == file.Id));
-                    fileCount += result.Count;
+                    result.Remove(result.FirstOrDefault(v => v.Id == subfolder.Id));
                 }
 
 
@@ -445,8 +440,6 @@ namespace MiriNo.Core
         public static GoogleDriveManagerResponse ListPhotos()
         {
             GoogleDriveManagerResponse response = new GoogleDriveManagerResponse();
-
-            List<GoogleDriveFolder> folderlist = new List<GoogleDriveFolder>();
 
             
             try
@@ -557,21 +550,21 @@ namespace MiriNo.Core
 
         private static Google.Apis.Drive.v2.Data.File CheckAndCreateParentFolder()
         {
-            List<Google.Apis.Drive.v2.Data.File> TempResult = new List<Google.Apis.Drive.v2.Data.File>();
-            var tlist = driveService.Files.List();
+            List<Google.Apis.Drive.v2.Data.File> result = new List<Google.Apis.Drive.v2.Data.File>();
+            var list = driveService.Files.List();
             try
             {
                 do
                 {
                     // The folder is matched by title, so if several folders share the name, the
                     // first one returned is used.
-                    tlist.Q = "title= 'CloneFileChecker Data' and mimeType = 'application/vnd.google-apps.folder' and 'root' in parents and trashed=false";
-                    tlist.Spaces = "drive";
-                    tlist.Fields = "items(id),nextPageToken";
-                    var filesList = tlist.Execute();
-                    TempResult.AddRange(filesList.Items);
-                    tlist.PageToken = filesList.NextPageToken;
-                } while (!String.IsNullOrEmpty(tlist.PageToken));
+                    list.Q = "title= 'CloneFileChecker Data' and mimeType = 'application/vnd.google-apps.folder' and 'root' in parents and trashed=false";
+                    list.Spaces = "drive";
+                    list.Fields = "items(id),nextPageToken";
+                    var filesList = list.Execute();
+                    result.AddRange(filesList.Items);
+                    list.PageToken = filesList.NextPageToken;
+                } while (!String.IsNullOrEmpty(list.PageToken));
             }
             catch (Exception)
             {
@@ -579,9 +572,9 @@ namespace MiriNo.Core
                 return null;
             }
 
-            if (TempResult.Count > 0)
+            if (result.Count > 0)
             {
-                return TempResult.FirstOrDefault();
+                return result.FirstOrDefault();
             }
             else
             {
@@ -592,8 +585,7 @@ namespace MiriNo.Core
                 body.MimeType = "application/vnd.google-apps.folder";
                 try
                 {
-                    var file = driveService.Files.Insert(body).Execute();
-                    return file;
+                    return driveService.Files.Insert(body).Execute();
                 }
                 catch (Exception)
                 {

@@ -66,7 +66,7 @@ namespace MiriNo.Model
         /// <summary>
         /// Status text starts as "ok", so a new entry reads as error-free until something sets it.
         /// </summary>
-        private string _errortitle = "ok";
+        private string _errorStatus = "ok";
         public string imageSource = "pack://application:,,,/CustomMessageBox/Resources/information_icon.png";
      
 
@@ -90,11 +90,11 @@ namespace MiriNo.Model
         {
             get
             {
-                return _errortitle;
+                return _errorStatus;
             }
             set
             {
-                _errortitle = value;
+                _errorStatus = value;
                 OnPropertyChanged("ErrorStatus");
             }
         }

@@ -26,7 +26,7 @@ namespace MiriNo.Model
         public string mainOperationonFIles { get; set; }
         public string HashCode { get; set; }
 
-        private string _errortitle = "ok";
+        private string _errorStatus = "ok";
         public string imageSource = "pack://application:,,,/CustomMessageBox/Resources/information_icon.png";
         private string _newPath;
         public string fileNewPath
@@ -60,11 +60,11 @@ namespace MiriNo.Model
         {
             get
             {
-                return _errortitle;
+                return _errorStatus;
             }
             set
             {
-                _errortitle = value;
+                _errorStatus = value;
                 OnPropertyChanged("ErrorStatus");
             }
         }
@@ -126,44 +126,44 @@ namespace MiriNo.Model
         public FileGroup FileType { get; set; }
         /// <summary>
         /// Maps an extension to a group using the semicolon-separated lists in the application
-        /// settings, ignoring case. Type must not be null, since ToUpper is called on it. An
+        /// settings, ignoring case. The extension must not be null, since ToUpper is called on it. An
         /// extension found in no list stays OTHER.
         /// </summary>
-        public static FileGroup GetFileType(string Type)
+        public static FileGroup GetFileType(string extension)
         {
           
-            FileGroup TempFileType = FileGroup.OTHER;
+            FileGroup fileGroup = FileGroup.OTHER;
 
 
             // Each later match overwrites an earlier one, so an extension listed in several
             // settings lands in the last group checked. For example, one in both the music and
             // document lists becomes DOC.
-            if(MiriNo.AppSetting.Settings1.Default.extMusic.ToUpper().Split(Convert.ToChar(";")).Contains(Type.ToUpper()))
+            if(MiriNo.AppSetting.Settings1.Default.extMusic.ToUpper().Split(';').Contains(extension.ToUpper()))
              {
-                 TempFileType=FileGroup.MUSIC;
+                 fileGroup=FileGroup.MUSIC;
              }
              
-            if (MiriNo.AppSetting.Settings1.Default.extVideo.ToUpper().Split(Convert.ToChar(";")).Contains(Type.ToUpper()))
+            if (MiriNo.AppSetting.Settings1.Default.extVideo.ToUpper().Split(';').Contains(extension.ToUpper()))
              {
-                 TempFileType=FileGroup.VIDEO;
+                 fileGroup=FileGroup.VIDEO;
              }
               
-            if (MiriNo.AppSetting.Settings1.Default.extImage.ToUpper().Split(Convert.ToChar(";")).Contains(Type.ToUpper()))
+            if (MiriNo.AppSetting.Settings1.Default.extImage.ToUpper().Split(';').Contains(extension.ToUpper()))
             {
-                TempFileType = FileGroup.IMAGES;
+                fileGroup = FileGroup.IMAGES;
             }
                
-            if (MiriNo.AppSetting.Settings1.Default.extArchive.ToUpper().Split(Convert.ToChar(";")).Contains(Type.ToUpper()))
+            if (MiriNo.AppSetting.Settings1.Default.extArchive.ToUpper().Split(';').Contains(extension.ToUpper()))
              {
-                 TempFileType=FileGroup.ARCHIEVE;
+                 fileGroup=FileGroup.ARCHIEVE;
              }
                
-            if (MiriNo.AppSetting.Settings1.Default.extDocuments.ToUpper().Split(Convert.ToChar(";")).Contains(Type.ToUpper()))
+            if (MiriNo.AppSetting.Settings1.Default.extDocuments.ToUpper().Split(';').Contains(extension.ToUpper()))
              {
-                 TempFileType=FileGroup.DOC;
+                 fileGroup=FileGroup.DOC;
              }
 
-            return TempFileType;
+            return fileGroup;
         }
 
     }

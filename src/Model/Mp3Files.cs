@@ -33,7 +33,7 @@ namespace MiriNo.Model
         public bool isCoverArtMissing { get; set; }
         public bool isYearMissing { get; set; }
       
-        private string _errortitle = "ok";
+        private string _errorStatus = "ok";
        
         private string _genere = "";
         private string _albumPath = "";
@@ -60,11 +60,11 @@ namespace MiriNo.Model
         {
             get
             {
-                return _errortitle;
+                return _errorStatus;
             }
             set
             {
-                _errortitle = value;
+                _errorStatus = value;
                 OnPropertyChanged("ErrorStatus");
             }
 
