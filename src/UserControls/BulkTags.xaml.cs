@@ -85,28 +85,28 @@ namespace MiriNo.UserControls
             else e.CancelCommand();
         }
         //check if entered text in to text box is digit or control
-        private bool TextBoxTextAllowed(String Text2)
+        private bool TextBoxTextAllowed(String text)
         {
-            return Array.TrueForAll<Char>(Text2.ToCharArray(),
+            return Array.TrueForAll<Char>(text.ToCharArray(),
                 delegate(Char c) { return Char.IsDigit(c) || Char.IsControl(c); }
             );
         }
 
         private void btnAlbumPath_Click(object sender, RoutedEventArgs e)
         {
-            System.Windows.Forms.OpenFileDialog openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
-            openFileDialog1.Title = "Easy File Renamer";
-            openFileDialog1.Multiselect = false;
-            openFileDialog1.Filter = "JPEG Files (*.jpeg)|*.jpeg|PNG Files (*.png)|*.png|JPG Files (*.jpg)|*.jpg|GIF Files (*.gif)|*.gif";
-            System.Windows.Forms.DialogResult aa= openFileDialog1.ShowDialog();
+            System.Windows.Forms.OpenFileDialog openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            openFileDialog.Title = "Easy File Renamer";
+            openFileDialog.Multiselect = false;
+            openFileDialog.Filter = "JPEG Files (*.jpeg)|*.jpeg|PNG Files (*.png)|*.png|JPG Files (*.jpg)|*.jpg|GIF Files (*.gif)|*.gif";
+            System.Windows.Forms.DialogResult result= openFileDialog.ShowDialog();
 
             // On Cancel the current path and preview are kept as they are.
-            if (aa == System.Windows.Forms.DialogResult.OK)
+            if (result == System.Windows.Forms.DialogResult.OK)
             {
-                    txtAlbumCoverPath = openFileDialog1.FileName;
+                    txtAlbumCoverPath = openFileDialog.FileName;
                     // The path is the absolute one the dialog returns, so a file Uri can be built
                     // from it directly.
-                    Uri fileUri = new Uri(openFileDialog1.FileName);
+                    Uri fileUri = new Uri(openFileDialog.FileName);
                     imgBulkAlbumCover.Source = new BitmapImage(fileUri);
                     imgBulkAlbumCover.Visibility = Visibility.Visible;
             }

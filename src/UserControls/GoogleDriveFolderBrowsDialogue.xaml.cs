@@ -61,21 +61,21 @@ namespace MiriNo.UserControls
                 using (BackgroundWorker backgroundWorker = new BackgroundWorker())
                 {
                     /* Do Work on background thread*/
-                    backgroundWorker.DoWork += (s, d) =>
+                    backgroundWorker.DoWork += (s, e) =>
                     {
                         // Runs off the UI thread; the result is handed over through the field and
                         // only read in RunWorkerCompleted, which runs on the UI thread.
                         response = GoogleDriveManager.ListFolders("root");
                     };
                     /* Do Work on UI thread*/
-                    backgroundWorker.RunWorkerCompleted += (s, c) =>
+                    backgroundWorker.RunWorkerCompleted += (s, e) =>
                     {
-                        if (c.Error != null)
+                        if (e.Error != null)
                         {
                             btnAddGDFpath.IsEnabled = true;
                             btnGDriveClose.IsEnabled = true;
                             imgPleaseWait.Visibility = Visibility.Hidden;
-                            CustomMessageBox.Show("Connection failed: " + c.Error.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
+                            CustomMessageBox.Show("Connection failed: " + e.Error.Message, "Application Error", MessageBoxButton.OK, MessageBoxImage.Hand);
                            
                             RoutedEventArgs cancelActionRoutedEventArgs = new RoutedEventArgs(GoogleDriveFolderBrowsDialogue.CancelActionEvent);
                             this.RaiseEvent(cancelActionRoutedEventArgs);
@@ -117,13 +117,6 @@ namespace MiriNo.UserControls
                                 IsExpanded = true,
                                 FolderId = "-1",
                                 Children = new List<GoogleDriveFolder>()
-                            };
-
-                            GoogleDriveFolder photofolder = new GoogleDriveFolder
-                            {
-                                Name = "Google Photos",
-                                IsChecked = true,
-                                FolderId = "-1"
                             };
 
                             if (response.Data != null)
@@ -227,16 +220,16 @@ namespace MiriNo.UserControls
             // marshalling, and the message box is shown from this thread. Returning early still
             // fires RunWorkerCompleted, so the host gets RegisterAction even when nothing was
             // selected.
-            GoogleDriveFolder parent1 = lstGoogleDriveFolders.FirstOrDefault();
+            GoogleDriveFolder root = lstGoogleDriveFolders.FirstOrDefault();
             try
             {
-                if (parent1.IsChecked.HasValue)
+                if (root.IsChecked.HasValue)
                 {
-                    if (!parent1.IsChecked.Value)
+                    if (!root.IsChecked.Value)
                     {
                         // Only direct children of the root are tested; a checked grandchild with
                         // no checked top-level folder still produces this prompt.
-                        if (parent1.Children.Cast<GoogleDriveFolder>().Where(c => c.IsChecked == true).Count() == 0)
+                        if (root.Children.Where(c => c.IsChecked == true).Count() == 0)
                         {
                             CustomMessageBox.Show("Please select a folder from Google Drive.", "Application Info", MessageBoxButton.OK, MessageBoxImage.Asterisk);
                             return;
@@ -244,11 +237,11 @@ namespace MiriNo.UserControls
                     }
                 }
 
-                List<Google.Apis.Drive.v2.Data.File> photosandvideosInDrive = new List<Google.Apis.Drive.v2.Data.File>();
+                List<Google.Apis.Drive.v2.Data.File> rootFiles = new List<Google.Apis.Drive.v2.Data.File>();
 
-                GoogleDriveManagerResponse drivebackupResponse = null;
+                GoogleDriveManagerResponse rootFilesResponse = null;
 
-                // The same first-root node as parent1; it is stored in the field so the selection
+                // The same node as root; it is stored in the field so the selection
                 // walk starts from "My Drive".
                 parent = lstGoogleDriveFolders.FirstOrDefault();
 
@@ -258,10 +251,10 @@ namespace MiriNo.UserControls
                     if (parent.IsChecked.Value)
                     {
                         // Root-level files are fetched only when the root node itself is checked.
-                        drivebackupResponse = GoogleDriveManager.ListRootFiles();
-                        if (drivebackupResponse.Success && drivebackupResponse.Data != null)
+                        rootFilesResponse = GoogleDriveManager.ListRootFiles();
+                        if (rootFilesResponse.Success && rootFilesResponse.Data != null)
                         {
-                            photosandvideosInDrive.AddRange((List<Google.Apis.Drive.v2.Data.File>)drivebackupResponse.Data);
+                            rootFiles.AddRange((List<Google.Apis.Drive.v2.Data.File>)rootFilesResponse.Data);
                         }
                     }
                 }

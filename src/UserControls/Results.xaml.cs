@@ -60,14 +60,14 @@ namespace MiriNo.UserControls
 
             foreach (FIleoperarionResults item in resultItemLoaded)
             {
-                string fOrF = item.operationOn;
+                string operationOn = item.operationOn;
                 txtmainFIleOperation.Text = item.operations;
                 txtCOllisionRule.Text = item.nameCollisionRule;
                 txTatalFIles.Text = item.totalNoOfFiles.ToString();
                 txCheckedFIles.Text = item.totalNoOfCheckedFIles.ToString();
                 int crashed = (int.Parse(item.filesInUse) + int.Parse(item.filesNotExist));
                 txtCrashedFIles.Text = crashed.ToString();
-                if (txtmainFIleOperation.Text == "Move" && fOrF == "Add Files")
+                if (txtmainFIleOperation.Text == "Move" && operationOn == "Add Files")
                 {
                     txtRenameRules.Visibility = Visibility.Collapsed;
                     cmbxAppliedRules.Visibility = Visibility.Collapsed;
@@ -75,7 +75,7 @@ namespace MiriNo.UserControls
 
                 }
                 else
-                    if (txtmainFIleOperation.Text == "Move" && fOrF == "Add Folders")
+                    if (txtmainFIleOperation.Text == "Move" && operationOn == "Add Folders")
                     {
                         txtRenameRules.Visibility = Visibility.Collapsed;
                         cmbxAppliedRules.Visibility = Visibility.Collapsed;
@@ -85,14 +85,14 @@ namespace MiriNo.UserControls
                         txt3.Text = "Crashed Folders";
                     }
                     else
-                        if (txtmainFIleOperation.Text == "Copy" && fOrF == "Add Files")
+                        if (txtmainFIleOperation.Text == "Copy" && operationOn == "Add Files")
                         {
                             txtRenameRules.Visibility = Visibility.Collapsed;
                             cmbxAppliedRules.Visibility = Visibility.Collapsed;
                             txtTotalRanameRules.Visibility = Visibility.Collapsed;
                         }
                         else
-                            if (txtmainFIleOperation.Text == "Copy" && fOrF == "Add Folders")
+                            if (txtmainFIleOperation.Text == "Copy" && operationOn == "Add Folders")
                             {
                                 txtRenameRules.Visibility = Visibility.Collapsed;
                                 cmbxAppliedRules.Visibility = Visibility.Collapsed;
@@ -102,14 +102,14 @@ namespace MiriNo.UserControls
                                 txt3.Text = "Crashed Folders";
                             }
                             else
-                                if (txtmainFIleOperation.Text == "Rename" && fOrF == "Mp3 Files")
+                                if (txtmainFIleOperation.Text == "Rename" && operationOn == "Mp3 Files")
                                 {
                                     txt1.Text = "Total Mp3Files";
                                     txt2.Text = "Checked Mp3Files ";
                                     txt3.Text = "Crashed Mp3Files";
                                 }
                                 else
-                                    if (txtmainFIleOperation.Text == "Rename" && fOrF == "Add Folders")
+                                    if (txtmainFIleOperation.Text == "Rename" && operationOn == "Add Folders")
                                     {
                                         txt1.Text = "Total Folders";
                                         txt2.Text = "Checked Folders ";

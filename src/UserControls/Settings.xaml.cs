@@ -18,9 +18,9 @@ namespace MiriNo.UserControls
         /// The presenter hosts this panel as modal content. Close, Save and Cancel all dismiss the
         /// panel through it.
         /// </summary>
-        public Settings(ModalContentPresenter prest)
+        public Settings(ModalContentPresenter presenter)
         {
-            presenter = prest;
+            this.presenter = presenter;
             InitializeComponent();
         }
 
@@ -140,8 +140,7 @@ namespace MiriNo.UserControls
         {
             // A value of 1 turns EnableLinkedConnections on, and the unchecked handler writes 0.
             // The change is saved at once, independent of the Save button.
-            int activateEnableLinkedConnections=1;
-            bool enableLinkedConnections = RegistryHelper.SetRegistryKeyNetwork("EnableLinkedConnections", activateEnableLinkedConnections);
+            RegistryHelper.SetRegistryKeyNetwork("EnableLinkedConnections", 1);
             Settings1.Default.addMappedDrive = (bool)this.chkAddNetwork.IsChecked;
             Settings1.Default.Save();
             txtMappedDrive.Visibility = System.Windows.Visibility.Visible;
@@ -149,8 +148,7 @@ namespace MiriNo.UserControls
 
         private void chkAddNetwork_Unchecked(object sender, RoutedEventArgs e)
         {
-            int activateEnableLinkedConnections=0;
-            bool enableLinkedConnections = RegistryHelper.SetRegistryKeyNetwork("EnableLinkedConnections", activateEnableLinkedConnections);
+            RegistryHelper.SetRegistryKeyNetwork("EnableLinkedConnections", 0);
             Settings1.Default.addMappedDrive = (bool)this.chkAddNetwork.IsChecked;
             Settings1.Default.Save();
             // Hidden keeps the hint's layout space, while loading uses Collapsed.

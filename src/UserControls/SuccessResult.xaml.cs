@@ -64,8 +64,8 @@ namespace MiriNo.UserControls
 
                 // int.Parse throws when either count is not an integer string. For example, "2"
                 // files in use and "3" missing files show 5 failed files.
-                int t = int.Parse(item.filesInUse) + int.Parse(item.filesNotExist);
-                this.txtCrashedFIles.Text = t.ToString();
+                int crashed = int.Parse(item.filesInUse) + int.Parse(item.filesNotExist);
+                this.txtCrashedFIles.Text = crashed.ToString();
                 // A move has no rename rules, so all three rule rows are hidden. Nothing in this
                 // control shows them again.
                 if (txtmainFIleOperation.Text == "Move")
@@ -84,8 +84,8 @@ namespace MiriNo.UserControls
             // raised. The OK button and the close button both end up here.
             if (chkLoadList.IsChecked == true)
             {
-                RoutedEventArgs Register = new RoutedEventArgs(SuccessResult.RegisterActionEvent);
-                RaiseEvent(Register);
+                RoutedEventArgs register = new RoutedEventArgs(SuccessResult.RegisterActionEvent);
+                RaiseEvent(register);
             }
             else
             {

@@ -90,14 +90,14 @@ namespace MiriNo.UserControls
                     {
                         txtDisk.Text = file.Tag.Disc.ToString();
                     }
-                    catch (Exception ex)
+                    catch (Exception)
                     {
                     }
                     try
                     {
                         txtTrack.Text = file.Tag.Track.ToString();
                     }
-                    catch(Exception ex)
+                    catch(Exception)
                     {
                     }
 
@@ -109,9 +109,9 @@ namespace MiriNo.UserControls
                         int minutes = file.Properties.Duration.Minutes;
                         int seconds = file.Properties.Duration.Seconds;
                         int miliseconds = file.Properties.Duration.Milliseconds;
-                        txtLength.Text = (hours + "." + minutes + "." + seconds + "." + miliseconds).ToString();
+                        txtLength.Text = hours + "." + minutes + "." + seconds + "." + miliseconds;
                     }
-                    catch(Exception ex)
+                    catch(Exception)
                     {
 
                     }
@@ -124,7 +124,7 @@ namespace MiriNo.UserControls
                         g.Text = file.Properties.AudioChannels.ToString();
                         txtBR.Text = file.Properties.AudioBitrate.ToString();
                     }
-                    catch(Exception ex)
+                    catch(Exception)
                     {
 
                     }
@@ -248,8 +248,8 @@ namespace MiriNo.UserControls
             // Non-text paste data is always refused.
             if (e.DataObject.GetDataPresent(typeof(String)))
             {
-                String text2 = (String)e.DataObject.GetData(typeof(String));
-                if (!TextBoxTextAllowed(text2)) e.CancelCommand();
+                String text = (String)e.DataObject.GetData(typeof(String));
+                if (!TextBoxTextAllowed(text)) e.CancelCommand();
             }
             else e.CancelCommand();
         }
@@ -260,9 +260,9 @@ namespace MiriNo.UserControls
         /// True for an empty string, since TrueForAll holds on an empty array. Any Unicode digit
         /// passes, not just 0-9.
         /// </summary>
-        private bool TextBoxTextAllowed(String Text2)
+        private bool TextBoxTextAllowed(String text)
         {
-            return Array.TrueForAll<Char>(Text2.ToCharArray(),
+            return Array.TrueForAll<Char>(text.ToCharArray(),
                 delegate (Char c) { return Char.IsDigit(c) || Char.IsControl(c); });
         }
 
@@ -291,21 +291,21 @@ namespace MiriNo.UserControls
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            var fbd = new System.Windows.Forms.OpenFileDialog();
-            fbd.Title = "Easy File Renamer";
-            fbd.Multiselect = false;
+            var openFileDialog = new System.Windows.Forms.OpenFileDialog();
+            openFileDialog.Title = "Easy File Renamer";
+            openFileDialog.Multiselect = false;
             // Each extension is a separate filter entry, so the dialog opens showing only *.jpeg
             // files.
-            fbd.Filter = "JPEG Files (*.jpeg)|*.jpeg|PNG Files (*.png)|*.png|JPG Files (*.jpg)|*.jpg|GIF Files (*.gif)|*.gif";
+            openFileDialog.Filter = "JPEG Files (*.jpeg)|*.jpeg|PNG Files (*.png)|*.png|JPG Files (*.jpg)|*.jpg|GIF Files (*.gif)|*.gif";
 
-            System.Windows.Forms.DialogResult result = fbd.ShowDialog();
+            System.Windows.Forms.DialogResult result = openFileDialog.ShowDialog();
 
             if (result == System.Windows.Forms.DialogResult.OK)
             {
                 // The path is kept before the preview is built; the image loads from that absolute
                 // file URI.
-                imgPath = fbd.FileName;
-                Uri fileUri = new Uri(fbd.FileName);
+                imgPath = openFileDialog.FileName;
+                Uri fileUri = new Uri(openFileDialog.FileName);
                 tagImg.Source = new BitmapImage(fileUri);
                
             }
